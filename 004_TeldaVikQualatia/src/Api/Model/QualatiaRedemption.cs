@@ -1,0 +1,16 @@
+using Newtonsoft.Json;
+using System;
+
+namespace TeldaVik.Qualatia.Api.Model
+{
+    public class QualatiaRedemption
+    {
+        [JsonProperty("incentContAvail")]
+        public String incentiveContingentAvailiable;
+
+        [JsonProperty("incentContReserv")]
+        public String incentiveContingentReserved;
+
+    }
+
+}

@@ -1,0 +1,53 @@
+using JpmIntegration;
+using System;
+using System.Text;
+using System.Windows.Forms;
+
+namespace DorneVex.UI
+{
+    internal static class TooltipHelper
+    {
+
+        /// <summary>
+        /// Resource key is "TT_" plus resName, holding "title|text"; a value without '|' is text
+        /// only, with an empty title.
+        /// </summary>
+        internal static void ConnectTooltip(ToolTip tooltip, Control ctrl, String resName, Int32 maxWidth = 150)
+        {
+            String TTs = Properties.Resources.ResourceManager.GetString("TT_" + resName);
+
+            // A missing resource still shows a tooltip, titled "Res not found" with the key as
+            // text, so the gap is visible on screen.
+            if (TTs == null)
+                TTs = "Res not found|TT_" + resName;
+
+
+            String[] TTss = TTs.Split('|');
+
+            String tooltipText = "";
+            String tooltipTitle = "";
+
+
+            if (TTss.Length < 2)
+            {
+                tooltipTitle = "";
+                tooltipText = TTss[0];
+            }
+            else
+            {
+
+                tooltipTitle = TTss[0];
+                tooltipText = TTss[1];
+            }
+
+
+            // The title is set on the shared ToolTip, so it applies to every control that ToolTip
+            // serves.
+            tooltip.ToolTipTitle = tooltipTitle;
+
+            // "{0}" in the text becomes a line break; other braces make String.Format throw.
+            tooltip.SetToolTip(ctrl, String.Format(tooltipText, Environment.NewLine));
+
+        }
+    }
+}
