@@ -1,7 +1,6 @@
 using System;
 using System.Threading;
 using TeldaVik.Utils.Logging;
-using TeldaVik.Utils.PathFinder;
 using Microsoft.Win32;
 using TeldaVik.BrowserExtension.RemoteApi;
 
@@ -53,7 +52,7 @@ namespace TeldaVik.BrowserExtension
         protected static BrowserExtensionInstaller _instance;
 
         public System.Threading.ManualResetEvent waitEvent { get; private set; }
-        public InstallationStatusType currentState { get; private set; }
+        public InstallationStatusType currentState => Status;
 
         protected BrowserExtensionInstaller()
         {

@@ -7,10 +7,21 @@ namespace TeldaVik.BrowserExtension
 {
     public enum BrowserConnectionStatus
     {
+        Undefined = 0,
         Disconnected = 1,
         UnsupportedVersion = 2,
         Installing = 3,
-        Update
+        Update,
+        ConnectionEstablished,
+        ConnectionEstablishedNoIncognito,
+        ConnectionEstablishedPermissionTampered,
+        ConnectionEstablishedNoIncognitoAndPermissionTampered,
+        ConnectionBroken,
+        ConnectionBrokenHeartbeatExpired,
+        BrowserTerminated,
+        CurrentlyNotAllowedToCommunicate,
+        STATUS_EXTENTION_SERVICE_DIDNT_STARTED,
+        STATUS_WAIT_FOR_TELDAVIK_ACTIVEID_ACK
     }
 
     public class BrowserConnectionBrokenEventArgs : EventArgs

@@ -223,7 +223,7 @@ namespace TeldaVik.Filtering
                     return p[0] == 'f' && p == "firefox" ? BlockingReasons.BLOCK_NOT_NECESSARY : BlockingReasons.BLOCK_REASON_BROWSER_NOT_ALLOWED;
                 }
 
-                if(browser == BrowserKind.MSEdge)
+                if(browser == BrowserKind.EdgeChromeBased)
                 {
                     return p[0] == 'm' && p == "msedge" ? BlockingReasons.BLOCK_NOT_NECESSARY : BlockingReasons.BLOCK_REASON_BROWSER_NOT_ALLOWED;
                 }

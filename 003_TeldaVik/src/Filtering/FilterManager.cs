@@ -11,7 +11,6 @@ namespace TeldaVik.Filtering
   using TeldaVik.Utils.Collections;
   using TeldaVik.Caching;
   using TeldaVik.Profile;
-  using TeldaVik.Logger;
   using TeldaVik.Filtering;
   using TeldaVik.Configuration;
 
@@ -244,8 +243,8 @@ namespace TeldaVik.Filtering
           else
             bt = filterEngine.Filter_RequestAllowed(name, path, httpsRequest);
 
-          // ALLOWED and the header-override age result both let the request through.
-          if (bt != BlockingReasons.ALLOWED && bt != BlockingReasons.BLOCK_REASON_AGEDEXML_ALLOW_HEADER_OVERW)
+          // BLOCK_NOT_NECESSARY (allow) and the header-override age result both let the request through.
+          if (bt != BlockingReasons.BLOCK_NOT_NECESSARY && bt != BlockingReasons.BLOCK_REASON_AGEDEXML_ALLOW_HEADER_OVERW)
           {
             if (!httpsRequest)
             { // die Page für HTTPS wird einfach ignoriert

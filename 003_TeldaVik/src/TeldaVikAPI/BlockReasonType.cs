@@ -1,7 +1,6 @@
 using System.Json;
 using System.Runtime.Serialization.Json;
 using Microsoft.Win32;
-using TeldaVik.BrowserExtension.Objects;
 
 namespace TeldaVik.TeldaVikAPI
 {

@@ -38,7 +38,7 @@ namespace TeldaVik.Qualatia.Api
     /// </summary>
     public class ApiClient
     {
-        protected QualatiaApiConfiguration _config;
+        protected JpmApiConfiguration _config;
         private RestClient _client;
         // internal Rest-Client Objects	
 
@@ -52,7 +52,7 @@ namespace TeldaVik.Qualatia.Api
         protected String client_id { get; set; }
         protected String client_secret { get; set; }
 
-        public QualatiaApiConfiguration apiConfig { get { return _config; } }
+        public JpmApiConfiguration apiConfig { get { return _config; } }
 
         public void ForgetToken()
         {
@@ -60,7 +60,7 @@ namespace TeldaVik.Qualatia.Api
             _auth_token = "INVALID";
         }
 
-        public ApiClient(QualatiaApiConfiguration config)
+        public ApiClient(JpmApiConfiguration config)
         {
             _config = config;
             _auth_token = "INVALID";

@@ -10,7 +10,7 @@ namespace TeldaVik.Qualatia.Api
 {
     public class MessagingClient : BaseClient
     {
-        public MessagingClient(QualatiaApiConfiguration config) : base(config)
+        public MessagingClient(JpmApiConfiguration config) : base(config)
         {
         }
 
@@ -53,10 +53,10 @@ namespace TeldaVik.Qualatia.Api
             return replystr;
         }
 
-        public List<QualatiaMessage> LoadMessages()
+        public List<JpmMessage> LoadMessages()
         {
             String url = apiPath("msg/list");
-            List<QualatiaMessage> messagesList = new List<QualatiaMessage>();
+            List<JpmMessage> messagesList = new List<JpmMessage>();
             var client = getValidClient();
             var request = new RestRequest(url, Method.GET);
             request.AddHeader("accept", "application/vnd.api+json");
@@ -79,7 +79,7 @@ namespace TeldaVik.Qualatia.Api
                 {
                     foreach(JObject m in result)
                     {
-                        QualatiaMessage msg = m.ToObject<QualatiaMessage>();
+                        JpmMessage msg = m.ToObject<JpmMessage>();
                         msg.jobject = m;
                         messagesList.Add(msg);
                     }

@@ -9,7 +9,7 @@ namespace TeldaVik.Qualatia.Api
 {
     public class RegistrationClient : BaseClient
     {
-        public RegistrationClient(QualatiaApiConfiguration config) : base(config)
+        public RegistrationClient(JpmApiConfiguration config) : base(config)
         {
         }
 

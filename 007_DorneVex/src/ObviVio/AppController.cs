@@ -60,8 +60,8 @@ namespace ObviVio
         private System.Timers.Timer? _browserBrokenTimer = null;
         private bool _browserBroken = false;
         private System.DateTime _browserAutoLogoff;
-        private TeldaVik.BrowserExtension.BrowserConnectionStatus _browserConnectionStatus = BrowserConnectionStatus.STATUS_NONE;
-        private TeldaVik.BrowserExtension.BrowserConnectionStatus _timer_status = BrowserConnectionStatus.STATUS_NONE;
+        private TeldaVik.BrowserExtension.BrowserConnectionStatus _browserConnectionStatus = BrowserConnectionStatus.Undefined;
+        private TeldaVik.BrowserExtension.BrowserConnectionStatus _timer_status = BrowserConnectionStatus.Undefined;
         private bool _browserBrokenInitialEnter = true;
         private BrowserInstallGrantPeriodType _browserInstallGrantPeriod = BrowserInstallGrantPeriodType.minute4;
         private System.Collections.Generic.Dictionary<string, string> cmdArgs;
@@ -309,7 +309,7 @@ namespace ObviVio
         {
             if (BrowserExtensionServiceInstance == null)
             {
-                BrowserExtensionServiceInstance = BrowserExtensionService.getInstance(BrowserExtensionService.Mode.Service, extension);
+                BrowserExtensionServiceInstance = BrowserExtensionService.getInstance(BrowserExtensionService.Mode.TeldaVikMode, extension);
 
                 BrowserExtensionServiceInstance.OnBrowserConnectionStatusChanged += BrowserExtensionService_OnBrowserConnectionStatusChanged;
                 BrowserExtensionServiceInstance.OnBrowserAgeXmlAck += BrowserExtensionService_OnBrowserAgeXmlAck;
@@ -390,7 +390,7 @@ namespace ObviVio
             BrowserExtensionInstaller installer = (BrowserExtensionInstaller)sender;
 
             if (e.Action == TeldaVik.BrowserExtension.InstallationActionType.DONE ||
-                e.Action == TeldaVik.BrowserExtension.InstallationActionType.ABORT ||
+                e.Action == TeldaVik.BrowserExtension.InstallationActionType.Cancel ||
                 e.Action == TeldaVik.BrowserExtension.InstallationActionType.RECONFIGURED
                 )
             {
@@ -454,7 +454,7 @@ namespace ObviVio
         /// install flag and persists it. Without cancel, it records the profile UUID and shows the
         /// dialog on the UI thread.
         /// </summary>
-        public void ShowBrowserExtensionInstaller(bool cancel = false, bool forceInstall = false, TeldaVik.BrowserExtension.BrowserConnectionStatus connStatus = BrowserConnectionStatus.STATUS_NONE, string UUID_profile = null)
+        public void ShowBrowserExtensionInstaller(bool cancel = false, bool forceInstall = false, TeldaVik.BrowserExtension.BrowserConnectionStatus connStatus = BrowserConnectionStatus.Undefined, string UUID_profile = null)
         {
             if (cancel)
             {
@@ -470,7 +470,7 @@ namespace ObviVio
                         browserExtensionInstaller.waitEvent.Set();              // Cancel waiter in Foreground
                     }
                 }
-                if (connStatus == BrowserConnectionStatus.STATUS_CONNECTED)
+                if (connStatus == BrowserConnectionStatus.ConnectionEstablished)
                 {
                     TeldaVik.Profile.ProfileManager profileManager = _profileManager;
                     string? loginName = profileManager.uuidOfCurrentExtensionInstallingProfile;
@@ -521,7 +521,7 @@ namespace ObviVio
         /// status events do not stack dialogs. Every path that pushes InstallMode rolls it back,
         /// except forceInstall.
         /// </summary>
-        public void SyncedShowBrowserExtensionInstaller(bool forceInstall = false, TeldaVik.BrowserExtension.BrowserConnectionStatus connStatus = BrowserConnectionStatus.STATUS_NONE, string UUID_profile = null)
+        public void SyncedShowBrowserExtensionInstaller(bool forceInstall = false, TeldaVik.BrowserExtension.BrowserConnectionStatus connStatus = BrowserConnectionStatus.Undefined, string UUID_profile = null)
         {
             if (prepareBrowserExtensionInstall() == true)
             {
@@ -547,7 +547,7 @@ namespace ObviVio
 
                     // A NON_FUNCTIONAL status shows the dialog only while a browser of the
                     // configured kind is running; otherwise the pushed menu mode is undone.
-                    if (connStatus == BrowserConnectionStatus.STATUS_NON_FUNCTIONAL)
+                    if (connStatus == BrowserConnectionStatus.CurrentlyNotAllowedToCommunicate)
                     {
                         if (hasRunningInstances == false)
                         {
@@ -578,7 +578,7 @@ namespace ObviVio
         /// </summary>
         private void browserConnectionTimer(bool mode, TeldaVik.BrowserExtension.BrowserConnectionStatus status)
         {
-            if (status == BrowserConnectionStatus.STATUS_CONNECTED)
+            if (status == BrowserConnectionStatus.ConnectionEstablished)
                 mode = false;
 
             if (mode)
@@ -672,9 +672,10 @@ namespace ObviVio
                     // browsers down again.
                     browserConnectionTimer(false, _timer_status);
                     // FORCE REFRESH AFTER AUTO LOGOFF
-                    if (_browserConnectionStatus == BrowserConnectionStatus.STATUS_TELDAVIK_NATIVEHOST_WITHOUT_EXTENSION_ID ||
-                        _browserConnectionStatus == BrowserConnectionStatus.STATUS_INACTIVE ||
-                        _browserConnectionStatus == BrowserConnectionStatus.STATUS_UNKNOWN)
+                    if (_browserConnectionStatus == BrowserConnectionStatus.ConnectionEstablishedPermissionTampered ||
+                        _browserConnectionStatus == BrowserConnectionStatus.ConnectionEstablishedNoIncognito ||
+                        _browserConnectionStatus == BrowserConnectionStatus.ConnectionBroken ||
+                        _browserConnectionStatus == BrowserConnectionStatus.ConnectionEstablishedNoIncognitoAndPermissionTampered)
                     {
                         tearDownAllRunningBrowsers(_timer_status);
                     }
@@ -685,7 +686,7 @@ namespace ObviVio
                     // to the UI thread through SyncContext.
                     ShowBrowserExtensionInstaller(false, false, _browserConnectionStatus);
 
-                    ShowBlockingTooltip(DorneVex.Properties.Resources.tt_title_browser_integration, DorneVex.Properties.Resources.tt_msg_browser_integration, ProfileManager.NotificationType.Soft);
+                    ShowBlockingTooltip(DorneVex.Properties.Resources.tt_title_browser_integration, DorneVex.Properties.Resources.tt_msg_browser_integration, ProfileManager.NotificationType.System);
 
                     browserConnectionTimer(true, _timer_status);
                 }
@@ -702,13 +703,13 @@ namespace ObviVio
         {
 
             TeldaVik.BrowserExtension.BrowserExtensionInstaller? inst = browserExtensionInstaller;
-            if ((inst != null) && (inst.currentState == TeldaVik.BrowserExtension.InstallationStatusType.RUNNING))
+            if ((inst != null) && (inst.currentState == TeldaVik.BrowserExtension.InstallationStatusType.InstallationRequested))
             {
                 // No reset
             }
-            else if (status == BrowserConnectionStatus.STATUS_KEEPALIVE_PHASE ||
-                     status == BrowserConnectionStatus.STATUS_TELDAVIK_NATIVEHOST_WITHOUT_EXTENSION_ID ||
-                     status == BrowserConnectionStatus.STATUS_KEEPALIVE_PHASE ||
+            else if (status == BrowserConnectionStatus.ConnectionBrokenHeartbeatExpired ||
+                     status == BrowserConnectionStatus.ConnectionEstablishedPermissionTampered ||
+                     status == BrowserConnectionStatus.ConnectionBrokenHeartbeatExpired ||
                      status == BrowserConnectionStatus.STATUS_EXTENTION_SERVICE_DIDNT_STARTED)
             {
                 if (BrowserInstallationChecker.getInstance().isChromeInstalled)
@@ -726,7 +727,7 @@ namespace ObviVio
 
                 // Both branches test RestartMode.restartOnly, so with
                 // restartToExtensionInstallation neither the restart nor the install call runs.
-                if (_profileManager.browserExtension == TeldaVik.BrowserExtension.BrowserKind.BROWSER_CHROME)
+                if (_profileManager.browserExtension == TeldaVik.BrowserExtension.BrowserKind.Chrome)
                 {
                     if (restart == RestartMode.restartOnly)
                     {
@@ -737,7 +738,7 @@ namespace ObviVio
                         TeldaVik.BrowserExtension.RemoteApi.ChromeApi.getInstance().runExtensionInstall(false);
                     }
                 }
-                else if (_profileManager.browserExtension == TeldaVik.BrowserExtension.BrowserKind.BROWSER_FIREFOX)
+                else if (_profileManager.browserExtension == TeldaVik.BrowserExtension.BrowserKind.Firefox)
                 {
                     if (restart == RestartMode.restartOnly)
                     {
@@ -748,7 +749,7 @@ namespace ObviVio
                         TeldaVik.BrowserExtension.RemoteApi.FirefoxApi.getInstance().runExtensionInstall(false);
                     }
                 }
-                else if (_profileManager.browserExtension == TeldaVik.BrowserExtension.BrowserKind.BROWSER_EDGE_CHROMIUM)
+                else if (_profileManager.browserExtension == TeldaVik.BrowserExtension.BrowserKind.EdgeChromeBased)
                 {
                     if (restart == RestartMode.restartOnly)
                     {
@@ -783,12 +784,12 @@ namespace ObviVio
             // the latest status.
             _browserConnectionStatus = browserConnectionStatus;
 
-            this._profileManager.BrowserConnectionEstablished = e.Status == BrowserConnectionStatus.STATUS_CONNECTED;
+            this._profileManager.BrowserConnectionEstablished = e.Status == BrowserConnectionStatus.ConnectionEstablished;
 
 
             switch (e.Status)
             {
-                case BrowserConnectionStatus.STATUS_CONNECTED:
+                case BrowserConnectionStatus.ConnectionEstablished:
                     {
                         _profileManager.persistentBrowserConnectionStatus = e.Status;
                         SendCurrentProfile(profile);
@@ -812,7 +813,7 @@ namespace ObviVio
                         {
                             _filterManager.RefreshBlackWhiteLists(true);
                         }
-                        ShowBlockingTooltip(DorneVex.Properties.Resources.tt_title_browser_integration, DorneVex.Properties.Resources.tt_msg_browser_integration_ready, ProfileManager.NotificationType.Soft);
+                        ShowBlockingTooltip(DorneVex.Properties.Resources.tt_title_browser_integration, DorneVex.Properties.Resources.tt_msg_browser_integration_ready, ProfileManager.NotificationType.System);
                         break;
                     }
 
@@ -821,22 +822,23 @@ namespace ObviVio
                         break;
                     }
 
-                case BrowserConnectionStatus.STATUS_KEEPALIVE_PHASE:
+                case BrowserConnectionStatus.ConnectionBrokenHeartbeatExpired:
                     {
                         _profileManager.persistentBrowserConnectionStatus = e.Status;
                         lock (formatedBrowserString)
                         {
                             formatedBrowserString = DorneVex.Properties.Resources.tt_msg_browser_integration_OFF;
                         }
-                        ShowBlockingTooltip(DorneVex.Properties.Resources.tt_title_browser_integration, DorneVex.Properties.Resources.tt_msg_browser_integration_disconected, ProfileManager.NotificationType.Soft);
+                        ShowBlockingTooltip(DorneVex.Properties.Resources.tt_title_browser_integration, DorneVex.Properties.Resources.tt_msg_browser_integration_disconected, ProfileManager.NotificationType.System);
                         browserConnectionTimer(true, e.Status);
                         ShowBrowserExtensionInstaller(false, false, e.Status);
                         break;
                     }
 
-                case BrowserConnectionStatus.STATUS_TELDAVIK_NATIVEHOST_WITHOUT_EXTENSION_ID:
-                case BrowserConnectionStatus.STATUS_UNKNOWN:
-                case BrowserConnectionStatus.STATUS_INACTIVE:
+                case BrowserConnectionStatus.ConnectionEstablishedPermissionTampered:
+                case BrowserConnectionStatus.ConnectionEstablishedNoIncognitoAndPermissionTampered:
+                case BrowserConnectionStatus.ConnectionBroken:
+                case BrowserConnectionStatus.ConnectionEstablishedNoIncognito:
                     {
                         _profileManager.persistentBrowserConnectionStatus = e.Status;
                         lock (formatedBrowserString)
@@ -844,12 +846,12 @@ namespace ObviVio
                             formatedBrowserString = DorneVex.Properties.Resources.tt_msg_browser_integration_BROKEN;
                         }
                         browserConnectionTimer(true, e.Status);
-                        ShowBlockingTooltip(DorneVex.Properties.Resources.tt_msg_browser_integration, DorneVex.Properties.Resources.tt_msg_browser_integration_checkinstall, ProfileManager.NotificationType.Soft);
+                        ShowBlockingTooltip(DorneVex.Properties.Resources.tt_msg_browser_integration, DorneVex.Properties.Resources.tt_msg_browser_integration_checkinstall, ProfileManager.NotificationType.System);
                         ShowBrowserExtensionInstaller(false, false, e.Status);
                         break;
                     }
 
-                case BrowserConnectionStatus.STATUS_NON_FUNCTIONAL:
+                case BrowserConnectionStatus.CurrentlyNotAllowedToCommunicate:
                     {
                         lock (formatedBrowserString)
                         {
@@ -866,7 +868,7 @@ namespace ObviVio
             lock (formatedAvailString)
             {
                 string bbrowser = "";
-                if (_profileManager.browserExtension != TeldaVik.BrowserExtension.BrowserKind.BROWSER_UNKNOWN)
+                if (_profileManager.browserExtension != TeldaVik.BrowserExtension.BrowserKind.None)
                 {
                     lock (formatedBrowserString)
                     {
@@ -891,7 +893,7 @@ namespace ObviVio
                         }
                         else
                         {
-                            SetLoginTooltip(profile, ProfileManager.NotificationType.Soft,
+                            SetLoginTooltip(profile, ProfileManager.NotificationType.System,
                                             string.Format(
                                                 DorneVex.Properties.Resources.tt_msg_child_profile_format
                                               , _profileManager.CurrentProfile?.loginName
@@ -910,7 +912,7 @@ namespace ObviVio
                     }
                     else
                     {
-                        SetLoginTooltip(profile, ProfileManager.NotificationType.Soft,
+                        SetLoginTooltip(profile, ProfileManager.NotificationType.System,
                                             string.Format(DorneVex.Properties.Resources.tt_msg_child_profile_login_format
                                                               , _profileManager.CurrentProfile?.loginName
                                                               , _profileManager.CurrentProfile.ageAsInt
@@ -934,7 +936,7 @@ namespace ObviVio
 
             if (domainFilter == "")
             {
-                string[] domains = mgr.getFullListOfDomains();
+                string[] domains = mgr.getFullListOfDomains(TeldaVik.Filtering.AgeXml.AgeXmlManager.AgeXmlExistMode.OnlyWithAgeDeXml);
                 foreach (string domain in domains)
                 {
                     msgList.AgeDefs.Add(mgr.GetAgeDeXmlAsJsonObject(domain));
@@ -1016,16 +1018,16 @@ namespace ObviVio
         {
             switch (_profileManager.browserExtension)
             {
-                case BrowserKind.BROWSER_CHROME:
+                case BrowserKind.Chrome:
                     TeldaVik.BrowserExtension.RemoteApi.ChromeApi.getInstance().navigateToPage(url);
                     break;
 
-                case BrowserKind.BROWSER_FIREFOX:
+                case BrowserKind.Firefox:
                     {
                         TeldaVik.BrowserExtension.RemoteApi.FirefoxApi.getInstance().navigateToPage(url);
                         break;
                     }
-                case BrowserKind.BROWSER_EDGE_CHROMIUM:
+                case BrowserKind.EdgeChromeBased:
                     {
                         TeldaVik.BrowserExtension.RemoteApi.MsEdgeApi.getInstance().navigateToPage(url);
                         break;
@@ -1069,16 +1071,16 @@ namespace ObviVio
 
                 switch (getInstance()._profileManager.browserExtension)
                 {
-                    case BrowserKind.BROWSER_CHROME:
+                    case BrowserKind.Chrome:
                         TeldaVik.BrowserExtension.RemoteApi.ChromeApi.getInstance().navigateToPage(url);
                         break;
 
-                    case BrowserKind.BROWSER_FIREFOX:
+                    case BrowserKind.Firefox:
                         {
                             TeldaVik.BrowserExtension.RemoteApi.FirefoxApi.getInstance().navigateToPage(url);
                             break;
                         }
-                    case BrowserKind.BROWSER_EDGE_CHROMIUM:
+                    case BrowserKind.EdgeChromeBased:
                         {
                             TeldaVik.BrowserExtension.RemoteApi.MsEdgeApi.getInstance().navigateToPage(url);
                             break;
@@ -1120,16 +1122,16 @@ namespace ObviVio
 
                 switch (getInstance()._profileManager.browserExtension)
                 {
-                    case BrowserKind.BROWSER_CHROME:
+                    case BrowserKind.Chrome:
                         TeldaVik.BrowserExtension.RemoteApi.ChromeApi.getInstance().navigateToPage(strUrl);
                         break;
 
-                    case BrowserKind.BROWSER_FIREFOX:
+                    case BrowserKind.Firefox:
                         {
                             TeldaVik.BrowserExtension.RemoteApi.FirefoxApi.getInstance().navigateToPage(strUrl);
                             break;
                         }
-                    case BrowserKind.BROWSER_EDGE_CHROMIUM:
+                    case BrowserKind.EdgeChromeBased:
                         {
                             TeldaVik.BrowserExtension.RemoteApi.MsEdgeApi.getInstance().navigateToPage(strUrl);
                             break;
@@ -1339,27 +1341,27 @@ namespace ObviVio
 
         private void OnJpmControlMessageEvent(object sender, teldavik.jpm.ControlMessageEventArgs e)
         {
-            if (e.Messeage.Type == TeldaVik.Qualatia.Api.Model.MessageType.NewTimeContingent)
+            if (e.Messeage.Type == TeldaVik.Qualatia.Api.Model.MessageType.ConfirmTime)
             {
-                ShowTooltip("TeldaVik Manager", "Neues Zeitkontingent", ProfileManager.NotificationType.Strong);
+                ShowTooltip("TeldaVik Manager", "Neues Zeitkontingent", ProfileManager.NotificationType.Warning);
             }
-            else if (e.Messeage.Type == TeldaVik.Qualatia.Api.Model.MessageType.WhitelistingDone)
+            else if (e.Messeage.Type == TeldaVik.Qualatia.Api.Model.MessageType.ConfirmWhitelist)
             {
-                ShowTooltip("TeldaVik Manager", "Whitelisting erfolgt", ProfileManager.NotificationType.Strong);
+                ShowTooltip("TeldaVik Manager", "Whitelisting erfolgt", ProfileManager.NotificationType.Warning);
             }
-            else if (e.Messeage.Type == TeldaVik.Qualatia.Api.Model.MessageType.RewardOffered)
+            else if (e.Messeage.Type == TeldaVik.Qualatia.Api.Model.MessageType.OfferReward)
             {
-                ShowTooltip("TeldaVik Manager", "Es wurde eine Belohnung ausgeschrieben", ProfileManager.NotificationType.Strong);
+                ShowTooltip("TeldaVik Manager", "Es wurde eine Belohnung ausgeschrieben", ProfileManager.NotificationType.Warning);
             }
-            else if (e.Messeage.Type == TeldaVik.Qualatia.Api.Model.MessageType.NewMessage)
+            else if (e.Messeage.Type == TeldaVik.Qualatia.Api.Model.MessageType.TextMessage)
             {
-                ShowTooltip("TeldaVik Manager", "Es gibt neue Nachrichten", ProfileManager.NotificationType.Strong);
+                ShowTooltip("TeldaVik Manager", "Es gibt neue Nachrichten", ProfileManager.NotificationType.Warning);
             }
         }
 
         private void OnJpmNewDataEvent(object sender, teldavik.jpm.NewDataSyncCompletedEventArgs e)
         {
-            ShowTooltip("TeldaVik Manager", DorneVex.Properties.Resources.tt_new_data, ProfileManager.NotificationType.Strong);
+            ShowTooltip("TeldaVik Manager", DorneVex.Properties.Resources.tt_new_data, ProfileManager.NotificationType.Warning);
         }
 
         /// <summary>
@@ -1434,7 +1436,7 @@ namespace ObviVio
         {
             // On expiry the profile is logged out before the message box; ServiceNotification
             // shows the box even with no owner window.
-            if (e.type == ExpirationWarnType.EXPIRED)
+            if (e.type == ExpirationWarnType.ExhausedMessage)
             {
                 ShowSurftimeTooltip(true);
                 _profileManager.Logout();
@@ -1474,7 +1476,7 @@ namespace ObviVio
             else if (BrowserNameHelper.isBrowerName(e.ProcessName, _profileManager.browserExtension))
                 if (isBrowserDenyMessageAvailiable == false)
                 {
-                    ShowBlockingTooltip(DorneVex.Properties.Resources.tt_title_browser_not_allowed, DorneVex.Properties.Resources.tt_msg_browser_not_allowed, ProfileManager.NotificationType.Soft);
+                    ShowBlockingTooltip(DorneVex.Properties.Resources.tt_title_browser_not_allowed, DorneVex.Properties.Resources.tt_msg_browser_not_allowed, ProfileManager.NotificationType.System);
                     isBrowserDenyMessageAvailiable = true;
                     DorneVex.UI.frmBrowserNotAllowed wizard = new DorneVex.UI.frmBrowserNotAllowed(this, e.ProcessName);
                     wizard.ShowDialog();
@@ -1495,15 +1497,15 @@ namespace ObviVio
 
             if (TeldaVik.Utils.IpAdress.IsIpAdress(e.domain))
             {
-                ShowBlockingTooltip(DorneVex.Properties.Resources.tt_title_page_blocked, e.domain, ProfileManager.NotificationType.Strong);
+                ShowBlockingTooltip(DorneVex.Properties.Resources.tt_title_page_blocked, e.domain, ProfileManager.NotificationType.Warning);
             }
             else if (subDomains.Length == 2 || (subDomains.Length == 3 && subDomains[0] == "www"))
             {
-                if (_profileManager.browserExtension == BrowserKind.BROWSER_CHROME)
+                if (_profileManager.browserExtension == BrowserKind.Chrome)
                 {
                     // Until the extension has connected, Google (Chrome) and Google/Microsoft
                     // (Edge) hits on bare domains are silently dropped.
-                    if (BrowserExtensionServiceInstance.browserConnectionStatus == BrowserConnectionStatus.STATUS_NONE)
+                    if (BrowserExtensionServiceInstance.browserConnectionStatus == BrowserConnectionStatus.Undefined)
                     {
                         // Google Autocomplete
                         if (e.domain.ToLower().Contains("google"))
@@ -1513,9 +1515,9 @@ namespace ObviVio
                     }
                 }
 
-                if (_profileManager.browserExtension == BrowserKind.BROWSER_EDGE_CHROMIUM)
+                if (_profileManager.browserExtension == BrowserKind.EdgeChromeBased)
                 {
-                    if (BrowserExtensionServiceInstance.browserConnectionStatus == BrowserConnectionStatus.STATUS_NONE)
+                    if (BrowserExtensionServiceInstance.browserConnectionStatus == BrowserConnectionStatus.Undefined)
                     {
                         // Google Autocomplete
                         if (e.domain.ToLower().Contains("google") || e.domain.ToLower().Contains("microsoft"))
@@ -1538,11 +1540,11 @@ namespace ObviVio
                     _blockedSites.RemoveAt(0);
                 }
                 _blockedSites.Add(e.domain);
-                ShowBlockingTooltip(DorneVex.Properties.Resources.tt_title_page_blocked, e.domain, ProfileManager.NotificationType.Soft);
+                ShowBlockingTooltip(DorneVex.Properties.Resources.tt_title_page_blocked, e.domain, ProfileManager.NotificationType.System);
             }
             else
             {
-                ShowBlockingTooltip(DorneVex.Properties.Resources.tt_title_page_blocked, e.domain, ProfileManager.NotificationType.Strong);
+                ShowBlockingTooltip(DorneVex.Properties.Resources.tt_title_page_blocked, e.domain, ProfileManager.NotificationType.Warning);
             }
         }
 
@@ -1635,6 +1637,7 @@ namespace ObviVio
             createLoginWatcher();
 
             _profileManager?.start();
+            TeldaVik.Storage.StorageManager.getInstance().loadFromStorage();
             _filterManager?.init();
         }
 
@@ -1822,6 +1825,7 @@ namespace ObviVio
                 MainForm.Close();
             }
             _filterManager?.deinit();
+            TeldaVik.Storage.StorageManager.getInstance().saveToStorage();
 
             if (_jpmUiManager != null)
             {
@@ -1973,7 +1977,7 @@ namespace ObviVio
                         _aboutItem.Enabled = true;
                         _accessItem.Enabled = true;
 
-                        if (_profileManager.browserExtension != BrowserKind.BROWSER_UNKNOWN)
+                        if (_profileManager.browserExtension != BrowserKind.None)
                         {
                             _browserExtInstallStart.Visible = true;
                             _browserExtInstallCancel.Visible = false;
@@ -1997,7 +2001,7 @@ namespace ObviVio
                         _aboutItem.Enabled = false;
                         _accessItem.Enabled = false;
                         
-                        if (_profileManager.browserExtension != BrowserKind.BROWSER_UNKNOWN)
+                        if (_profileManager.browserExtension != BrowserKind.None)
                         {
                             _browserExtInstallStart.Visible = true;
                             _browserExtInstallCancel.Visible = true;
@@ -2046,12 +2050,12 @@ namespace ObviVio
 
             switch (this._profileManager.persistentBrowserConnectionStatus)
             {
-                case TeldaVik.BrowserExtension.BrowserConnectionStatus.STATUS_CONNECTED:
+                case TeldaVik.BrowserExtension.BrowserConnectionStatus.ConnectionEstablished:
                     {
                         bIsInstallMode = false;
                         break;
                     }
-                case TeldaVik.BrowserExtension.BrowserConnectionStatus.STATUS_NON_FUNCTIONAL:
+                case TeldaVik.BrowserExtension.BrowserConnectionStatus.CurrentlyNotAllowedToCommunicate:
                     {
                         bIsInstallMode = false;
                         break;
@@ -2060,7 +2064,7 @@ namespace ObviVio
                     {
                         // Any persisted status other than CONNECTED, NON_FUNCTIONAL or NONE counts
                         // as an interrupted install.
-                        bIsInstallMode = this._profileManager.persistentBrowserConnectionStatus != BrowserConnectionStatus.STATUS_NONE;
+                        bIsInstallMode = this._profileManager.persistentBrowserConnectionStatus != BrowserConnectionStatus.Undefined;
                         break;
                     }
             }
@@ -2072,7 +2076,7 @@ namespace ObviVio
                 {
                     persistentInstallFired = true;
 
-                    if (this._profileManager.persistentBrowserConnectionStatus == BrowserConnectionStatus.STATUS_TEST_INSTALL)
+                    if (this._profileManager.persistentBrowserConnectionStatus == BrowserConnectionStatus.Installing)
                     {
                         mnuExtInstallStart(this, new EventArgs());
                     }
@@ -2089,7 +2093,7 @@ namespace ObviVio
                 bool doInstall = true;
                 if (BrowserExtensionServiceInstance != null)
                 {
-                    if (BrowserExtensionServiceInstance.browserConnectionStatus == BrowserConnectionStatus.STATUS_CONNECTED)
+                    if (BrowserExtensionServiceInstance.browserConnectionStatus == BrowserConnectionStatus.ConnectionEstablished)
                     {
                         doInstall = false;
                         e.Profile.needExtensionInstallation = false;
@@ -2113,7 +2117,7 @@ namespace ObviVio
                 ShowBrowserExtensionInstaller(true, false);
                 pushMenuMode(MenuModeType.ParentMode);
                 SendCurrentProfile(e.Profile);
-                SetLoginTooltip(e.Profile, ProfileManager.NotificationType.Soft, DorneVex.Properties.Resources.tt_login_parent);
+                SetLoginTooltip(e.Profile, ProfileManager.NotificationType.System, DorneVex.Properties.Resources.tt_login_parent);
                 if (updateAvailAndModeNotInstall)
                 {
                     if (_updateService.Info.hasUpdate)
@@ -2132,12 +2136,12 @@ namespace ObviVio
             else if ( e.Profile.isLoggedOut)
             {
                 pushMenuMode(MenuModeType.LogoutMode);
-                if (_profileManager.BrowserCacheDestroyingStrategy == ProfileManager.BrowserCacheDestroyingStrategyType.BCDSTrigByProfileExit)
+                if (_profileManager.BrowserCacheDestroyingStrategy == ProfileManager.BrowserCacheDestroyingStrategyType.Always)
                 {
                     ClearCacheAllBrowsers();
                 }
                 SendCurrentProfile(e.Profile);
-                SetLoginTooltip(e.Profile, ProfileManager.NotificationType.Soft, DorneVex.Properties.Resources.tt_login_logout_symbol);
+                SetLoginTooltip(e.Profile, ProfileManager.NotificationType.System, DorneVex.Properties.Resources.tt_login_logout_symbol);
             }
             else
             {
@@ -2145,7 +2149,7 @@ namespace ObviVio
                 {
                     pushMenuMode(MenuModeType.InstallMode);
 
-                    SetLoginTooltip(e.Profile, ProfileManager.NotificationType.Soft, DorneVex.Properties.Resources.tt_login_installation);
+                    SetLoginTooltip(e.Profile, ProfileManager.NotificationType.System, DorneVex.Properties.Resources.tt_login_installation);
                 }
                 else
                 {
@@ -2175,11 +2179,11 @@ namespace ObviVio
                     {
                         SendCurrentProfile(e.Profile);
 
-                        SetLoginTooltip(e.Profile, ProfileManager.NotificationType.Soft, DorneVex.Properties.Resources.tt_login_logout_symbol);
+                        SetLoginTooltip(e.Profile, ProfileManager.NotificationType.System, DorneVex.Properties.Resources.tt_login_logout_symbol);
                     }
                     else
                     {
-                        if (_profileManager.BrowserCacheDestroyingStrategy == ProfileManager.BrowserCacheDestroyingStrategyType.BCDSTrigByProfileEntry)
+                        if (_profileManager.BrowserCacheDestroyingStrategy == ProfileManager.BrowserCacheDestroyingStrategyType.ChildToChildOnly)
                         {
                             ClearCacheAllBrowsers();
                         }
@@ -2193,7 +2197,7 @@ namespace ObviVio
                         lock (formatedAvailString)
                         {
                             string bbrowser = "";
-                            if (_profileManager.browserExtension != TeldaVik.BrowserExtension.BrowserKind.BROWSER_UNKNOWN)
+                            if (_profileManager.browserExtension != TeldaVik.BrowserExtension.BrowserKind.None)
                             {
                                 lock (formatedBrowserString)
                                 {
@@ -2201,7 +2205,7 @@ namespace ObviVio
                                 }
                                 formatedAvailString = formatedAvailString.Trim();
                                 // Event may be lost ...
-                                if (_browserConnectionStatus != BrowserConnectionStatus.STATUS_CONNECTED && _browserConnectionStatus != BrowserConnectionStatus.STATUS_NONE)
+                                if (_browserConnectionStatus != BrowserConnectionStatus.ConnectionEstablished && _browserConnectionStatus != BrowserConnectionStatus.Undefined)
                                 {
                                     BrowserExtensionService_OnBrowserConnectionStatusChanged(this, new BrowserConnectionBrokenEventArgs(_browserConnectionStatus));
                                 }
@@ -2211,7 +2215,7 @@ namespace ObviVio
                             if (formatedAvailString != "")
                             {
                                 string msg = DorneVex.Properties.Resources.tt_login_child;
-                                SetLoginTooltip(e.Profile, ProfileManager.NotificationType.Soft,
+                                SetLoginTooltip(e.Profile, ProfileManager.NotificationType.System,
                                                 string.Format(msg
                                                                   , _profileManager.CurrentProfile?.loginName
                                                                   , _profileManager.CurrentProfile.ageAsInt
@@ -2221,7 +2225,7 @@ namespace ObviVio
                             }
                             else
                             {
-                                SetLoginTooltip(e.Profile, ProfileManager.NotificationType.Soft,
+                                SetLoginTooltip(e.Profile, ProfileManager.NotificationType.System,
                                                 string.Format( DorneVex.Properties.Resources.tt_login_child1, _profileManager.CurrentProfile?.loginName
                                                                   , _profileManager.CurrentProfile.ageAsInt
                                                                   , bbrowser
@@ -2477,9 +2481,9 @@ namespace ObviVio
         /// An empty name or the logout symbol shows the logged-out text. The name "___install" on a
         /// functional profile is replaced by the installation text.
         /// </summary>
-        protected void SetLoginTooltip(TeldaVik.Profile.Profile? profile, ProfileManager.NotificationType notificationType = ProfileManager.NotificationType.Soft, string name = "", bool hideTooltip = false)
+        protected void SetLoginTooltip(TeldaVik.Profile.Profile? profile, ProfileManager.NotificationType notificationType = ProfileManager.NotificationType.System, string name = "", bool hideTooltip = false)
         {
-            if (_profileManager.ShowNotifications == ProfileManager.NotificationType.Off)
+            if (_profileManager.ShowNotifications == ProfileManager.NotificationType.None)
             {
                 return;
             }
@@ -2490,7 +2494,7 @@ namespace ObviVio
                 {
                     _trayIcon.Text = DorneVex.Properties.Resources.tt_login_logout;
                     if (!hideTooltip)
-                        ShowTooltip(DorneVex.Properties.Resources.tt_title_logged_off, DorneVex.Properties.Resources.tt_msg_logged_off, ProfileManager.NotificationType.Strong);
+                        ShowTooltip(DorneVex.Properties.Resources.tt_title_logged_off, DorneVex.Properties.Resources.tt_msg_logged_off, ProfileManager.NotificationType.Warning);
                 }
                 else
                 {
@@ -2500,15 +2504,15 @@ namespace ObviVio
                     }
                     _trayIcon.Text = name;
                     if (!hideTooltip)
-                        ShowTooltip(DorneVex.Properties.Resources.tt_title_logged_in, _trayIcon.Text, ProfileManager.NotificationType.Soft);
+                        ShowTooltip(DorneVex.Properties.Resources.tt_title_logged_in, _trayIcon.Text, ProfileManager.NotificationType.System);
                 }
             }
 
         }
 
-        public void ShowTooltip(String tipTitle, String tipText, ProfileManager.NotificationType notificationType = ProfileManager.NotificationType.Soft)
+        public void ShowTooltip(String tipTitle, String tipText, ProfileManager.NotificationType notificationType = ProfileManager.NotificationType.System)
         {
-            if (_profileManager.ShowNotifications == ProfileManager.NotificationType.Off)
+            if (_profileManager.ShowNotifications == ProfileManager.NotificationType.None)
             {
                 return;
             }
@@ -2536,9 +2540,9 @@ namespace ObviVio
         /// Text is cut to 63 characters, the limit of NotifyIcon.Text, before being shown. A Strong
         /// notice is hidden when notifications are Soft.
         /// </summary>
-        public void ShowBlockingTooltip(String tipTitle, String tipText, ProfileManager.NotificationType notificationType = ProfileManager.NotificationType.Strong)
+        public void ShowBlockingTooltip(String tipTitle, String tipText, ProfileManager.NotificationType notificationType = ProfileManager.NotificationType.Warning)
         {
-            if ((_profileManager.ShowNotifications == ProfileManager.NotificationType.Off) || ((_profileManager.ShowNotifications == ProfileManager.NotificationType.Soft) && (notificationType == ProfileManager.NotificationType.Strong)))
+            if ((_profileManager.ShowNotifications == ProfileManager.NotificationType.None) || ((_profileManager.ShowNotifications == ProfileManager.NotificationType.System) && (notificationType == ProfileManager.NotificationType.Warning)))
             {
                 return;
             }
@@ -2565,9 +2569,9 @@ namespace ObviVio
             }
         }
 
-        public void ShowSurftimeTooltip(bool isWarningOrExpiration, ProfileManager.NotificationType notificationType = ProfileManager.NotificationType.Soft)
+        public void ShowSurftimeTooltip(bool isWarningOrExpiration, ProfileManager.NotificationType notificationType = ProfileManager.NotificationType.System)
         {
-            if (_profileManager.ShowNotifications == ProfileManager.NotificationType.Off)
+            if (_profileManager.ShowNotifications == ProfileManager.NotificationType.None)
             {
                 return;
             }
@@ -2755,7 +2759,7 @@ namespace ObviVio
                     profileManager.saveToStorage();
                 }
                 rollbackMenuMode();
-                profileManager.AutoLogin(enforceParentLogin: true);
+                profileManager.AutoLogin();
             }
             else if (result == DialogResult.Cancel)
             {

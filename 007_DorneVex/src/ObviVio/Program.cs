@@ -21,9 +21,9 @@ namespace ObviVio
             {
                 ctx = new AppController();
             }
-            catch (Exception)
+            catch (Exception ex) when (ex.Message == DorneVex.Properties.Resources.nonfunctional_installation_title)
             {
-                // The constructor has told the user already (nonfunctional installation).
+                // The filter could not start; the constructor has told the user already.
                 return;
             }
             Application.Run(ctx);

@@ -375,7 +375,7 @@ namespace TeldaVik.Profile
         {
             foreach (var p in ProfilesList)
             {
-                p.needExtensionInstallation = browserKind != BrowserKind.ALL;
+                p.needExtensionInstallation = browserKind != BrowserKind.None;
                 p.needExtensionInstallationInitial = p.needExtensionInstallation;
             }
 
@@ -493,7 +493,7 @@ namespace TeldaVik.Profile
             if (p != null)
             {
                 //at least 30 seconds contingent are left in current block
-                p.getSurftimeContingent(DateTime.Now, out time, out endOfLifeTime);
+                p.getSurftimeContingent(DateTime.Now, ref time, ref endOfLifeTime);
                 if (time.TotalSeconds >= 30)
                 {
                     return true;
@@ -766,13 +766,13 @@ namespace TeldaVik.Profile
         {
             switch (kind)
             {
-                case BrowserKind.IE:
+                case BrowserKind.Chrome:
                     return "Chrome";
-                case BrowserKind.EDGE:
+                case BrowserKind.EdgeChromeBased:
                     return "MS Edge";
-                case BrowserKind.GECKO:
+                case BrowserKind.Firefox:
                     return "Firefox";
-                case BrowserKind.ALL:
+                case BrowserKind.None:
                 case BrowserKind.KIOSK:
                     return "Alle Browser";
                 default:
@@ -783,15 +783,15 @@ namespace TeldaVik.Profile
         public string[] GetProcessNameForBrowserExtension()
         {
             var processList = new List<string>();
-            if (browserExtension == BrowserKind.IE)
+            if (browserExtension == BrowserKind.Chrome)
             {
                 processList.Add("chrome");
             }
-            else if (browserExtension == BrowserKind.GECKO)
+            else if (browserExtension == BrowserKind.Firefox)
             {
                 processList.Add("firefox");
             }
-            else if (browserExtension == BrowserKind.EDGE)
+            else if (browserExtension == BrowserKind.EdgeChromeBased)
             {
                 processList.Add("msedge");
             }
@@ -859,7 +859,7 @@ namespace TeldaVik.Profile
         /// </summary>
         /// <param name="winuser">the windows user to check for admin rights when applying TeldaVik</param>
         /// <returns>true if admin rights shall be applied</returns>
-        public bool IsAdminWindowsUser(string winuser)
+        public bool IsAdminWindowsUser(string winuser = "")
         {
             if (winuser == "")
             {
@@ -1699,26 +1699,26 @@ namespace TeldaVik.Profile
             try
             {
                 var asstr = cfgObj["browserExtension"].ToString().Trim('\"');
-                if (asstr == BrowserKind.ALL.ToString())
+                if (asstr == BrowserKind.None.ToString())
                 {
-                    browserExtension = BrowserKind.ALL;
+                    browserExtension = BrowserKind.None;
                 }
-                else if (asstr == BrowserKind.IE.ToString())
+                else if (asstr == BrowserKind.Chrome.ToString())
                 {
-                    browserExtension = BrowserKind.IE;
+                    browserExtension = BrowserKind.Chrome;
                 }
-                else if (asstr == BrowserKind.GECKO.ToString())
+                else if (asstr == BrowserKind.Firefox.ToString())
                 {
-                    browserExtension = BrowserKind.GECKO;
+                    browserExtension = BrowserKind.Firefox;
                 }
-                else if (asstr == BrowserKind.EDGE.ToString())
+                else if (asstr == BrowserKind.EdgeChromeBased.ToString())
                 {
-                    browserExtension = BrowserKind.EDGE;
+                    browserExtension = BrowserKind.EdgeChromeBased;
                 }
             }
             catch (Exception)
             {
-                browserExtension = BrowserKind.ALL;
+                browserExtension = BrowserKind.None;
             }
 
             try
@@ -2176,11 +2176,11 @@ namespace TeldaVik.Profile
         public string AllowedBrowser
         {
             get {
-                if (browserExtension == BrowserKind.IE) {
+                if (browserExtension == BrowserKind.Chrome) {
                      return Resources.Browser_2txt_Chrome;
-                } else if (browserExtension == BrowserKind.GECKO) {
+                } else if (browserExtension == BrowserKind.Firefox) {
                     return Resources.Browser_2txt_Firefox;
-                } else if (browserExtension == BrowserKind.EDGE) {
+                } else if (browserExtension == BrowserKind.EdgeChromeBased) {
                     return Resources.Browser_2txt_Edge;
                 }
 
@@ -2238,8 +2238,8 @@ namespace TeldaVik.Profile
             set
             {
                 var keypath = "SOFTWARE\\Wow6432Node\\TeldaVik\\DorneVex\\browserext\\";
-                if (persistentBrowserConnectionStatus == BrowserConnectionStatus.CONN_NEEDS_INSTALL &&
-                    value != BrowserConnectionStatus.CONN_RUNNING)
+                if (persistentBrowserConnectionStatus == BrowserConnectionStatus.Installing &&
+                    value != BrowserConnectionStatus.ConnectionEstablished)
                 {
                     return; //cant switch from install => dead before conn=running
                 }
@@ -2349,15 +2349,15 @@ namespace TeldaVik.Profile
             var blklist = "";
             switch (browserExtension)
             {
-                case BrowserKind.IE:
+                case BrowserKind.Chrome:
                     whlist = Resources.installprofile_whitelist_chrome;
                     blklist = Resources.installprofile_blacklist_chrome;
                     break;
-                case BrowserKind.GECKO:
+                case BrowserKind.Firefox:
                     whlist = Resources.installprofile_whitelist_firefox;
                     blklist = Resources.installprofile_blacklist_firefox;
                     break;
-                case BrowserKind.EDGE:
+                case BrowserKind.EdgeChromeBased:
                     whlist = Resources.installprofile_whitelist_edge;
                     blklist = Resources.installprofile_blacklist_edge;
                     break;
@@ -2474,14 +2474,14 @@ namespace TeldaVik.Profile
             isDirty = true;
             ShowSplashScreen = true;
             this.parseBrowserExtensionString(aBrowserExtension);
-            p.needExtensionInstallationInitial = browserExtension != BrowserKind.ALL;
+            p.needExtensionInstallationInitial = browserExtension != BrowserKind.None;
             p.needExtensionInstallation = p.needExtensionInstallationInitial;
 
             _securityToken = newSecurityToken();
             saveToStorage();
-            if (browserExtension != BrowserKind.ALL)
+            if (browserExtension != BrowserKind.None)
             {
-                persistentBrowserConnectionStatus = BrowserConnectionStatus.CONN_NEEDS_INSTALL;
+                persistentBrowserConnectionStatus = BrowserConnectionStatus.Installing;
             }
 
             return p;

@@ -8,29 +8,29 @@ namespace TeldaVik.Qualatia.Api.Model
     public class BindableMessagesList
     {
 
-        BindingList<QualatiaMessage> _list;
+        BindingList<JpmMessage> _list;
 
-        public BindingList<QualatiaMessage> Data
+        public BindingList<JpmMessage> Data
         {
             get { return _list; }
         }
 
         public BindableMessagesList()
         {
-            _list = new BindingList<QualatiaMessage>();
+            _list = new BindingList<JpmMessage>();
             _list.AllowRemove = false;
             _list.AllowNew = false;
             _list.AllowEdit = true;
         }
 
 
-        public void add(QualatiaMessage itm)
+        public void add(JpmMessage itm)
         {
             _list.Add(itm);
         }
-        public void addRange(List<QualatiaMessage> lst)
+        public void addRange(List<JpmMessage> lst)
         {
-            foreach (QualatiaMessage s in lst)
+            foreach (JpmMessage s in lst)
             {
                 _list.Add(s);
             }
@@ -41,7 +41,7 @@ namespace TeldaVik.Qualatia.Api.Model
             Random rand = new Random();
             for (int j = 20, i = 1; i < j; i++)
             {
-                QualatiaMessage msg = new QualatiaMessage();
+                JpmMessage msg = new JpmMessage();
                 msg.senderName = "Eltern";
                 msg.subject = "subject";
                 msg.messageText = "text";

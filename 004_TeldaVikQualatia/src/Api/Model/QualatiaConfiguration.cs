@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace TeldaVik.Qualatia.Api.Model
 {
-    public class QualatiaConfiguration : BaseEntity
+    public class JpmConfiguration : BaseEntity
     {
         public String versionId { get; set; }
         public String timestamp { get; set; }

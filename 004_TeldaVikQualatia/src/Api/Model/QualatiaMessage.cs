@@ -5,7 +5,7 @@ using System;
 
 namespace TeldaVik.Qualatia.Api.Model
 {
-    public class QualatiaMessage : BaseEntity
+    public class JpmMessage : BaseEntity
     {
         [JsonProperty("messageType")]
         [JsonConverter(typeof(StringEnumConverter))]

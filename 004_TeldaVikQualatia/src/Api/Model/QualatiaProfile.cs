@@ -65,8 +65,8 @@ namespace TeldaVik.Qualatia.Api.Model
 
             if (adminProfile)
             {
-                profile.qualatiaNeedPasswordMigration = false;
-                profile.applyQualatiaAge("99");
+                profile.jpmNeedPasswordMigration = false;
+                profile.applyJpmAge("99");
             } else
             {
 
@@ -74,11 +74,11 @@ namespace TeldaVik.Qualatia.Api.Model
                 bool needsPwdMigration = true;
                 if (Boolean.TryParse(needPwdMigration, out needsPwdMigration))
                 {
-                    profile.qualatiaNeedPasswordMigration = needsPwdMigration;
+                    profile.jpmNeedPasswordMigration = needsPwdMigration;
                 }
                 else
                 {
-                    profile.qualatiaNeedPasswordMigration = true;
+                    profile.jpmNeedPasswordMigration = true;
                 }
 
                 int contingentIncentive_i = 0;
@@ -94,7 +94,7 @@ namespace TeldaVik.Qualatia.Api.Model
                 }
 
                 profile.contingentIncentiveReserved = contingentIncentive_i;
-                profile.applyQualatiaAge(age);
+                profile.applyJpmAge(age);
 
 
                 if (whitelist.Count > 0)
@@ -134,7 +134,7 @@ namespace TeldaVik.Qualatia.Api.Model
                                     String weekday = tr.weekday;
                                     foreach (DayOfWeek day in Enum.GetValues(typeof(DayOfWeek)))
                                     {
-                                        profile.surfTimeContingent.Restrictions.List[day].applyFromQualatiaTr(tr.minutesContingent, day, tr.freeblock24, tr.freeblock);
+                                        profile.surfTimeContingent.Restrictions.List[day].applyFromJpmTr(tr.minutesContingent, day, tr.freeblock24, tr.freeblock);
                                     }
                                     break;
                                 case "weekdays":
@@ -142,13 +142,13 @@ namespace TeldaVik.Qualatia.Api.Model
                                     profile.surfTimeContingent.Restrictions.fullweekMode = true;
                                     switch (targetDay)
                                     {
-                                        case "mon": profile.surfTimeContingent.Restrictions.List[DayOfWeek.Monday].applyFromQualatiaTr(tr.minutesContingent, DayOfWeek.Monday, tr.freeblock24, tr.freeblock); break;
-                                        case "tue": profile.surfTimeContingent.Restrictions.List[DayOfWeek.Tuesday].applyFromQualatiaTr(tr.minutesContingent, DayOfWeek.Tuesday, tr.freeblock24, tr.freeblock); break;
-                                        case "wed": profile.surfTimeContingent.Restrictions.List[DayOfWeek.Wednesday].applyFromQualatiaTr(tr.minutesContingent, DayOfWeek.Wednesday, tr.freeblock24, tr.freeblock); break;
-                                        case "thu": profile.surfTimeContingent.Restrictions.List[DayOfWeek.Thursday].applyFromQualatiaTr(tr.minutesContingent, DayOfWeek.Thursday, tr.freeblock24, tr.freeblock); break;
-                                        case "fri": profile.surfTimeContingent.Restrictions.List[DayOfWeek.Friday].applyFromQualatiaTr(tr.minutesContingent, DayOfWeek.Friday, tr.freeblock24, tr.freeblock); break;
-                                        case "sat": profile.surfTimeContingent.Restrictions.List[DayOfWeek.Saturday].applyFromQualatiaTr(tr.minutesContingent, DayOfWeek.Saturday, tr.freeblock24, tr.freeblock); break;
-                                        case "sun": profile.surfTimeContingent.Restrictions.List[DayOfWeek.Sunday].applyFromQualatiaTr(tr.minutesContingent, DayOfWeek.Sunday, tr.freeblock24, tr.freeblock); break;
+                                        case "mon": profile.surfTimeContingent.Restrictions.List[DayOfWeek.Monday].applyFromJpmTr(tr.minutesContingent, DayOfWeek.Monday, tr.freeblock24, tr.freeblock); break;
+                                        case "tue": profile.surfTimeContingent.Restrictions.List[DayOfWeek.Tuesday].applyFromJpmTr(tr.minutesContingent, DayOfWeek.Tuesday, tr.freeblock24, tr.freeblock); break;
+                                        case "wed": profile.surfTimeContingent.Restrictions.List[DayOfWeek.Wednesday].applyFromJpmTr(tr.minutesContingent, DayOfWeek.Wednesday, tr.freeblock24, tr.freeblock); break;
+                                        case "thu": profile.surfTimeContingent.Restrictions.List[DayOfWeek.Thursday].applyFromJpmTr(tr.minutesContingent, DayOfWeek.Thursday, tr.freeblock24, tr.freeblock); break;
+                                        case "fri": profile.surfTimeContingent.Restrictions.List[DayOfWeek.Friday].applyFromJpmTr(tr.minutesContingent, DayOfWeek.Friday, tr.freeblock24, tr.freeblock); break;
+                                        case "sat": profile.surfTimeContingent.Restrictions.List[DayOfWeek.Saturday].applyFromJpmTr(tr.minutesContingent, DayOfWeek.Saturday, tr.freeblock24, tr.freeblock); break;
+                                        case "sun": profile.surfTimeContingent.Restrictions.List[DayOfWeek.Sunday].applyFromJpmTr(tr.minutesContingent, DayOfWeek.Sunday, tr.freeblock24, tr.freeblock); break;
                                     }
                                     break;
                                 case "school_free":
@@ -170,7 +170,7 @@ namespace TeldaVik.Qualatia.Api.Model
 
                                             foreach (DayOfWeek day in schooldays)
                                             {
-                                                profile.surfTimeContingent.Restrictions.List[day].applyFromQualatiaTr(tr.minutesContingent, day, tr.freeblock24, tr.freeblock);
+                                                profile.surfTimeContingent.Restrictions.List[day].applyFromJpmTr(tr.minutesContingent, day, tr.freeblock24, tr.freeblock);
                                             }
                                             break;
                                         case "non_school":
@@ -180,7 +180,7 @@ namespace TeldaVik.Qualatia.Api.Model
 
                                             foreach (DayOfWeek day in freedays)
                                             {
-                                                profile.surfTimeContingent.Restrictions.List[day].applyFromQualatiaTr(tr.minutesContingent, day, tr.freeblock24, tr.freeblock);
+                                                profile.surfTimeContingent.Restrictions.List[day].applyFromJpmTr(tr.minutesContingent, day, tr.freeblock24, tr.freeblock);
                                             }
                                             break;
                                     }
@@ -222,14 +222,14 @@ namespace TeldaVik.Qualatia.Api.Model
 
         public bool createLocally(ProfileManager pm)
         {
-            Profile.Profile profile = pm.addProfile(loginName, "", Profile.Profile.AgeDefinition.JP_18, "");
+            Profile.Profile profile = pm.addProfile(loginName, "", Profile.Profile.AgeDefinition.FromYear99, "");
             profile.UUID = this.uuid;
             return this.applyToProfile(pm, profile, false);
         }
 
         public void createLocallyAdmin(ProfileManager pm)
         {
-            Profile.Profile profile = pm.addAdminProfile(loginName, "", Profile.Profile.AgeDefinition.JP_18, "");
+            Profile.Profile profile = pm.addAdminProfile(loginName, "", Profile.Profile.AgeDefinition.FromYear99, "");
             profile.UUID = this.uuid;
             this.applyToProfile(pm, profile, true);
         }

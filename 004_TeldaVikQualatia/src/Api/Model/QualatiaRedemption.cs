@@ -3,7 +3,7 @@ using System;
 
 namespace TeldaVik.Qualatia.Api.Model
 {
-    public class QualatiaRedemption
+    public class JpmRedemption
     {
         [JsonProperty("incentContAvail")]
         public String incentiveContingentAvailiable;

@@ -22,21 +22,21 @@ namespace DorneVex.DataModel
             // a profile label for the same age compare equal.
             switch(_age)
 			{
-                case Profile.AgeDefinition.AGE_00:
+                case Profile.AgeDefinition.FromYear0:
                     Name = Resources.zero_years;
                     break;
-                case Profile.AgeDefinition.AGE_06:
+                case Profile.AgeDefinition.FromYear6:
                     Name = Resources.six_years;
                     break;
-                case Profile.AgeDefinition.AGE_12:
+                case Profile.AgeDefinition.FromYear12:
                     Name = Resources.twelf_years;
                     break;
-                case Profile.AgeDefinition.AGE_16:
+                case Profile.AgeDefinition.FromYear16:
                     Name = Resources.sixteen_years;
                     break;
                 default:
                     Name = Resources.six_years;
-                    Age = Profile.AgeDefinition.AGE_06;
+                    Age = Profile.AgeDefinition.FromYear6;
                     break;
 			}
         }
@@ -139,13 +139,13 @@ namespace DorneVex.DataModel
             get {
                 switch(_innerProfile.age)
 				{
-                    case Profile.AgeDefinition.AGE_00:
+                    case Profile.AgeDefinition.FromYear0:
                         return Resources.zero_years;
-                    case Profile.AgeDefinition.AGE_06:
+                    case Profile.AgeDefinition.FromYear6:
                         return Resources.six_years;
-                    case Profile.AgeDefinition.AGE_12:
+                    case Profile.AgeDefinition.FromYear12:
                         return Resources.twelf_years;
-                    case Profile.AgeDefinition.AGE_16:
+                    case Profile.AgeDefinition.FromYear16:
                         return Resources.sixteen_years;
 				}
                 // An age outside the four cases is shown as six years, while the stored value is
@@ -158,23 +158,23 @@ namespace DorneVex.DataModel
 				// unrecognized text, including null, falls back to six years.
 				if (Resources.zero_years == value)
 				{
-                    _innerProfile.age = Profile.AgeDefinition.AGE_00;
+                    _innerProfile.age = Profile.AgeDefinition.FromYear0;
 				}
 				else if (Resources.six_years == value)
 				{
-                    _innerProfile.age = Profile.AgeDefinition.AGE_06;
+                    _innerProfile.age = Profile.AgeDefinition.FromYear6;
                 }
 				else if (Resources.twelf_years == value)
 				{
-                    _innerProfile.age = Profile.AgeDefinition.AGE_12;
+                    _innerProfile.age = Profile.AgeDefinition.FromYear12;
                 }
 				else if (Resources.sixteen_years == value)
 				{
-                    _innerProfile.age = Profile.AgeDefinition.AGE_16;
+                    _innerProfile.age = Profile.AgeDefinition.FromYear16;
                 }
                 else
 				{
-                    _innerProfile.age = Profile.AgeDefinition.AGE_06;
+                    _innerProfile.age = Profile.AgeDefinition.FromYear6;
                 }
             }
         }
@@ -189,13 +189,13 @@ namespace DorneVex.DataModel
             {
                 switch (_innerProfile.age)
                 {
-                    case Profile.AgeDefinition.AGE_00:
+                    case Profile.AgeDefinition.FromYear0:
                         return 0;
-                    case Profile.AgeDefinition.AGE_06:
+                    case Profile.AgeDefinition.FromYear6:
                         return 1;
-                    case Profile.AgeDefinition.AGE_12:
+                    case Profile.AgeDefinition.FromYear12:
                         return 2;
-                    case Profile.AgeDefinition.AGE_16:
+                    case Profile.AgeDefinition.FromYear16:
                         return 3;
                 }
                 // An unknown stored age reads back as index 1 (six years), so reading and writing
@@ -207,20 +207,20 @@ namespace DorneVex.DataModel
                 switch (value)
                 {
                     case 0:
-                        _innerProfile.age = Profile.AgeDefinition.AGE_00;
+                        _innerProfile.age = Profile.AgeDefinition.FromYear0;
                         break;
                     case 1:
-                        _innerProfile.age = Profile.AgeDefinition.AGE_06;
+                        _innerProfile.age = Profile.AgeDefinition.FromYear6;
                         break;
                     case 2:
-                        _innerProfile.age = Profile.AgeDefinition.AGE_12;
+                        _innerProfile.age = Profile.AgeDefinition.FromYear12;
                         break;
                     case 3:
-                        _innerProfile.age = Profile.AgeDefinition.AGE_16;
+                        _innerProfile.age = Profile.AgeDefinition.FromYear16;
                         break;
                     // Negative or too-large indices are stored as six years rather than rejected.
                     default:
-                        _innerProfile.age = Profile.AgeDefinition.AGE_06;
+                        _innerProfile.age = Profile.AgeDefinition.FromYear6;
                         break;
                 }
             }
@@ -276,7 +276,7 @@ namespace DorneVex.DataModel
             // so a user who accepts the defaults gets these values.
             _autostart = true;
             _startIntoChildProfile = true;
-            _age = Profile.AgeDefinition.AGE_12;
+            _age = Profile.AgeDefinition.FromYear12;
         }
 
         /// <summary>

@@ -1,4 +1,3 @@
-using JpmIntegration;
 using TeldaVik.UI;
 using ObviVio;
 using System.Drawing;

@@ -1,4 +1,3 @@
-using JpmIntegration;
 using System;
 using System.Text;
 using System.Windows.Forms;

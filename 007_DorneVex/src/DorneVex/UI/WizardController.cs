@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using JpmIntegration;
 using TeldaVik.Profile;
 using ObviVio;
 using DorneVex.Properties;

@@ -6,7 +6,7 @@ using ObviVio;
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using static TeldaVik.UI.FormHelper;
+using static DorneVex.UI.FormHelper;
 
 namespace DorneVex.UI
 {
@@ -62,10 +62,11 @@ namespace DorneVex.UI
             appController = appCtrl;
             _installer = installer;
             this.connStatus = connStatus;
-            // True for every status except the three missing/incognito ones, e.g. Missing gives
+            // True for every status except the three degraded-connection ones, e.g.
+            // ConnectionEstablishedPermissionTampered gives
             // false and CurrentlyNotAllowedToCommunicate gives true; it is passed on to
             // runInstallation.
-            startRepo = connStatus != BrowserConnectionStatus.OnlyAvailableInIncognito && connStatus != BrowserConnectionStatus.MissingInIncognito && connStatus != BrowserConnectionStatus.Missing;
+            startRepo = connStatus != BrowserConnectionStatus.ConnectionEstablishedNoIncognitoAndPermissionTampered && connStatus != BrowserConnectionStatus.ConnectionEstablishedNoIncognito && connStatus != BrowserConnectionStatus.ConnectionEstablishedPermissionTampered;
 
 
             appController.BrowserExtensionServiceInstance.OnBrowserConnectionStatusChanged += BrowserExtensionServiceInstance_OnBrowserConnectionStatusChanged;
@@ -121,19 +122,19 @@ namespace DorneVex.UI
             bool showWaitingBar = false;
             switch (connStatus)
             {
-                case BrowserConnectionStatus.OnlyAvailableInIncognito:
+                case BrowserConnectionStatus.ConnectionEstablishedNoIncognitoAndPermissionTampered:
                     lblHeadline.Text = Resources.BX_hl_incognito;
                     lblSubline.Text = Resources.BX_tx_incognito;
                     cmdBrowser.Text = Resources.BX_cmd_repair;
                     break;
 
-                case BrowserConnectionStatus.Missing:
+                case BrowserConnectionStatus.ConnectionEstablishedPermissionTampered:
                     lblHeadline.Text = Resources.BX_hl_permission;
                     lblSubline.Text = Resources.BX_tx_permission;
                     cmdBrowser.Text = Resources.BX_cmd_repair;
                     break;
 
-                case BrowserConnectionStatus.MissingInIncognito:
+                case BrowserConnectionStatus.ConnectionEstablishedNoIncognito:
                     lblHeadline.Text = Resources.BX_hl_permission_incog;
                     lblSubline.Text = Resources.BX_tx_permission_incog;
                     cmdBrowser.Text = Resources.BX_cmd_repair;

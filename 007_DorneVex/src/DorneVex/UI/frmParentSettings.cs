@@ -243,13 +243,13 @@ namespace DorneVex.UI
 
             switch (_pm.ShowNotifications)
             {
-                case TeldaVik.Profile.ProfileManager.NotificationType.NOTIFY_USER:
+                case TeldaVik.Profile.ProfileManager.NotificationType.Warning:
                     radNotWarn.Checked = true;
                     break;
-                case TeldaVik.Profile.ProfileManager.NotificationType.NOTIFY_USER_AND_SYSTEM:
+                case TeldaVik.Profile.ProfileManager.NotificationType.All:
                     radNotAll.Checked = true;
                     break;
-                case TeldaVik.Profile.ProfileManager.NotificationType.NOTIFY_SYSTEM:
+                case TeldaVik.Profile.ProfileManager.NotificationType.System:
                     radNotSystem.Checked = true;
                     break;
 
@@ -263,14 +263,14 @@ namespace DorneVex.UI
 
             switch (_pm.BrowserCacheDestroyingStrategy)
             {
-                case TeldaVik.Profile.ProfileManager.BrowserCacheDestroyingStrategyType.DESTROY_BY_WINDOW_CLOSE:
+                case TeldaVik.Profile.ProfileManager.BrowserCacheDestroyingStrategyType.Always:
                     radBcAlways.Checked = true;
                     break;
-                case TeldaVik.Profile.ProfileManager.BrowserCacheDestroyingStrategyType.DESTROY_BROWSER_CACHE_ON_TAB_CLOSE:
+                case TeldaVik.Profile.ProfileManager.BrowserCacheDestroyingStrategyType.ChildToChildOnly:
                     radBcChild2Child.Checked = true;
                     break;
 
-                case TeldaVik.Profile.ProfileManager.BrowserCacheDestroyingStrategyType.NEVER:
+                case TeldaVik.Profile.ProfileManager.BrowserCacheDestroyingStrategyType.Never:
                     radBcNever.Checked = true;
                     break;
 
@@ -366,10 +366,10 @@ namespace DorneVex.UI
             // get setting of current user
             switch (_pm.browserExtension)
             {
-                case TeldaVik.BrowserExtension.BrowserKind.NONE:
+                case TeldaVik.BrowserExtension.BrowserKind.None:
                     radExtNone.Checked = true;
                     break;
-                case TeldaVik.BrowserExtension.BrowserKind.CHROME:
+                case TeldaVik.BrowserExtension.BrowserKind.Chrome:
                     // A saved extension for a browser that is not installed falls back to None.
                     // The message below informs the user.
                     if (!radExtChrome.Enabled)
@@ -380,7 +380,7 @@ namespace DorneVex.UI
                     }
                     else { radExtChrome.Checked = true; }
                     break;
-                case TeldaVik.BrowserExtension.BrowserKind.FIREFOX:
+                case TeldaVik.BrowserExtension.BrowserKind.Firefox:
                     if (!radExtFirefox.Enabled)
                     {
                         radExtFirefox.Checked = false;
@@ -389,7 +389,7 @@ namespace DorneVex.UI
                     }
                     else { radExtFirefox.Checked = true; }
                     break;
-                case TeldaVik.BrowserExtension.BrowserKind.EDGE:
+                case TeldaVik.BrowserExtension.BrowserKind.EdgeChromeBased:
                     if (!radExtEdge.Enabled)
                     {
                         radExtEdge.Checked = false;
@@ -408,7 +408,7 @@ namespace DorneVex.UI
             {
                 // Written here because radExtChanged skips marking changes while ScreenLoading is
                 // true. isDirty makes a later save persist NONE.
-                _pm.browserExtension = TeldaVik.BrowserExtension.BrowserKind.NONE;
+                _pm.browserExtension = TeldaVik.BrowserExtension.BrowserKind.None;
                 _pm.isDirty = true;
                 MessageBox.Show(
                         DorneVex.Properties.Resources.mb_msg_browserext_changed.Replace("\\n", Environment.NewLine),
@@ -470,15 +470,15 @@ namespace DorneVex.UI
 
             if (radNotAll.Checked)
             {
-                _pm.ShowNotifications = TeldaVik.Profile.ProfileManager.NotificationType.NOTIFY_USER_AND_SYSTEM;
+                _pm.ShowNotifications = TeldaVik.Profile.ProfileManager.NotificationType.All;
             }
             else if (radNotSystem.Checked)
             {
-                _pm.ShowNotifications = TeldaVik.Profile.ProfileManager.NotificationType.NOTIFY_SYSTEM;
+                _pm.ShowNotifications = TeldaVik.Profile.ProfileManager.NotificationType.System;
             }
             else if (radNotWarn.Checked)
             {
-                _pm.ShowNotifications = TeldaVik.Profile.ProfileManager.NotificationType.NOTIFY_USER;
+                _pm.ShowNotifications = TeldaVik.Profile.ProfileManager.NotificationType.Warning;
             }
         }
 
@@ -494,19 +494,19 @@ namespace DorneVex.UI
 
             if (radExtNone.Checked)
             {
-                _pm.browserExtension = TeldaVik.BrowserExtension.BrowserKind.NONE;
+                _pm.browserExtension = TeldaVik.BrowserExtension.BrowserKind.None;
             }
             else if (radExtChrome.Checked)
             {
-                _pm.browserExtension = TeldaVik.BrowserExtension.BrowserKind.CHROME;
+                _pm.browserExtension = TeldaVik.BrowserExtension.BrowserKind.Chrome;
             }
             else if (radExtFirefox.Checked)
             {
-                _pm.browserExtension = TeldaVik.BrowserExtension.BrowserKind.FIREFOX;
+                _pm.browserExtension = TeldaVik.BrowserExtension.BrowserKind.Firefox;
             }
             else if (radExtEdge.Checked)
             {
-                _pm.browserExtension = TeldaVik.BrowserExtension.BrowserKind.EDGE;
+                _pm.browserExtension = TeldaVik.BrowserExtension.BrowserKind.EdgeChromeBased;
             }
 
 
@@ -558,7 +558,7 @@ namespace DorneVex.UI
             {
                 return;
             }
-            _pm.ShowNotifications = TeldaVik.Profile.ProfileManager.NotificationType.NOTIFY_USER_AND_SYSTEM;
+            _pm.ShowNotifications = TeldaVik.Profile.ProfileManager.NotificationType.All;
             _pm.isDirty = true;
         }
 
@@ -568,7 +568,7 @@ namespace DorneVex.UI
             {
                 return;
             }
-            _pm.ShowNotifications = TeldaVik.Profile.ProfileManager.NotificationType.NOTIFY_USER;
+            _pm.ShowNotifications = TeldaVik.Profile.ProfileManager.NotificationType.Warning;
             _pm.isDirty = true;
         }
 
@@ -579,7 +579,7 @@ namespace DorneVex.UI
                 return;
             }
 
-            _pm.ShowNotifications = TeldaVik.Profile.ProfileManager.NotificationType.NOTIFY_SYSTEM;
+            _pm.ShowNotifications = TeldaVik.Profile.ProfileManager.NotificationType.System;
             _pm.isDirty = true;
         }
 
@@ -590,7 +590,7 @@ namespace DorneVex.UI
                 return;
             }
 
-            _pm.BrowserCacheDestroyingStrategy = TeldaVik.Profile.ProfileManager.BrowserCacheDestroyingStrategyType.DESTROY_BROWSER_CACHE_ON_TAB_CLOSE;
+            _pm.BrowserCacheDestroyingStrategy = TeldaVik.Profile.ProfileManager.BrowserCacheDestroyingStrategyType.ChildToChildOnly;
             _pm.isDirty = true;
         }
 
@@ -601,7 +601,7 @@ namespace DorneVex.UI
                 return;
             }
             
-            _pm.BrowserCacheDestroyingStrategy = TeldaVik.Profile.ProfileManager.BrowserCacheDestroyingStrategyType.DESTROY_BY_WINDOW_CLOSE;
+            _pm.BrowserCacheDestroyingStrategy = TeldaVik.Profile.ProfileManager.BrowserCacheDestroyingStrategyType.Always;
             _pm.isDirty = true;
         }
 
@@ -612,7 +612,7 @@ namespace DorneVex.UI
                 return;
             }
 
-            _pm.BrowserCacheDestroyingStrategy = TeldaVik.Profile.ProfileManager.BrowserCacheDestroyingStrategyType.NEVER;
+            _pm.BrowserCacheDestroyingStrategy = TeldaVik.Profile.ProfileManager.BrowserCacheDestroyingStrategyType.Never;
             _pm.isDirty = true;
         }
 

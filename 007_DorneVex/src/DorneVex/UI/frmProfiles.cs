@@ -356,11 +356,11 @@ namespace DorneVex.UI
         private void cmdAddProfile_Click(object sender, EventArgs e)
         {
             // add profile can be canceled -> remains clean
-            TeldaVik.Profile.Profile profil = _pm.addProfile("", "", TeldaVik.Profile.Profile.AgeDefinition.Twelve, "");
+            TeldaVik.Profile.Profile profil = _pm.addProfile("", "", TeldaVik.Profile.Profile.AgeDefinition.FromYear12, "");
 
             // if we have a browserextension installed, make shure we set the configuration
             // Note: this flag is first initialized, if there is a change -> when we don't have this the user would need to click ok (in windows.accounts-mode)
-            if (_pm.browserExtension != BrowserExtension.None)
+            if (_pm.browserExtension != TeldaVik.BrowserExtension.BrowserKind.None)
             {
                 profil.needExtensionInstallation = true;
                 profil.needExtensionInstallationInitial = true;

@@ -188,8 +188,8 @@ namespace DorneVex.UI
             {
                 Dictionary<string, FunctionalUrlInfo> p = currentProfile.FunctionalUrlsGroupInfos;
                 // Safe mode on a row is never on unless the browser extension status is something
-                // other than NotSet.
-                bool browserExtensionAvailable = _pm.browserExtension != BrowserExtensionStatus.NotSet;
+                // other than None.
+                bool browserExtensionAvailable = _pm.browserExtension != TeldaVik.BrowserExtension.BrowserKind.None;
                 foreach (Control ctrl in lstPanel.Controls)
                 {
                     // The cast expects lstPanel to hold only FunctionalUrlListItem controls. Any
@@ -227,7 +227,7 @@ namespace DorneVex.UI
             {
                 // raise flag
                 listSearchSocialLoaded = true;
-                bool browserExtensionAvailable = _pm.browserExtension != BrowserExtensionStatus.NotSet;
+                bool browserExtensionAvailable = _pm.browserExtension != TeldaVik.BrowserExtension.BrowserKind.None;
                 FunctionalURLGroupList fugl = _pm.FunctionUrls;
                 foreach (FunctionalURLGroup g in fugl.Groups)
                 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using JpmExternal;
 using TeldaVik.Profile;
 using TeldaVik.Profile.SurfTime;
 using TeldaVik.UI;

@@ -1,5 +1,4 @@
 using TeldaVik.Profile;
-using teldaVik.ChildBrowser;
 using System;
 using System.Json;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using TeldaVik.Profile;
-using teldaVik.ChildBrowser;
 using TeldaVik.Utils;
 using System;
 using System.Collections.Generic;
