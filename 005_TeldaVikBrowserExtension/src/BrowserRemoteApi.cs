@@ -103,7 +103,7 @@ namespace TeldaVik.BrowserExtension
             return Process.GetProcessesByName(pname);
         }
 
-        public virtual void clearCache(bool restart)
+        public virtual void clearCache(bool restart = false)
         {
         }
 
@@ -124,7 +124,7 @@ namespace TeldaVik.BrowserExtension
             SetForegroundWindow(process.MainWindowHandle);
         }
 
-        public virtual void restart(string url)
+        public virtual void restart(string url = "")
         {
             terminateRunning();
             start(url);

@@ -109,7 +109,7 @@ namespace TeldaVik.Filtering
 
       string path = tmpFilePath + file + ".dat";
 
-      // Throws if the tmp folder does not exist; nothing here creates it.
+      Directory.CreateDirectory(tmpFilePath);
       StreamWriter sr = File.CreateText(path);
       sr.Write(sb.ToString());
       sr.Flush();

@@ -152,7 +152,7 @@ namespace TeldaVik.TeldaVikAPI
             }
             var params1 = string.Join("&", paramteerList);
 
-            var fullUrlString = apiBaseUrl + params1;
+            var fullUrlString = (System.Configuration.ConfigurationManager.AppSettings["RatingServiceUrl"] ?? apiBaseUrl) + params1;
             try
             {
                 var result = JpHttpClient.HttpGet(fullUrlString, "{}", (short)(useOtf ? 3200 : 1200)).Result;

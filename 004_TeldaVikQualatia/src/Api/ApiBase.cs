@@ -132,7 +132,7 @@ namespace TeldaVik.Qualatia.Api
         public JpmApiConfiguration(string server = null, string apiBase = null, string apiNamespace = null)
         {
             if (null == server)
-                server = "https://api.sync-service.example";
+                server = System.Configuration.ConfigurationManager.AppSettings["ParentPortalServer"] ?? "https://api.sync-service.example";
 
             if (null == apiBase)
                 apiBase = "api";

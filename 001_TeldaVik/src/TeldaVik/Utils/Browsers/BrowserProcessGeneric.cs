@@ -118,8 +118,7 @@ namespace TeldaVik.Utils.Browsers
 
         protected string getProgramFilesFolder(bool x86)
         {
-            // The x86 flag is not used; the result is always the common program files folder.
-            return Environment.GetFolderPath(Environment.SpecialFolder.CommonProgramFiles);
+            return Environment.GetFolderPath(x86 ? Environment.SpecialFolder.ProgramFilesX86 : Environment.SpecialFolder.ProgramFiles);
         }
 
         protected string getWindowsFolder()

@@ -34,7 +34,7 @@ namespace TeldaVik.Utils.UpdateClient
             {
                 Version version = assembly.GetName().Version;
                 // Waits up to 5000 ms for the update list.
-                JsonValue result = JsonValue.Parse(JpHttpClient.HttpGet("https://updates.example/client/v9/" + "updates.json", "{}", 5000).Result);                
+                JsonValue result = JsonValue.Parse(JpHttpClient.HttpGet(System.Configuration.ConfigurationManager.AppSettings["UpdateListUrl"] ?? "https://updates.example/client/v9/" + "updates.json", "{}", 5000).Result);                
 
                 JsonArray updateArray = result["updates"] as JsonArray;
 

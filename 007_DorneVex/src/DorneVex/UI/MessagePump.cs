@@ -1,0 +1,44 @@
+using System;
+using System.Windows.Forms;
+
+namespace DorneVex.UI
+{
+    /// <summary>
+    /// Unsichtbares Hauptfenster des ApplicationContext: traegt die Nachrichtenschleife und den
+    /// SynchronizationContext des UI-Threads.
+    /// </summary>
+    public class MessagePump : Form
+    {
+        public MessagePump()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// AppController calls Show() on it; the window handle is made, but the form never
+        /// becomes visible.
+        /// </summary>
+        protected override void SetVisibleCore(bool value)
+        {
+            if (!IsHandleCreated)
+            {
+                CreateHandle();
+            }
+            base.SetVisibleCore(false);
+        }
+
+        private void InitializeComponent()
+        {
+            this.SuspendLayout();
+            // 
+            // MessagePump
+            // 
+            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
+            this.Name = "MessagePump";
+            this.ShowIcon = false;
+            this.ShowInTaskbar = false;
+            this.Text = "DorneVex";
+            this.ResumeLayout(false);
+        }
+    }
+}

@@ -1,0 +1,92 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Json;
+using TeldaVik.BrowserExtension;
+using Xunit;
+
+namespace DorneVex.Tests
+{
+    /// <summary>
+    /// The tray program's pipe server (one per process) and DorneVexNativeHost started as the
+    /// browser starts it; the test writes and reads the host's stdin/stdout as the extension.
+    /// </summary>
+    public class BrowserExtensionTests
+    {
+        static readonly List<BrowserConnectionStatus> statuses = new List<BrowserConnectionStatus>();
+        static readonly BrowserExtensionService service = startService();
+
+        static BrowserExtensionService startService()
+        {
+            var s = BrowserExtensionService.getInstance(BrowserExtensionService.Mode.TeldaVikMode, BrowserKind.Chrome);
+            s.setBrowserSignatureActive(BrowserKind.Chrome, false);
+            s.OnBrowserConnectionStatusChanged += (sender, e) => { lock (statuses) statuses.Add(e.Status); };
+            s.Start();
+            return s;
+        }
+
+        static Process startHost()
+        {
+            var info = new ProcessStartInfo("mono", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DorneVexNativeHost.exe"))
+            {
+                UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true
+            };
+            return Process.Start(info);
+        }
+
+        static void sendHelo(Process host, string browser)
+        {
+            string helo = "{\"cmd\":\"HELO\",\"data\":{\"version\":\"2\",\"incognito\":\"true\",\"permissions_broken\":\"false\",\"age_de_xml\":\"true\",\"browser\":\"" + browser + "\"}}";
+            new LenPrefixedString(host.StandardInput.BaseStream).WriteString(helo, false);
+            host.StandardInput.BaseStream.Flush();
+        }
+
+        static string readFrame(Process host)
+        {
+            var read = Task.Run(() => new LenPrefixedString(host.StandardOutput.BaseStream).ReadString(out byte[] raw));
+            Assert.True(read.Wait(15000), "no frame from the host");
+            return read.Result;
+        }
+
+        [Fact]
+        public void HeloOfTheConfiguredBrowserGetsTokenAndConnects()
+        {
+            lock (statuses) statuses.Clear();
+            Process host = startHost();
+            try
+            {
+                sendHelo(host, "firefox");
+                sendHelo(host, "chrome");
+
+                Assert.Equal(MessageType.Token, MessageFactory.Parse(System.Text.Encoding.UTF8.GetBytes(readFrame(host))).messageType);
+                SpinWait.SpinUntil(() => { lock (statuses) return statuses.Count > 0; }, 5000);
+                Assert.Equal(BrowserConnectionStatus.ConnectionEstablished, Assert.Single(statuses));
+            }
+            finally { host.Kill(); }
+        }
+
+        [Fact]
+        public void HostWritesTheForwardedMessagesAsSent()
+        {
+            Process host = startHost();
+            try
+            {
+                sendHelo(host, "chrome");
+                readFrame(host);
+
+                var profile = new msgProfile { Age = 12, SafeSearchEngine = true, Locale = "de" };
+                var ageDe = new msgAgeDe();
+                ageDe.AgeDefs.Add(new JsonObject { { "host", "example.org" }, { "default_age", "16" } });
+                service.teldavikPeerSide.postMessage(profile);
+                service.teldavikPeerSide.postMessage(ageDe);
+
+                Assert.Equal(profile.asJsonString(), readFrame(host));
+                Assert.Equal(ageDe.asJsonString(), readFrame(host));
+            }
+            finally { host.Kill(); }
+        }
+    }
+}
