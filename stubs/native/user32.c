@@ -57,6 +57,7 @@ BOOL SetForegroundWindow(void *hWnd)
     return 0;
 }
 
+/* No Windows window (the shell tray among them) exists, so none has a rectangle. */
 BOOL GetWindowRect(void *hWnd, RECT *rect)
 {
     return 0;
@@ -79,7 +80,8 @@ BOOL SystemParametersInfo(uint32_t action, uint32_t uiParam, void *pvParam, uint
     return 1;
 }
 
-/* No keyboard events reach a hook here: the hook is recorded and never called. */
+/* No keyboard events reach a hook here: the hook is recorded and never called. The program keeps
+   it for its whole run (it never unhooks). */
 typedef struct { int id; void *proc; } Hook;
 
 void *SetWindowsHookEx(int idHook, void *proc, void *module, uint32_t threadId)
@@ -88,12 +90,6 @@ void *SetWindowsHookEx(int idHook, void *proc, void *module, uint32_t threadId)
     hook->id = idHook;
     hook->proc = proc;
     return hook;
-}
-
-BOOL UnhookWindowsHookEx(void *hook)
-{
-    free(hook);
-    return 1;
 }
 
 /* There is no next hook. */

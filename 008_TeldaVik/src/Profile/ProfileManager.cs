@@ -1295,14 +1295,21 @@ namespace TeldaVik.Profile
         private void GrantAccess(string fullPath)
         {
             DirectoryInfo dInfo = new DirectoryInfo(fullPath);
-            DirectorySecurity dSecurity = dInfo.GetAccessControl();
-            dSecurity.AddAccessRule(new FileSystemAccessRule(
-                new SecurityIdentifier(WellKnownSidType.WorldSid, null),
-                FileSystemRights.FullControl,
-                InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit,
-                PropagationFlags.NoPropagateInherit,
-                AccessControlType.Allow));
-            dInfo.SetAccessControl(dSecurity);
+            try
+            {
+                DirectorySecurity dSecurity = dInfo.GetAccessControl();
+                dSecurity.AddAccessRule(new FileSystemAccessRule(
+                    new SecurityIdentifier(WellKnownSidType.WorldSid, null),
+                    FileSystemRights.FullControl,
+                    InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit,
+                    PropagationFlags.NoPropagateInherit,
+                    AccessControlType.Allow));
+                dInfo.SetAccessControl(dSecurity);
+            }
+            catch (PlatformNotSupportedException)
+            {
+                // Windows ACLs are a host feature Mono lacks; the file keeps its folder's rights.
+            }
         }
 
 

@@ -103,12 +103,14 @@ namespace TeldaVik.UI
 
         protected override void OnMouseUp(MouseEventArgs mevent)
         {
+            // The base raises Click only while the press still holds the capture (Mono), so it
+            // runs before the capture is released.
+            base.OnMouseUp(mevent);
             // Capture and the pressed look are cleared for any mouse button, even though only a
             // left press sets them.
             Capture = false;
             isPressed = false;
             Invalidate();
-            base.OnMouseUp(mevent);
         }
 
         private bool flatMode = false;

@@ -1,3 +1,5 @@
+using ObviVio;
+
 namespace DorneVex.UI
 {
     partial class frmParentSettings

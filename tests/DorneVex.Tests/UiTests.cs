@@ -1,0 +1,132 @@
+using System.Linq;
+using System.Windows.Forms;
+using DorneVex.UI;
+using TeldaVik.Profile;
+using TeldaVik.Utils.Collections;
+using Xunit;
+
+namespace DorneVex.Tests
+{
+    /// <summary>
+    /// The profile and service rows of the settings pages, the two logins and the list editor,
+    /// driven through their own controls.
+    /// </summary>
+    public class UiTests
+    {
+        static T Find<T>(Control parent, string name) where T : Control => (T)parent.Controls.Find(name, true)[0];
+
+        [Fact]
+        public void ChildProfileItemWritesEditsIntoItsProfileAndReportsThem()
+        {
+            Profile p = new Profile(ProfileManager.getInstance(), Profile.AgeDefinition.FromYear12, "Lena", "geheim");
+            using (ChildProfileItem item = new ChildProfileItem(p))
+            {
+                int changes = 0;
+                item.OnProfileChanged += (s, e) => changes++;
+
+                Find<TextBox>(item, "txtName").Text = "Lea";
+                Find<TextBox>(item, "txtPassword").Text = "neu";
+
+                Assert.Equal("Lea", p.loginName);
+                Assert.True(p.checkPassword("neu"));
+                Assert.Equal(2, changes);
+            }
+        }
+
+        [Fact]
+        public void FunctionalUrlListItemReportsOnlyTheUsersSwitch()
+        {
+            using (FunctionalUrlListItem item = new FunctionalUrlListItem())
+            {
+                SSItemChangedEventArgs changed = null;
+                item.OnItemChanged += (s, a) => changed = a;
+                item.setServiceInfo("youtube", null, "YouTube", "Videos", ClassificationType.Video, true, true, true);
+                Assert.Null(changed);
+
+                Find<CheckBox>(item, "chkActive").Checked = false;
+
+                Assert.Equal("youtube", changed.Name);
+                Assert.False(changed.Active);
+                Assert.True(changed.ActiveSafeSearch);
+            }
+        }
+
+        [Fact]
+        public void ParentLoginRefusesAWrongPasswordAndAcceptsTheAdminPassword()
+        {
+            ProfileManager pm = ProfileManager.getInstance();
+            string hash = pm.adminPasswordHash, bcrypt = pm.adminPasswordHashBcrypt;
+            pm.adminPasswordHashBcrypt = "";
+            pm.adminPassword = "elternpw";
+            pm.Logout();
+            try
+            {
+                using (frmParentLogin frm = new frmParentLogin(false))
+                {
+                    frm.Show();
+                    TextBox password = Find<TextBox>(frm, "txtPassword");
+                    Button ok = Find<Button>(frm, "cmdOk");
+
+                    password.Text = "falsch";
+                    ok.PerformClick();
+                    Assert.True(frm.Visible);
+                    Assert.False(pm.CurrentProfile.isParentMode);
+
+                    password.Text = "elternpw";
+                    ok.PerformClick();
+                    Assert.Equal(DialogResult.OK, frm.DialogResult);
+                    Assert.True(pm.CurrentProfile.isParentMode);
+                }
+            }
+            finally
+            {
+                pm.adminPasswordHash = hash;
+                pm.adminPasswordHashBcrypt = bcrypt;
+                pm.Logout();
+            }
+        }
+
+        [Fact]
+        public void ChildLoginSwitchesToTheChosenProfile()
+        {
+            ProfileManager pm = ProfileManager.getInstance();
+            Profile tim = pm.addProfile("Tim", "timpw", Profile.AgeDefinition.FromYear12);
+            pm.Logout();
+            try
+            {
+                using (frmChildLogin frm = new frmChildLogin())
+                {
+                    frm.Show();
+                    Find<ComboBox>(frm, "cmbProfile").SelectedIndex = pm.ProfilesList.IndexOf(tim);
+                    Find<TextBox>(frm, "txtPassword").Text = "timpw";
+                    Find<Button>(frm, "cmdOk").PerformClick();
+
+                    Assert.Equal(DialogResult.OK, frm.DialogResult);
+                    Assert.Same(tim, pm.CurrentProfile);
+                }
+            }
+            finally
+            {
+                pm.Logout();
+                pm.removeProfile(tim.UUID);
+            }
+        }
+
+        [Fact]
+        public void ListEditorHandsBackTheDomainsEntered()
+        {
+            using (frmWhiteBlackList frm = new frmWhiteBlackList())
+            {
+                frm.domainlist.addDomain("alt.example", true, true);
+                frm.Show();
+
+                Find<TextBox>(frm, "txtDomain").Text = "neu.example";
+                Find<Button>(frm, "cmdAdd").PerformClick();
+                Find<Button>(frm, "cmdOk").PerformClick();
+
+                Assert.Equal(DialogResult.OK, frm.DialogResult);
+                Assert.Equal(new[] { "alt.example", "neu.example" }, frm.domainlist.domainList.Select(d => d.url));
+            }
+        }
+    }
+}
