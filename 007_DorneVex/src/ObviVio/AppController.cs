@@ -1405,9 +1405,7 @@ namespace ObviVio
             if (childLoginObj != null || parentLoginObj != null)
                 return;
 
-            // This event name has no user prefix, unlike the one the watcher waits on
-            // ("<user>##teldavik.net.ui.firelogin"), so this opens a different named handle.
-            EventWaitHandle fireLoginEvent = new EventWaitHandle(false, EventResetMode.ManualReset, "teldavik.net.ui.firelogin");
+            EventWaitHandle fireLoginEvent = new EventWaitHandle(false, EventResetMode.ManualReset, TeldaVik.Utils.WMI.WindowsAccounts.getCurrentUserFullname() + "##teldavik.net.ui.firelogin");
             fireLoginEvent.Set();
         }
 
