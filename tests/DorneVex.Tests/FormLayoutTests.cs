@@ -20,7 +20,7 @@ namespace DorneVex.Tests
         public void EveryVisibleControlOfEachFormLiesInsideTheForm()
         {
             ProfileManager pm = ProfileManager.getInstance();
-            ObviVio.AppController app = ObviVio.AppController.getInstance() ?? new ObviVio.AppController();
+            ObviVio.AppController app = TestProgram.Start();
             if (app.BrowserExtensionServiceInstance == null)
                 app.BrowserExtensionServiceInstance = BrowserExtensionService.getInstance(BrowserExtensionService.Mode.TeldaVikMode, BrowserKind.None);
             // The protection and schedule pages select the first profile on Load.
@@ -47,7 +47,7 @@ namespace DorneVex.Tests
                         form.Show();
                         Application.DoEvents();
                         List<Control> controls = VisibleControls(form).ToList();
-                        Assert.NotEmpty(controls);
+                        Assert.True(controls.Count > 0, form.Name);
                         foreach (Control c in controls)
                         {
                             Rectangle r = form.RectangleToClient(c.Parent.RectangleToScreen(c.Bounds));

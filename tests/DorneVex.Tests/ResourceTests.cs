@@ -1,8 +1,6 @@
 using System;
-using System.Drawing;
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using TeldaVik.Profile;
 using TeldaVik.Utils.Collections;
 using Xunit;
@@ -11,10 +9,15 @@ namespace DorneVex.Tests
 {
     /// <summary>
     /// The three resource sets: 008's texts and URL groups as ProfileManager reads them, and the
-    /// tray texts and icon of 007 in German and English.
+    /// tray menu of 007 in German and English (ProgramTests).
     /// </summary>
     public class ResourceTests
     {
+        public ResourceTests()
+        {
+            TestProgram.Start();
+        }
+
         [Fact]
         public void ProfileManagerStartsAndSwitchesItsTextsWithTheCulture()
         {
@@ -51,31 +54,6 @@ namespace DorneVex.Tests
             Assert.True(white.match("www.youtube.com"));
             Assert.True(black.match("www.facebook.com"));
             Assert.Equal(6, pm.FunctionUrls.Groups.Select(g => g.classification).Distinct().Count());
-        }
-
-        [Fact]
-        public void TrayMenuTextsFollowTheCulture()
-        {
-            Type res = typeof(ObviVio.AppController).Assembly.GetType("DorneVex.Properties.Resources", true);
-            PropertyInfo culture = res.GetProperty("Culture", BindingFlags.Static | BindingFlags.NonPublic);
-            Func<string, object> get = name => res.GetProperty(name, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-            string[] menu = { "mnu_settings", "mnu_parent_login", "mnu_child_login", "mnu_logout", "mnu_quit", "mnu_about" };
-            try
-            {
-                culture.SetValue(null, new CultureInfo("de"));
-                string[] de = menu.Select(m => (string)get(m)).ToArray();
-                culture.SetValue(null, new CultureInfo("en"));
-                string[] en = menu.Select(m => (string)get(m)).ToArray();
-
-                Assert.Equal("Beenden", de[4]);
-                Assert.Equal("Quit", en[4]);
-                Assert.All(menu.Select((m, i) => i), i => Assert.NotEqual(de[i], en[i]));
-                Assert.IsType<Icon>(get("teldaVik"));
-            }
-            finally
-            {
-                culture.SetValue(null, null);
-            }
         }
     }
 }

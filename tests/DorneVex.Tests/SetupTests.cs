@@ -14,6 +14,7 @@ namespace DorneVex.Tests
         [Fact]
         public void FastSetupSavesAdminPasswordAndFirstChildThatLoadAgain()
         {
+            TestProgram.Start();
             ProfileManager pm = ProfileManager.getInstance();
             var setup = new SetupModel(pm);
             setup.AdminPassword = "geheim1";

@@ -20,6 +20,7 @@ namespace DorneVex.Tests
         public StandInPortalTests(StandInServer standIn)
         {
             _portal = standIn.Data("portal.json");
+            TestProgram.Start();
         }
 
         [Fact]

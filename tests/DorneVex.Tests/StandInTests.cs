@@ -68,6 +68,7 @@ namespace DorneVex.Tests
         public StandInTests(StandInServer standIn)
         {
             _standIn = standIn;
+            TestProgram.Start();
         }
 
         [Fact]
@@ -90,6 +91,7 @@ namespace DorneVex.Tests
         /// </summary>
         static bool CheckUpdatesAs(string programVersion)
         {
+            UpdateService.getInstance().Dispose();   // closes the key it holds open
             Registry.CurrentUser.DeleteSubKeyTree(UpdateKey, false);
             try
             {
@@ -100,6 +102,7 @@ namespace DorneVex.Tests
             finally
             {
                 Registry.CurrentUser.DeleteSubKeyTree(UpdateKey, false);
+                UpdateService.getInstance().updateSilentTillNextCheck(24 * 365);
             }
         }
 

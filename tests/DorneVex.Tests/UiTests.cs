@@ -13,6 +13,11 @@ namespace DorneVex.Tests
     /// </summary>
     public class UiTests
     {
+        public UiTests()
+        {
+            TestProgram.Start();
+        }
+
         static T Find<T>(Control parent, string name) where T : Control => (T)parent.Controls.Find(name, true)[0];
 
         [Fact]

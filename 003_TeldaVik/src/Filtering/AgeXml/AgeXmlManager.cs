@@ -1092,8 +1092,12 @@ namespace TeldaVik.Filtering.AgeXml
                         normDom = valForHost["normalizedDomain"].ToString().Trim(new char[] { '\"' });
                         hasAgeDeXml = bool.Parse(((string)valForHost["hasXml"]).Trim(new char[] { '\"' }));
 
-                        // An empty localfilename resolves to the folder path itself, so
-                        // ReadAllText throws, and the catch makes the whole load return false.
+                        // A domain without a declaration has no file; it is looked up again
+                        // when next visited.
+                        if (localFN == "")
+                        {
+                            continue;
+                        }
                         xmlDataString = File.ReadAllText(basePath + localFN);
                         
                         DateTime tmpDate = DateTime.Parse(valForHost["expiration"].ToString().Trim(new char[] { '\"' }));

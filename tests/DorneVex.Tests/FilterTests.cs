@@ -1,0 +1,56 @@
+using System.IO;
+using TeldaVik.Profile;
+using Xunit;
+
+namespace DorneVex.Tests
+{
+    /// <summary>
+    /// Requests as the filter-driver stand-in reports them to FilterManager, with the rating
+    /// stand-in answering, for a 12-year-old child.
+    /// </summary>
+    [Collection("StandIn")]
+    public class FilterTests
+    {
+        readonly ProfileManager _pm;
+        readonly Profile _ben;
+
+        public FilterTests()
+        {
+            TestProgram.Start();
+            _pm = ProfileManager.getInstance();
+            _ben = _pm.getProfileByName("Ben") ?? _pm.addProfile("Ben", "ben", Profile.AgeDefinition.FromYear12);
+        }
+
+        [Fact]
+        public void BlacklistedHostGetsVerdict4AndABlockingPage()
+        {
+            _ben.BlackList.addDomain("games.example", true, true);
+            Assert.True(_pm.login("Ben", "ben"));
+
+            string[] verdict = TestProgram.Drive("http www.games.example /spiele 4711 80").Split(' ');
+
+            Assert.Equal("4", verdict[0]);
+            Assert.StartsWith("HTTP/1.1 200 OK", File.ReadAllText(verdict[1]));
+        }
+
+        [Fact]
+        public void RatingAboveTheChildsAgeIsBlockedUnlessWhitelisted()
+        {
+            _ben.WhiteList.addDomain("arena.example", true, true);
+            Assert.True(_pm.login("Ben", "ben"));
+
+            Assert.StartsWith("15 ", TestProgram.Drive("http www.casino.example /a 4711 80"));
+            Assert.Equal("0 -", TestProgram.Drive("http www.arena.example /a 4711 80"));
+        }
+
+        [Fact]
+        public void HttpsByIpPassesOnlyAfterTheDnsAnswerForItsHost()
+        {
+            Assert.True(_pm.login("Ben", "ben"));
+
+            Assert.Equal("50 -", TestProgram.Drive("http 203.0.113.7 /b 4711 443"));
+            TestProgram.Drive("dns 123481800001000100000000037777770a6c65726e706f7274616c076578616d706c650000010001c00c0001000100000e100004cb007107");
+            Assert.Equal("0 -", TestProgram.Drive("http 203.0.113.7 /c 4711 443"));
+        }
+    }
+}

@@ -1,0 +1,173 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using DorneVex.DataModel;
+using ObviVio;
+using TeldaVik.Configuration;
+using TeldaVik.Filtering;
+using TeldaVik.Filtering.AgeXml;
+using TeldaVik.Profile;
+using TeldaVik.Storage;
+using TeldaVik.Utils;
+using TeldaVik.Utils.UpdateClient;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace DorneVex.Tests
+{
+    /// <summary>
+    /// The program as Program.Main starts it, once per test run, on a machine whose first-run setup
+    /// is done: AppController with its tray menu, the filter on the filter-driver stand-in (fed
+    /// through a traffic file) and the pipe server. Every test that touches the program's
+    /// singletons starts it first, so they all see the same joined program.
+    /// </summary>
+    public static class TestProgram
+    {
+        static readonly string Traffic = Path.Combine(Path.GetTempPath(), "dornevex-traffic-" + Guid.NewGuid().ToString("N"));
+        static readonly string Verdicts = Traffic + ".verdicts";
+        static AppController _app;
+
+        public static AppController Start()
+        {
+            if (_app == null)
+            {
+                File.WriteAllText(Traffic, "");
+                Environment.SetEnvironmentVariable("DORNEVEX_WFP_TRAFFIC", Traffic);
+                Environment.SetEnvironmentVariable("DORNEVEX_WFP_LOG", Verdicts);
+                File.Delete(SpecialFolder.appDataFolder("net", "TeldaVik") + "config.dat");
+                // Update notices are modal dialogs; the update tests lift the silence themselves.
+                UpdateService.getInstance().updateSilentTillNextCheck(24 * 365);
+
+                ProfileManager pm = ProfileManager.getInstance();
+                var setup = new SetupModel(pm) { AdminPassword = "eltern", AdminPasswordConfirm = "eltern", NameOfFirstChild = "Mia", BrowserExtension = "none" };
+                setup.createInitialProfilFromSetup(ConfigurationManager.getInstance());
+                pm.ShowSplashScreen = false;
+                pm.isDirty = true;
+                pm.saveToStorage();
+                _app = new AppController();
+            }
+            return _app;
+        }
+
+        /// <summary>One line to the filter-driver stand-in; returns the verdict it got back.</summary>
+        public static string Drive(string line)
+        {
+            File.AppendAllText(Traffic, line + "\n");
+            for (int i = 0; i < 200; i++)
+            {
+                string answer = File.Exists(Verdicts) ? File.ReadAllLines(Verdicts).LastOrDefault(l => l.StartsWith(line + " => ")) : null;
+                if (answer != null)
+                {
+                    return answer.Substring(line.Length + 4);
+                }
+                Thread.Sleep(50);
+            }
+            throw new TimeoutException(line);
+        }
+
+        public static MenuItem Menu(string field)
+        {
+            return (MenuItem)typeof(AppController).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Start());
+        }
+    }
+
+    public class ProgramTests
+    {
+        readonly AppController _app = TestProgram.Start();
+        readonly ProfileManager _pm = ProfileManager.getInstance();
+
+        [Fact]
+        public void StartShowsTheTrayMenuWithFilterAndPipeServerRunning()
+        {
+            Assert.True(FilterManager.getInstance().Running);
+            Assert.NotNull(_app.BrowserExtensionServiceInstance);
+            Assert.NotEmpty(TestProgram.Menu("_settingsItem").Text);
+            Assert.True(TestProgram.Menu("_logoutItem").Enabled);   // the child logged in at start
+            Assert.Equal("0", TestProgram.Drive("online 1"));
+        }
+
+        [Fact]
+        public void LogoutFromTheTrayMenuLeavesNobodyLoggedIn()
+        {
+            _pm.login("Mia", "");
+            TestProgram.Menu("_logoutItem").PerformClick();
+
+            Assert.True(_pm.CurrentProfile.isLoggedOut);
+            Assert.Equal("13 -", TestProgram.Drive("http www.lernportal.example / 4711 80"));
+        }
+
+        [Fact]
+        public void LanguageSwitchRelabelsTheTrayMenu()
+        {
+            try
+            {
+                _app.Locale = "en";
+                Assert.Equal("Quit", TestProgram.Menu("_quitItem").Text);
+                _app.Locale = "de";
+                Assert.Equal("Beenden", TestProgram.Menu("_quitItem").Text);
+            }
+            finally
+            {
+                _app.Locale = "de";
+            }
+        }
+
+        [Fact]
+        public void StoredEnumNamesLoadBackFromConfigDat()
+        {
+            _pm.ShowNotifications = ProfileManager.NotificationType.System;
+            _pm.BrowserCacheDestroyingStrategy = ProfileManager.BrowserCacheDestroyingStrategyType.Always;
+            _pm.getProfileByName("Mia").age = Profile.AgeDefinition.FromYear16;
+            _pm.isDirty = true;
+            _pm.saveToStorage();
+            _pm.ShowNotifications = ProfileManager.NotificationType.All;
+            _pm.BrowserCacheDestroyingStrategy = ProfileManager.BrowserCacheDestroyingStrategyType.Never;
+
+            Assert.True(_pm.loadFromStorage());
+            Assert.Equal(ProfileManager.NotificationType.System, _pm.ShowNotifications);
+            Assert.Equal(ProfileManager.BrowserCacheDestroyingStrategyType.Always, _pm.BrowserCacheDestroyingStrategy);
+            Assert.Equal(Profile.AgeDefinition.FromYear16, _pm.getProfileByName("Mia").age);
+        }
+
+        [Fact]
+        public void SurfTimePreCheckRefusesUsedUpMinutesUntilExtraMinutesCome()
+        {
+            Profile mia = _pm.getProfileByName("Mia");
+            _pm.useSurftimeRestrictions = true;
+            try
+            {
+                var today = mia.surfTimeContingent.Restrictions.List[DateTime.Now.DayOfWeek];
+                today.contingentInMinutes = 0;
+                mia.recalcSurftimeContingent = true;
+                Assert.False(_pm.surfTimePreCheckByUUID(mia.UUID));
+
+                mia.surfTimeContingent.addExtraContingent(5);
+                Assert.True(_pm.surfTimePreCheckByUUID(mia.UUID));
+            }
+            finally
+            {
+                _pm.useSurftimeRestrictions = false;
+            }
+        }
+
+        [Fact]
+        public void AgeDeCacheSurvivesSaveAndLoad()
+        {
+            var ageXml = AgeXmlManager.getInstance();
+            ageXml.RecreateFromCacheAgeDeXml("labelled.example",
+                "<age-declaration><ageblock-labeltype><xmlfile>true</xmlfile></ageblock-labeltype><ageblock-labeltype-definition><labeltype-xmlfile><label class=\"a\"><age>12</age></label></labeltype-xmlfile></ageblock-labeltype-definition></age-declaration>",
+                DateTime.Now.AddDays(3));
+
+            StorageManager.getInstance().saveToStorage();
+            ageXml.ClearCache();
+            Assert.DoesNotContain("labelled.example", ageXml.getFullListOfDomains(AgeXmlManager.AgeXmlExistMode.All));
+            StorageManager.getInstance().loadFromStorage();
+
+            Assert.Contains("labelled.example", ageXml.getFullListOfDomains(AgeXmlManager.AgeXmlExistMode.OnlyWithAgeDeXml));
+        }
+    }
+}
