@@ -1,4 +1,7 @@
 using System.IO;
+using System.Threading;
+using System.Windows.Forms;
+using TeldaVik.Filtering;
 using TeldaVik.Profile;
 using Xunit;
 
@@ -51,6 +54,30 @@ namespace DorneVex.Tests
             Assert.Equal("50 -", TestProgram.Drive("http 203.0.113.7 /b 4711 443"));
             TestProgram.Drive("dns 123481800001000100000000037777770a6c65726e706f7274616c076578616d706c650000010001c00c0001000100000e100004cb007107");
             Assert.Equal("0 -", TestProgram.Drive("http 203.0.113.7 /c 4711 443"));
+        }
+
+        [Fact]
+        public void BlockedHttpsSiteRaisesTheNoticeOnTheUiThread()
+        {
+            Assert.True(_pm.login("Ben", "ben"));
+            string noticed = null;
+            System.EventHandler<BlockingEventArgs> notice = (s, e) => noticed = e.domain;
+            FilterManager.filterEngine.OnBlockingEvent += notice;
+            try
+            {
+                TestProgram.Drive("dns 1234818000010001000000000377777706636173696e6f076578616d706c650000010001c00c0001000100000e100004cb007109");
+                Assert.Equal("15 -", TestProgram.Drive("http 203.0.113.9 / 4711 443"));
+                for (int i = 0; i < 100 && noticed == null; i++)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(20);
+                }
+                Assert.Equal("www.casino.example", noticed);
+            }
+            finally
+            {
+                FilterManager.filterEngine.OnBlockingEvent -= notice;
+            }
         }
     }
 }

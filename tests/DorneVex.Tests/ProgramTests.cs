@@ -117,6 +117,15 @@ namespace DorneVex.Tests
         }
 
         [Fact]
+        public void AboutShowsTheProgramsVersion()
+        {
+            using (var about = new DorneVex.UI.frmAbout())
+            {
+                Assert.Contains(about.Controls.Find("lblVersion", true), c => c.Text.EndsWith(typeof(AppController).Assembly.GetName().Version.ToString()));
+            }
+        }
+
+        [Fact]
         public void StoredEnumNamesLoadBackFromConfigDat()
         {
             _pm.ShowNotifications = ProfileManager.NotificationType.System;

@@ -1,4 +1,5 @@
 using DorneVex.DataModel;
+using Microsoft.Win32;
 using TeldaVik.Configuration;
 using TeldaVik.Profile;
 using Xunit;
@@ -11,6 +12,8 @@ namespace DorneVex.Tests
     /// </summary>
     public class SetupTests
     {
+        const string RunKey = @"Software\Microsoft\Windows\CurrentVersion\Run";
+
         [Fact]
         public void FastSetupSavesAdminPasswordAndFirstChildThatLoadAgain()
         {
@@ -21,8 +24,9 @@ namespace DorneVex.Tests
             setup.AdminPasswordConfirm = "geheim1";
             setup.NameOfFirstChild = "Jonas";
             setup.age = Profile.AgeDefinition.FromYear6;
-            setup.Autostart = false;
+            setup.Autostart = true;
             setup.BrowserExtension = "none";
+            Registry.CurrentUser.CreateSubKey(RunKey).DeleteValue("DorneVex", false);
             setup.createInitialProfilFromSetup(ConfigurationManager.getInstance());
             Profile created = pm.getProfileByName("Jonas");
 
@@ -34,6 +38,7 @@ namespace DorneVex.Tests
             Assert.False(pm.FirstRun);
             Assert.False(pm.parentLogin("geheim2"));
             Assert.True(pm.parentLogin("geheim1"));
+            Assert.NotNull(Registry.CurrentUser.OpenSubKey(RunKey).GetValue("DorneVex"));
         }
     }
 }
