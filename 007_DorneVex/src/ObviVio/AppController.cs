@@ -2508,6 +2508,22 @@ namespace ObviVio
 
         }
 
+        /// <summary>
+        /// The balloon is a window of the tray icon, so it is shown on the UI thread; notices
+        /// raised on the pipe or filter threads are posted there.
+        /// </summary>
+        private void showBalloon(int timeout, string tipTitle, string tipText, ToolTipIcon tipIcon)
+        {
+            if (SyncContext != null)
+            {
+                SyncContext.Post(state => _trayIcon.ShowBalloonTip(timeout, tipTitle, tipText, tipIcon), null);
+            }
+            else
+            {
+                _trayIcon.ShowBalloonTip(timeout, tipTitle, tipText, tipIcon);
+            }
+        }
+
         public void ShowTooltip(String tipTitle, String tipText, ProfileManager.NotificationType notificationType = ProfileManager.NotificationType.System)
         {
             if (_profileManager.ShowNotifications == ProfileManager.NotificationType.None)
@@ -2527,7 +2543,7 @@ namespace ObviVio
                     }
                     else
                     {
-                        _trayIcon.ShowBalloonTip(2000, DorneVex.Properties.Resources.tt_show_balloon_tip + tipTitle, tipText, ToolTipIcon.Info);
+                        showBalloon(2000, DorneVex.Properties.Resources.tt_show_balloon_tip + tipTitle, tipText, ToolTipIcon.Info);
                     }
                 }
             }
@@ -2561,7 +2577,7 @@ namespace ObviVio
                     }
                     else
                     {
-                        _trayIcon.ShowBalloonTip(1500, tipTitle, tipText, ToolTipIcon.Warning);
+                        showBalloon(1500, tipTitle, tipText, ToolTipIcon.Warning);
                     }
                 }
             }
@@ -2594,7 +2610,7 @@ namespace ObviVio
                     }
                     else
                     {
-                        _trayIcon.ShowBalloonTip(1500, tipTitle, tipText, ToolTipIcon.Warning);
+                        showBalloon(1500, tipTitle, tipText, ToolTipIcon.Warning);
                     }
                 }
             }
@@ -2742,7 +2758,11 @@ namespace ObviVio
                 }
             }
 
-            rollbackMenuMode();
+            // A login above has already set the parent mode through the profile change.
+            if (_currentMenuMode == MenuModeType.ParentLoginDlg)
+            {
+                rollbackMenuMode();
+            }
             pushMenuMode(MenuModeType.DashboardModalDlg);
 
             dashboardObj = new DorneVex.UI.frmDashboard(false);

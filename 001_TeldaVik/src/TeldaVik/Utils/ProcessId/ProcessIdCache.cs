@@ -87,7 +87,14 @@ namespace TeldaVik.Utils.ProcessId
             foreach(Process p in pList)
             {
                 // is in?
-                _map[p.Id] = p.ProcessName;
+                try
+                {
+                    _map[p.Id] = p.ProcessName;
+                }
+                catch (InvalidOperationException)
+                {
+                    // the process ended after the list was taken
+                }
             }            
         }
 
