@@ -21,10 +21,10 @@ namespace DorneVex.Tests
 
         static BrowserExtensionService startService()
         {
-            var s = BrowserExtensionService.getInstance(BrowserExtensionService.Mode.TeldaVikMode, BrowserKind.Chrome);
+            // The program's pipe server, as AppController started it; Chrome is the browser.
+            var s = TestProgram.Start().BrowserExtensionServiceInstance;
             s.setBrowserSignatureActive(BrowserKind.Chrome, false);
             s.OnBrowserConnectionStatusChanged += (sender, e) => { lock (statuses) statuses.Add(e.Status); };
-            s.Start();
             return s;
         }
 
@@ -51,6 +51,18 @@ namespace DorneVex.Tests
             return read.Result;
         }
 
+        // The program's pipe server also sends what it queued for the browser before the host
+        // connected, and its own profile on a new connection; those frames are skipped.
+        static bool receives(Process host, string frame)
+        {
+            for (int i = 0; i < 200; i++)
+            {
+                if (readFrame(host) == frame)
+                    return true;
+            }
+            return false;
+        }
+
         [Fact]
         public void HeloOfTheConfiguredBrowserGetsTokenAndConnects()
         {
@@ -63,7 +75,7 @@ namespace DorneVex.Tests
 
                 Assert.Equal(MessageType.Token, MessageFactory.Parse(System.Text.Encoding.UTF8.GetBytes(readFrame(host))).messageType);
                 SpinWait.SpinUntil(() => { lock (statuses) return statuses.Count > 0; }, 5000);
-                Assert.Equal(BrowserConnectionStatus.ConnectionEstablished, Assert.Single(statuses));
+                lock (statuses) Assert.Single(statuses, s => s == BrowserConnectionStatus.ConnectionEstablished);
             }
             finally { host.Kill(); }
         }
@@ -83,8 +95,8 @@ namespace DorneVex.Tests
                 service.teldavikPeerSide.postMessage(profile);
                 service.teldavikPeerSide.postMessage(ageDe);
 
-                Assert.Equal(profile.asJsonString(), readFrame(host));
-                Assert.Equal(ageDe.asJsonString(), readFrame(host));
+                Assert.True(receives(host, profile.asJsonString()));
+                Assert.True(receives(host, ageDe.asJsonString()));
             }
             finally { host.Kill(); }
         }

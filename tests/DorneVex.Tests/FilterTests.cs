@@ -1,6 +1,6 @@
 using System.IO;
 using System.Threading;
-using System.Windows.Forms;
+using System.Threading.Tasks;
 using TeldaVik.Filtering;
 using TeldaVik.Profile;
 using Xunit;
@@ -57,26 +57,27 @@ namespace DorneVex.Tests
         }
 
         [Fact]
-        public void BlockedHttpsSiteRaisesTheNoticeOnTheUiThread()
+        public void BlockedHttpsSiteRaisesTheBlockingNotice()
         {
             Assert.True(_pm.login("Ben", "ben"));
-            string noticed = null;
-            System.EventHandler<BlockingEventArgs> notice = (s, e) => noticed = e.domain;
-            FilterManager.filterEngine.OnBlockingEvent += notice;
+            FilterEngine engine = FilterManager.filterEngine;
+            SynchronizationContext ui = engine.syncContext;
+            var noticed = new TaskCompletionSource<string>();
+            System.EventHandler<BlockingEventArgs> notice = (s, e) => noticed.TrySetResult(e.domain);
+            // The program posts the notice to its UI thread; here it goes to the thread pool.
+            engine.syncContext = new SynchronizationContext();
+            engine.OnBlockingEvent += notice;
             try
             {
                 TestProgram.Drive("dns 1234818000010001000000000377777706636173696e6f076578616d706c650000010001c00c0001000100000e100004cb007109");
                 Assert.Equal("15 -", TestProgram.Drive("http 203.0.113.9 / 4711 443"));
-                for (int i = 0; i < 100 && noticed == null; i++)
-                {
-                    Application.DoEvents();
-                    Thread.Sleep(20);
-                }
-                Assert.Equal("www.casino.example", noticed);
+                Assert.True(noticed.Task.Wait(5000));
+                Assert.Equal("www.casino.example", noticed.Task.Result);
             }
             finally
             {
-                FilterManager.filterEngine.OnBlockingEvent -= notice;
+                engine.OnBlockingEvent -= notice;
+                engine.syncContext = ui;
             }
         }
     }

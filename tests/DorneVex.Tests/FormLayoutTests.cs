@@ -19,14 +19,16 @@ namespace DorneVex.Tests
         [Fact]
         public void EveryVisibleControlOfEachFormLiesInsideTheForm()
         {
-            ProfileManager pm = ProfileManager.getInstance();
             ObviVio.AppController app = TestProgram.Start();
+            ProfileManager pm = ProfileManager.getInstance();
             if (app.BrowserExtensionServiceInstance == null)
                 app.BrowserExtensionServiceInstance = BrowserExtensionService.getInstance(BrowserExtensionService.Mode.TeldaVikMode, BrowserKind.None);
             // The protection and schedule pages select the first profile on Load.
             Profile added = pm.ProfilesList.Count == 0 ? pm.addProfile("Lena", "geheim", Profile.AgeDefinition.FromYear12) : null;
             // In password mode frmProfiles warns about profiles without a password in a message box.
             bool windowsMode = pm.IsWindowsAccountMode;
+            // The time dialog asks the portal for a logged-in child's reward minutes on Load.
+            pm.Logout();
             pm.IsWindowsAccountMode = true;
             try
             {
