@@ -76,6 +76,8 @@ namespace DorneVex.Tests
                 Assert.Equal(MessageType.Token, MessageFactory.Parse(System.Text.Encoding.UTF8.GetBytes(readFrame(host))).messageType);
                 SpinWait.SpinUntil(() => { lock (statuses) return statuses.Count > 0; }, 5000);
                 lock (statuses) Assert.Single(statuses, s => s == BrowserConnectionStatus.ConnectionEstablished);
+                // AppController's branch for an established connection marks it for the filter.
+                Assert.True(TeldaVik.Profile.ProfileManager.getInstance().BrowserConnectionEstablished);
             }
             finally { host.Kill(); }
         }
