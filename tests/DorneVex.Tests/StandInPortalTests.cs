@@ -60,5 +60,23 @@ namespace DorneVex.Tests
 
             Assert.Equal(MessageType.ConfirmWhitelist, Assert.Single(types));
         }
+
+        [Fact]
+        public void ReservingRewardMinutesLowersWhatIsStillReservable()
+        {
+            var pm = ProfileManager.getInstance();
+            var jpm = JpmUIManager.getInstance(pm);
+            jpm.ForgetToken();
+            Assert.True(jpm.ConnectHeadless((string)_portal["pairingCodes"][1]));
+            jpm.stopSyncThread();
+            Profile child = pm.getProfileByName("Lotta") ?? pm.addProfile("Lotta", "lotta", Profile.AgeDefinition.FromYear12);
+            Assert.True(pm.login("Lotta", "lotta"));
+
+            jpm.assembleTimeLabel(out int before);
+            jpm.reserveTimeIncentive(5);
+            jpm.assembleTimeLabel(out int after);
+
+            Assert.Equal(before - 5, after);
+        }
     }
 }
