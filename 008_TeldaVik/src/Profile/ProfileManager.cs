@@ -2134,6 +2134,21 @@ namespace TeldaVik.Profile
         public bool parentLogin(string clearPassword)
         {
             var logged_in = false;
+
+            if (isParentPassword(clearPassword))
+            {
+                logged_in = true;
+                internallySwitchToProfile(makeParentProfile());
+            }
+
+            return logged_in;
+        }
+
+        /// <summary>
+        /// The bcrypt hash when one is stored, else the legacy hash; no profile switch.
+        /// </summary>
+        public bool isParentPassword(string clearPassword)
+        {
             bool compareHashResult = false;
 
             if (_adminpwd_hash_bc != null && _adminpwd_hash_bc != "")
@@ -2153,13 +2168,7 @@ namespace TeldaVik.Profile
                 compareHashResult = (hashPassword(clearPassword) == _adminpwd_hash);
             }
 
-            if (compareHashResult)
-            {
-                logged_in = true;
-                internallySwitchToProfile(makeParentProfile());
-            }
-
-            return logged_in;
+            return compareHashResult;
         }
 
 

@@ -46,35 +46,9 @@ namespace DorneVex.UI
             AccessibilityHelper.getInstance().highContrastAdoption(this);
         }
 
-        /// <summary>
-        /// Compares as ProfileManager.parentLogin does, without switching to the parent profile:
-        /// the bcrypt hash when one is stored, else the legacy hash.
-        /// </summary>
-        private bool isParentPassword(string clearPassword)
-        {
-            ProfileManager pm = ProfileManager.getInstance();
-            bool compareHashResult = false;
-            if (pm.adminPasswordHashBcrypt != null && pm.adminPasswordHashBcrypt != "")
-            {
-                try
-                {
-                    compareHashResult = csBCrypt.BCrypt.VerifyPlaintext(clearPassword, pm.adminPasswordHashBcrypt);
-                }
-                catch (Exception)
-                {
-                    compareHashResult = false;
-                }
-            }
-            if (!compareHashResult)
-            {
-                compareHashResult = (ProfileManager.hashPassword(clearPassword) == pm.adminPasswordHash);
-            }
-            return compareHashResult;
-        }
-
         private void cmdOk_Click(object sender, EventArgs e)
         {
-            if (!isParentPassword(txtPassword.Text))
+            if (!ProfileManager.getInstance().isParentPassword(txtPassword.Text))
             {
                 MessageBox.Show(
                     "Das Eltern-Passwort ist nicht richtig.",
