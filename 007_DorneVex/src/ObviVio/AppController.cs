@@ -1820,7 +1820,12 @@ namespace ObviVio
             BrowserExtensionServiceInstance?.Stop();
             if (MainForm != null)
             {
-                MainForm.Close();
+                // Mono's ApplicationContext, unlike .NET's, keeps its HandleDestroyed handler when
+                // it calls ExitThreadCore, so closing the form as MainForm would come back here
+                // without end.
+                Form mainForm = MainForm;
+                MainForm = null;
+                mainForm.Close();
             }
             _filterManager?.deinit();
             TeldaVik.Storage.StorageManager.getInstance().saveToStorage();
