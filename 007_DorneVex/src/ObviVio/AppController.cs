@@ -2802,6 +2802,9 @@ namespace ObviVio
             _canClose = true;
             _trayIcon.Visible = false;
             Application.Exit();
+            // .NET's Application.Exit calls ExitThread of the application context, whose
+            // ExitThreadCore ends the process; Mono's only closes the open forms and ends the loop.
+            ExitThread();
             Environment.Exit(0);
         }
         public void quitApplicationForUninstall()
@@ -2809,6 +2812,7 @@ namespace ObviVio
             _canClose = true;
             _trayIcon.Visible = false;
             Application.Exit();
+            ExitThread();
             Environment.Exit(0);
         }
 
