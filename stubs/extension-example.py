@@ -4,7 +4,8 @@
 Plays the extension's side of native messaging: starts DorneVexNativeHost the way the browser
 does, sends HELO for the configured browser, a heartbeat with the token it gets and a
 sendAgeDeAck for the age-de domains it gets, and prints each message that comes back
-(token, profile, age_de). DorneVex must be running for the same user.
+(token, profile, and age_de once a site with an age-de.xml label was seen). It ends
+successfully once token and profile came. DorneVex must be running for the same user.
 
     python3 stubs/extension-example.py path/to/DorneVexNativeHost.exe [chrome|firefox|msedge]
 """
@@ -39,18 +40,27 @@ threading.Thread(target=read_frames, daemon=True).start()
 send("HELO", {"version": "2", "incognito": "true", "permissions_broken": "false",
               "age_de_xml": "true", "browser": browser})
 seen = set()
+
+
+def take(timeout):
+    msg = received.get(timeout=timeout)
+    seen.add(msg["cmd"])
+    print(json.dumps(msg), flush=True)
+    if msg["cmd"] == "token":
+        send("heartbeat", msg["data"]["data"])
+    elif msg["cmd"] == "age_de":
+        send("sendAgeDeAck", [entry["host"] for entry in msg["data"]] + ["unique"])
+
+
 try:
-    while not {"token", "profile", "age_de"} <= seen:
-        msg = received.get(timeout=30)
-        seen.add(msg["cmd"])
-        print(json.dumps(msg), flush=True)
-        if msg["cmd"] == "token":
-            send("heartbeat", msg["data"]["data"])
-        elif msg["cmd"] == "age_de":
-            send("sendAgeDeAck", [entry["host"] for entry in msg["data"]] + ["unique"])
+    while not {"token", "profile"} <= seen:
+        take(30)
+    while True:  # age_de comes only once a site with an age-de.xml label was seen
+        take(2)
 except queue.Empty:
-    print("nothing more came back", file=sys.stderr)
+    if not {"token", "profile"} <= seen:
+        print("nothing more came back", file=sys.stderr)
 time.sleep(1)  # the host passes frames on every 500 ms; closing stdin ends it
 host.stdin.close()
 host.wait()
-sys.exit(0 if {"token", "profile", "age_de"} <= seen else 1)
+sys.exit(0 if {"token", "profile"} <= seen else 1)

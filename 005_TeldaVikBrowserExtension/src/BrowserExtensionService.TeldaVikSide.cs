@@ -95,6 +95,7 @@ namespace TeldaVik.BrowserExtension
             logger?.Info("Enter ThreadMethod for TeldaVikSide ... " + this._serviceName);
             while (_reconnect)
             {
+                _serverPipeToTeldaVik?.Dispose();
                 _serverPipeToTeldaVik =
                 new NamedPipeServerStream(
                                 _serviceName,
@@ -214,8 +215,8 @@ namespace TeldaVik.BrowserExtension
             {// disconnection
 
                 _serverPipeToTeldaVik?.Close();
-                oState.eventDone.Set();
                 _pipe_broken = true;
+                oState.eventDone.Set();
 
             }
             else

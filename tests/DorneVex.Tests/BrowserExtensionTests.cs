@@ -82,6 +82,23 @@ namespace DorneVex.Tests
             finally { host.Kill(); }
         }
 
+        // A browser ends its host whenever it closes; the pipe server takes the next one.
+        [Fact]
+        public void NextHostConnectsAfterAHostWasKilled()
+        {
+            for (int i = 0; i < 2; i++)
+            {
+                Process host = startHost();
+                try
+                {
+                    sendHelo(host, "chrome");
+                    // The profile queued for the browser may come first; readFrame fails when no token does.
+                    while (MessageFactory.Parse(System.Text.Encoding.UTF8.GetBytes(readFrame(host))).messageType != MessageType.Token) { }
+                }
+                finally { host.Kill(); host.WaitForExit(); }
+            }
+        }
+
         [Fact]
         public void HostWritesTheForwardedMessagesAsSent()
         {
