@@ -49,6 +49,51 @@ namespace DorneVex.Properties
         }
         
         /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Reduzierte Darstellung (ohne Hintergrundbilder) ähnelt.
+        /// </summary>
+        internal static string access_clean_content {
+            get {
+                return ResourceManager.GetString("access_clean_content", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Bedienungshilfen ähnelt.
+        /// </summary>
+        internal static string access_headline {
+            get {
+                return ResourceManager.GetString("access_headline", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Hoher Kontrast ähnelt.
+        /// </summary>
+        internal static string access_high_contrast {
+            get {
+                return ResourceManager.GetString("access_high_contrast", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Bildschirmleser aktiv ähnelt.
+        /// </summary>
+        internal static string access_screenreader {
+            get {
+                return ResourceManager.GetString("access_screenreader", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Alter ähnelt.
+        /// </summary>
+        internal static string age {
+            get {
+                return ResourceManager.GetString("age", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Sucht eine lokalisierte Zeichenfolge, die Der Webfilter konnte nicht gestartet werden. Die Installation ist unvollständig. Bitte installieren Sie DorneVex neu. ähnelt.
         /// </summary>
         internal static string att_install_nonfunctional {
@@ -82,6 +127,15 @@ namespace DorneVex.Properties
         internal static string browser_agede_title {
             get {
                 return ResourceManager.GetString("browser_agede_title", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Hinzufügen ähnelt.
+        /// </summary>
+        internal static string bwlist_add {
+            get {
+                return ResourceManager.GetString("bwlist_add", resourceCulture);
             }
         }
         
@@ -190,6 +244,24 @@ namespace DorneVex.Properties
         internal static string bwlist_global_whitelist_title {
             get {
                 return ResourceManager.GetString("bwlist_global_whitelist_title", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Neue Domain ähnelt.
+        /// </summary>
+        internal static string bwlist_new_domain {
+            get {
+                return ResourceManager.GetString("bwlist_new_domain", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Entfernen ähnelt.
+        /// </summary>
+        internal static string bwlist_remove {
+            get {
+                return ResourceManager.GetString("bwlist_remove", resourceCulture);
             }
         }
         
@@ -311,6 +383,123 @@ namespace DorneVex.Properties
         }
         
         /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Anmeldung ähnelt.
+        /// </summary>
+        internal static string childlogin_headline {
+            get {
+                return ResourceManager.GetString("childlogin_headline", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Nachricht an die Eltern ähnelt.
+        /// </summary>
+        internal static string childlogin_messenger {
+            get {
+                return ResourceManager.GetString("childlogin_messenger", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Profil: ähnelt.
+        /// </summary>
+        internal static string childlogin_profile {
+            get {
+                return ResourceManager.GetString("childlogin_profile", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Profil ähnelt.
+        /// </summary>
+        internal static string childlogin_profile_name {
+            get {
+                return ResourceManager.GetString("childlogin_profile_name", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Wähle dein Profil und gib dein Passwort ein. ähnelt.
+        /// </summary>
+        internal static string childlogin_subline {
+            get {
+                return ResourceManager.GetString("childlogin_subline", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Abbrechen ähnelt.
+        /// </summary>
+        internal static string cmd_cancel {
+            get {
+                return ResourceManager.GetString("cmd_cancel", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Weiter ähnelt.
+        /// </summary>
+        internal static string cmd_continue {
+            get {
+                return ResourceManager.GetString("cmd_continue", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Elterneinstellungen ähnelt.
+        /// </summary>
+        internal static string dashboard_parent_settings {
+            get {
+                return ResourceManager.GetString("dashboard_parent_settings", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Kinderprofile ähnelt.
+        /// </summary>
+        internal static string dashboard_profiles {
+            get {
+                return ResourceManager.GetString("dashboard_profiles", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Schutzeinstellungen ähnelt.
+        /// </summary>
+        internal static string dashboard_protection {
+            get {
+                return ResourceManager.GetString("dashboard_protection", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Zeitpläne ähnelt.
+        /// </summary>
+        internal static string dashboard_schedules {
+            get {
+                return ResourceManager.GetString("dashboard_schedules", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Wählen Sie, was Sie einstellen möchten, oder gehen Sie alle Einstellungen nacheinander durch. ähnelt.
+        /// </summary>
+        internal static string dashboard_subline {
+            get {
+                return ResourceManager.GetString("dashboard_subline", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Alle Einstellungen nacheinander ähnelt.
+        /// </summary>
+        internal static string dashboard_wizard {
+            get {
+                return ResourceManager.GetString("dashboard_wizard", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Sucht eine lokalisierte Zeichenfolge, die DorneVex läuft bereits. Sie finden es über das Symbol im Infobereich der Taskleiste. ähnelt.
         /// </summary>
         internal static string DBLCLK_MessageHintToTrayIcon {
@@ -367,12 +556,84 @@ namespace DorneVex.Properties
         }
         
         /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Stunden ähnelt.
+        /// </summary>
+        internal static string hours {
+            get {
+                return ResourceManager.GetString("hours", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Sucht eine lokalisierte Ressource vom Typ System.Drawing.Bitmap.
         /// </summary>
         internal static System.Drawing.Bitmap info_tooltip {
             get {
                 object obj = ResourceManager.GetObject("info_tooltip", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Verbinden ähnelt.
+        /// </summary>
+        internal static string jpm_cmd_connect {
+            get {
+                return ResourceManager.GetString("jpm_cmd_connect", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Mit dem Elternportal verbinden ähnelt.
+        /// </summary>
+        internal static string jpm_connect {
+            get {
+                return ResourceManager.GetString("jpm_connect", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Verbindung zum Elternportal trennen ähnelt.
+        /// </summary>
+        internal static string jpm_disconnect {
+            get {
+                return ResourceManager.GetString("jpm_disconnect", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Kopplungscode ähnelt.
+        /// </summary>
+        internal static string jpm_pairing_code {
+            get {
+                return ResourceManager.GetString("jpm_pairing_code", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Anfragen ähnelt.
+        /// </summary>
+        internal static string jpm_request_url_cmd {
+            get {
+                return ResourceManager.GetString("jpm_request_url_cmd", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Adresse der Seite ähnelt.
+        /// </summary>
+        internal static string jpm_request_url_entry {
+            get {
+                return ResourceManager.GetString("jpm_request_url_entry", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die URL Freischaltung anfragen ähnelt.
+        /// </summary>
+        internal static string jpm_request_url_title {
+            get {
+                return ResourceManager.GetString("jpm_request_url_title", resourceCulture);
             }
         }
         
@@ -391,6 +652,33 @@ namespace DorneVex.Properties
         internal static string jpm_warn_data {
             get {
                 return ResourceManager.GetString("jpm_warn_data", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Anmelden ähnelt.
+        /// </summary>
+        internal static string login_cmd {
+            get {
+                return ResourceManager.GetString("login_cmd", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Passwort: ähnelt.
+        /// </summary>
+        internal static string login_password {
+            get {
+                return ResourceManager.GetString("login_password", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Das Passwort ist nicht richtig. Bitte versuchen Sie es noch einmal. ähnelt.
+        /// </summary>
+        internal static string login_wrong_password {
+            get {
+                return ResourceManager.GetString("login_wrong_password", resourceCulture);
             }
         }
         
@@ -504,6 +792,15 @@ namespace DorneVex.Properties
         }
         
         /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Minuten ähnelt.
+        /// </summary>
+        internal static string minutes {
+            get {
+                return ResourceManager.GetString("minutes", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Sucht eine lokalisierte Zeichenfolge, die Über DorneVex ähnelt.
         /// </summary>
         internal static string mnu_about {
@@ -612,6 +909,60 @@ namespace DorneVex.Properties
         }
         
         /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Eltern-Passwort ähnelt.
+        /// </summary>
+        internal static string parent_password {
+            get {
+                return ResourceManager.GetString("parent_password", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Elternanmeldung ähnelt.
+        /// </summary>
+        internal static string parentlogin_headline {
+            get {
+                return ResourceManager.GetString("parentlogin_headline", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Elternpasswort ähnelt.
+        /// </summary>
+        internal static string parentlogin_password_name {
+            get {
+                return ResourceManager.GetString("parentlogin_password_name", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Bitte geben Sie das Elternpasswort ein. ähnelt.
+        /// </summary>
+        internal static string parentlogin_subline {
+            get {
+                return ResourceManager.GetString("parentlogin_subline", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Deinstallation bestätigen ähnelt.
+        /// </summary>
+        internal static string parentlogin_uninstall_headline {
+            get {
+                return ResourceManager.GetString("parentlogin_uninstall_headline", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Zum Entfernen des Jugendschutzprogramms geben Sie bitte das Elternpasswort ein. ähnelt.
+        /// </summary>
+        internal static string parentlogin_uninstall_subline {
+            get {
+                return ResourceManager.GetString("parentlogin_uninstall_subline", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Sucht eine lokalisierte Zeichenfolge, die Die beiden Passwörter sind nicht gleich. Bitte geben Sie das Passwort zweimal gleich ein. ähnelt.
         /// </summary>
         internal static string pass_needs_confirmation {
@@ -626,6 +977,33 @@ namespace DorneVex.Properties
         internal static string pass_needs_four_letters {
             get {
                 return ResourceManager.GetString("pass_needs_four_letters", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Löschen ähnelt.
+        /// </summary>
+        internal static string profile_delete {
+            get {
+                return ResourceManager.GetString("profile_delete", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Profil löschen ähnelt.
+        /// </summary>
+        internal static string profile_delete_name {
+            get {
+                return ResourceManager.GetString("profile_delete_name", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Vorname ähnelt.
+        /// </summary>
+        internal static string profile_firstname {
+            get {
+                return ResourceManager.GetString("profile_firstname", resourceCulture);
             }
         }
         
@@ -819,6 +1197,24 @@ namespace DorneVex.Properties
         }
         
         /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Wie lange darf an diesem Tag insgesamt gesurft werden? ähnelt.
+        /// </summary>
+        internal static string schedule_edit_subline {
+            get {
+                return ResourceManager.GetString("schedule_edit_subline", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Surfzeit pro Tag ähnelt.
+        /// </summary>
+        internal static string schedule_edit_title {
+            get {
+                return ResourceManager.GetString("schedule_edit_title", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Sucht eine lokalisierte Zeichenfolge, die Surfzeit für alle Tage bearbeiten ähnelt.
         /// </summary>
         internal static string schedules_access_name_cmd0_all {
@@ -846,6 +1242,208 @@ namespace DorneVex.Properties
         }
         
         /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die {0} erlauben ähnelt.
+        /// </summary>
+        internal static string service_allow_name {
+            get {
+                return ResourceManager.GetString("service_allow_name", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Erlaubt ähnelt.
+        /// </summary>
+        internal static string service_allowed {
+            get {
+                return ResourceManager.GetString("service_allowed", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Sicherer Modus ähnelt.
+        /// </summary>
+        internal static string service_safemode {
+            get {
+                return ResourceManager.GetString("service_safemode", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die {0} sicherer Modus ähnelt.
+        /// </summary>
+        internal static string service_safemode_name {
+            get {
+                return ResourceManager.GetString("service_safemode_name", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Antwort ähnelt.
+        /// </summary>
+        internal static string setup_answer {
+            get {
+                return ResourceManager.GetString("setup_answer", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die DorneVex beim Anmelden automatisch starten ähnelt.
+        /// </summary>
+        internal static string setup_autostart {
+            get {
+                return ResourceManager.GetString("setup_autostart", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Alter des Kindes ähnelt.
+        /// </summary>
+        internal static string setup_child_age {
+            get {
+                return ResourceManager.GetString("setup_child_age", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Name des Kindes ähnelt.
+        /// </summary>
+        internal static string setup_child_name {
+            get {
+                return ResourceManager.GetString("setup_child_name", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Fertig ähnelt.
+        /// </summary>
+        internal static string setup_done {
+            get {
+                return ResourceManager.GetString("setup_done", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Schnelleinrichtung ähnelt.
+        /// </summary>
+        internal static string setup_fast_headline {
+            get {
+                return ResourceManager.GetString("setup_fast_headline", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Einrichtung ähnelt.
+        /// </summary>
+        internal static string setup_fork_headline {
+            get {
+                return ResourceManager.GetString("setup_fork_headline", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Möchten Sie DorneVex mit dem Elternportal verbinden?
+        ///   
+        ///   Mit dem Elternportal verwalten Sie die Einstellungen online; Profile und Listen werden von dort übernommen.
+        ///   
+        ///   Ohne Elternportal legen Sie die Einstellungen hier an diesem Computer fest. ähnelt.
+        /// </summary>
+        internal static string setup_fork_subline {
+            get {
+                return ResourceManager.GetString("setup_fork_subline", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Mit Elternportal ähnelt.
+        /// </summary>
+        internal static string setup_fork_with {
+            get {
+                return ResourceManager.GetString("setup_fork_with", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Ohne Elternportal ähnelt.
+        /// </summary>
+        internal static string setup_fork_without {
+            get {
+                return ResourceManager.GetString("setup_fork_without", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Die Verbindung mit dem Elternportal ist nicht gelungen. Bitte prüfen Sie den Code. ähnelt.
+        /// </summary>
+        internal static string setup_jpm_failed {
+            get {
+                return ResourceManager.GetString("setup_jpm_failed", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Das Elternportal ist nicht eingeschaltet. Bitte fahren Sie ohne Elternportal fort. ähnelt.
+        /// </summary>
+        internal static string setup_jpm_off {
+            get {
+                return ResourceManager.GetString("setup_jpm_off", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Geben Sie den Kopplungscode ein, den das Elternportal für dieses Gerät anzeigt. Die Einstellungen werden danach aus dem Elternportal übernommen. ähnelt.
+        /// </summary>
+        internal static string setup_jpm_subline {
+            get {
+                return ResourceManager.GetString("setup_jpm_subline", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Ohne Elternportal weiter ähnelt.
+        /// </summary>
+        internal static string setup_jpm_without {
+            get {
+                return ResourceManager.GetString("setup_jpm_without", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Weitere Einstellungen ähnelt.
+        /// </summary>
+        internal static string setup_more_settings {
+            get {
+                return ResourceManager.GetString("setup_more_settings", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Eigene Frage ähnelt.
+        /// </summary>
+        internal static string setup_own_question {
+            get {
+                return ResourceManager.GetString("setup_own_question", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Passwort wiederholen ähnelt.
+        /// </summary>
+        internal static string setup_password_confirm {
+            get {
+                return ResourceManager.GetString("setup_password_confirm", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Sicherheitsfrage ähnelt.
+        /// </summary>
+        internal static string setup_security_question {
+            get {
+                return ResourceManager.GetString("setup_security_question", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Sucht eine lokalisierte Zeichenfolge, die ab 6 Jahren ähnelt.
         /// </summary>
         internal static string six_years {
@@ -864,6 +1462,33 @@ namespace DorneVex.Properties
         }
         
         /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Nicht mehr anzeigen ähnelt.
+        /// </summary>
+        internal static string splash_do_not_show {
+            get {
+                return ResourceManager.GetString("splash_do_not_show", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Willkommen! Im Folgenden richten Sie DorneVex ein. ähnelt.
+        /// </summary>
+        internal static string splash_first_run {
+            get {
+                return ResourceManager.GetString("splash_first_run", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Der Jugendschutz wird gestartet. ähnelt.
+        /// </summary>
+        internal static string splash_start {
+            get {
+                return ResourceManager.GetString("splash_start", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Sucht eine lokalisierte Zeichenfolge, die Surfzeit ähnelt.
         /// </summary>
         internal static string surftime {
@@ -878,6 +1503,42 @@ namespace DorneVex.Properties
         internal static string surftime_contingent_exhaused {
             get {
                 return ResourceManager.GetString("surftime_contingent_exhaused", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Zusätzliche Surfzeit für {0} ähnelt.
+        /// </summary>
+        internal static string surftime_extra_for {
+            get {
+                return ResourceManager.GetString("surftime_extra_for", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Freigeben ähnelt.
+        /// </summary>
+        internal static string surftime_grant {
+            get {
+                return ResourceManager.GetString("surftime_grant", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Es ist kein Kind angemeldet. ähnelt.
+        /// </summary>
+        internal static string surftime_no_child {
+            get {
+                return ResourceManager.GetString("surftime_no_child", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Sucht eine lokalisierte Zeichenfolge, die Das Eltern-Passwort ist nicht richtig. ähnelt.
+        /// </summary>
+        internal static string surftime_wrong_parent_password {
+            get {
+                return ResourceManager.GetString("surftime_wrong_parent_password", resourceCulture);
             }
         }
         

@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using DorneVex.DataModel;
+using DorneVex.Properties;
 
 namespace DorneVex.UI
 {
@@ -119,27 +120,27 @@ namespace DorneVex.UI
             SuspendLayout();
 
             txtName.Name = "txtName";
-            txtName.AccessibleName = "Vorname";
+            txtName.AccessibleName = Resources.profile_firstname;
             txtName.TabIndex = 0;
 
             cmbAge.Name = "cmbAge";
-            cmbAge.AccessibleName = "Alter";
+            cmbAge.AccessibleName = Resources.age;
             cmbAge.DropDownStyle = ComboBoxStyle.DropDownList;
             cmbAge.TabIndex = 1;
 
             txtPassword.Name = "txtPassword";
-            txtPassword.AccessibleName = "Passwort";
+            txtPassword.AccessibleName = Resources.profilemode_pass;
             txtPassword.UseSystemPasswordChar = true;
             txtPassword.TabIndex = 2;
 
             cmbAccounts.Name = "cmbAccounts";
-            cmbAccounts.AccessibleName = "Windows-Konto";
+            cmbAccounts.AccessibleName = Resources.profilemode_win;
             cmbAccounts.DropDownStyle = ComboBoxStyle.DropDownList;
             cmbAccounts.TabIndex = 2;
 
             cmdDelete.Name = "cmdDelete";
-            cmdDelete.Text = "Löschen";
-            cmdDelete.AccessibleName = "Profil löschen";
+            cmdDelete.Text = Resources.profile_delete;
+            cmdDelete.AccessibleName = Resources.profile_delete_name;
             cmdDelete.TabIndex = 3;
 
             Controls.Add(txtName);

@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using TeldaVik.Utils.Collections;
+using DorneVex.Properties;
 
 namespace DorneVex.UI
 {
@@ -88,8 +89,8 @@ namespace DorneVex.UI
             serviceActive = active;
             serviceActiveSafeMode = safesearch && browserExtensionAvailable;
             chkSafeMode.Enabled = safesearch && browserExtensionAvailable;
-            chkActive.AccessibleName = groupName + " erlauben";
-            chkSafeMode.AccessibleName = groupName + " sicherer Modus";
+            chkActive.AccessibleName = String.Format(Resources.service_allow_name, groupName);
+            chkSafeMode.AccessibleName = String.Format(Resources.service_safemode_name, groupName);
         }
 
         private void switch_CheckedChanged(object sender, EventArgs e)
@@ -122,12 +123,12 @@ namespace DorneVex.UI
             lblDescription.AutoEllipsis = true;
 
             chkActive.Name = "chkActive";
-            chkActive.Text = "Erlaubt";
+            chkActive.Text = Resources.service_allowed;
             chkActive.TabIndex = 0;
             chkActive.CheckedChanged += switch_CheckedChanged;
 
             chkSafeMode.Name = "chkSafeMode";
-            chkSafeMode.Text = "Sicherer Modus";
+            chkSafeMode.Text = Resources.service_safemode;
             chkSafeMode.TabIndex = 1;
             chkSafeMode.CheckedChanged += switch_CheckedChanged;
 

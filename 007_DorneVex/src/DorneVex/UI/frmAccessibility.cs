@@ -63,7 +63,7 @@ namespace DorneVex.UI
             this.lblHeadline.Location = new System.Drawing.Point(20, 90);
             this.lblHeadline.Name = "lblHeadline";
             this.lblHeadline.Size = new System.Drawing.Size(600, 30);
-            this.lblHeadline.Text = "Bedienungshilfen";
+            this.lblHeadline.Text = Resources.access_headline;
             // 
             // cbScreenreader
             // 
@@ -73,7 +73,7 @@ namespace DorneVex.UI
             this.cbScreenreader.Location = new System.Drawing.Point(20, 140);
             this.cbScreenreader.Name = "cbScreenreader";
             this.cbScreenreader.Size = new System.Drawing.Size(600, 24);
-            this.cbScreenreader.Text = "Bildschirmleser aktiv";
+            this.cbScreenreader.Text = Resources.access_screenreader;
             this.cbScreenreader.UseVisualStyleBackColor = false;
             // 
             // cbHighContrast
@@ -84,7 +84,7 @@ namespace DorneVex.UI
             this.cbHighContrast.Location = new System.Drawing.Point(20, 174);
             this.cbHighContrast.Name = "cbHighContrast";
             this.cbHighContrast.Size = new System.Drawing.Size(600, 24);
-            this.cbHighContrast.Text = "Hoher Kontrast";
+            this.cbHighContrast.Text = Resources.access_high_contrast;
             this.cbHighContrast.UseVisualStyleBackColor = false;
             // 
             // cbCleanContent
@@ -95,7 +95,7 @@ namespace DorneVex.UI
             this.cbCleanContent.Location = new System.Drawing.Point(20, 208);
             this.cbCleanContent.Name = "cbCleanContent";
             this.cbCleanContent.Size = new System.Drawing.Size(600, 24);
-            this.cbCleanContent.Text = "Reduzierte Darstellung (ohne Hintergrundbilder)";
+            this.cbCleanContent.Text = Resources.access_clean_content;
             this.cbCleanContent.UseVisualStyleBackColor = false;
             // 
             // cmdOk

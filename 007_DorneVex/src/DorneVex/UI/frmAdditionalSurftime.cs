@@ -36,11 +36,11 @@ namespace DorneVex.UI
             // Only a logged-in child has a surf-time contingent to extend.
             if (profile != null && profile.isChild)
             {
-                lblSubline.Text = "Zusätzliche Surfzeit für " + profile.loginName;
+                lblSubline.Text = String.Format(Resources.surftime_extra_for, profile.loginName);
             }
             else
             {
-                lblSubline.Text = "Es ist kein Kind angemeldet.";
+                lblSubline.Text = Resources.surftime_no_child;
                 cmdOk.Enabled = false;
             }
             AccessibilityHelper.getInstance().highContrastAdoption(this);
@@ -51,7 +51,7 @@ namespace DorneVex.UI
             if (!ProfileManager.getInstance().isParentPassword(txtPassword.Text))
             {
                 MessageBox.Show(
-                    "Das Eltern-Passwort ist nicht richtig.",
+                    Resources.surftime_wrong_parent_password,
                     Resources.mb_dialog_title,
                     MessageBoxButtons.OK,
                     MessageBoxIcon.Warning);
@@ -111,11 +111,11 @@ namespace DorneVex.UI
             this.lblMinutes.Location = new System.Drawing.Point(20, 193);
             this.lblMinutes.Name = "lblMinutes";
             this.lblMinutes.Size = new System.Drawing.Size(200, 24);
-            this.lblMinutes.Text = "Minuten";
+            this.lblMinutes.Text = Resources.minutes;
             // 
             // numMinutes
             // 
-            this.numMinutes.AccessibleName = "Minuten";
+            this.numMinutes.AccessibleName = Resources.minutes;
             this.numMinutes.AccessibleRole = System.Windows.Forms.AccessibleRole.Text;
             this.numMinutes.Location = new System.Drawing.Point(230, 190);
             this.numMinutes.Maximum = new decimal(new int[] { 240, 0, 0, 0 });
@@ -131,11 +131,11 @@ namespace DorneVex.UI
             this.lblPassword.Location = new System.Drawing.Point(20, 233);
             this.lblPassword.Name = "lblPassword";
             this.lblPassword.Size = new System.Drawing.Size(200, 24);
-            this.lblPassword.Text = "Eltern-Passwort";
+            this.lblPassword.Text = Resources.parent_password;
             // 
             // txtPassword
             // 
-            this.txtPassword.AccessibleName = "Eltern-Passwort";
+            this.txtPassword.AccessibleName = Resources.parent_password;
             this.txtPassword.Location = new System.Drawing.Point(230, 230);
             this.txtPassword.Name = "txtPassword";
             this.txtPassword.Size = new System.Drawing.Size(250, 24);
@@ -152,7 +152,7 @@ namespace DorneVex.UI
             this.cmdOk.Name = "cmdOk";
             this.cmdOk.Size = new System.Drawing.Size(150, 40);
             this.cmdOk.TabIndex = 2;
-            this.cmdOk.Text = "Freigeben";
+            this.cmdOk.Text = Resources.surftime_grant;
             this.cmdOk.UseVisualStyleBackColor = false;
             this.cmdOk.Click += new System.EventHandler(this.cmdOk_Click);
             // 
@@ -167,7 +167,7 @@ namespace DorneVex.UI
             this.cmdCancel.Name = "cmdCancel";
             this.cmdCancel.Size = new System.Drawing.Size(150, 40);
             this.cmdCancel.TabIndex = 3;
-            this.cmdCancel.Text = "Abbrechen";
+            this.cmdCancel.Text = Resources.cmd_cancel;
             this.cmdCancel.UseVisualStyleBackColor = false;
             // 
             // frmAdditionalSurftime

@@ -82,7 +82,7 @@ namespace DorneVex.UI
             }
             else
             {
-                showMessage("Das Passwort ist nicht richtig. Bitte versuchen Sie es noch einmal.");
+                showMessage(Resources.login_wrong_password);
                 txtPassword.Clear();
                 txtPassword.Focus();
             }
@@ -139,7 +139,7 @@ namespace DorneVex.UI
             lblHeadline.Location = new Point(100, 20);
             lblHeadline.Size = new Size(390, 28);
             lblHeadline.Name = "lblHeadline";
-            lblHeadline.Text = "Anmeldung";
+            lblHeadline.Text = Resources.childlogin_headline;
             // 
             // lblSubline
             // 
@@ -147,19 +147,19 @@ namespace DorneVex.UI
             lblSubline.Location = new Point(100, 52);
             lblSubline.Size = new Size(390, 36);
             lblSubline.Name = "lblSubline";
-            lblSubline.Text = "Wähle dein Profil und gib dein Passwort ein.";
+            lblSubline.Text = Resources.childlogin_subline;
             // 
             // lblProfile
             // 
             lblProfile.Location = new Point(100, 96);
             lblProfile.Size = new Size(120, 22);
             lblProfile.Name = "lblProfile";
-            lblProfile.Text = "Profil:";
+            lblProfile.Text = Resources.childlogin_profile;
             lblProfile.TextAlign = ContentAlignment.MiddleLeft;
             // 
             // cmbProfile
             // 
-            cmbProfile.AccessibleName = "Profil";
+            cmbProfile.AccessibleName = Resources.childlogin_profile_name;
             cmbProfile.DropDownStyle = ComboBoxStyle.DropDownList;
             cmbProfile.Location = new Point(220, 96);
             cmbProfile.Size = new Size(260, 22);
@@ -171,12 +171,12 @@ namespace DorneVex.UI
             lblPassword.Location = new Point(100, 130);
             lblPassword.Size = new Size(120, 22);
             lblPassword.Name = "lblPassword";
-            lblPassword.Text = "Passwort:";
+            lblPassword.Text = Resources.login_password;
             lblPassword.TextAlign = ContentAlignment.MiddleLeft;
             // 
             // txtPassword
             // 
-            txtPassword.AccessibleName = "Passwort";
+            txtPassword.AccessibleName = Resources.profilemode_pass;
             txtPassword.Location = new Point(220, 130);
             txtPassword.Size = new Size(260, 22);
             txtPassword.Name = "txtPassword";
@@ -198,7 +198,7 @@ namespace DorneVex.UI
             linkParentLogin.Location = new Point(100, 204);
             linkParentLogin.Size = new Size(180, 20);
             linkParentLogin.Name = "linkParentLogin";
-            linkParentLogin.Text = "Elternanmeldung";
+            linkParentLogin.Text = Resources.parentlogin_headline;
             linkParentLogin.TabIndex = 4;
             linkParentLogin.LinkClicked += new LinkLabelLinkClickedEventHandler(linkParentLogin_LinkClicked);
             // 
@@ -209,7 +209,7 @@ namespace DorneVex.UI
             linkMessenger.Location = new Point(290, 204);
             linkMessenger.Size = new Size(200, 20);
             linkMessenger.Name = "linkMessenger";
-            linkMessenger.Text = "Nachricht an die Eltern";
+            linkMessenger.Text = Resources.childlogin_messenger;
             linkMessenger.TabIndex = 5;
             linkMessenger.LinkClicked += new LinkLabelLinkClickedEventHandler(linkMessenger_LinkClicked);
             // 
@@ -222,7 +222,7 @@ namespace DorneVex.UI
             cmdOk.Location = new Point(250, 246);
             cmdOk.Size = new Size(110, 32);
             cmdOk.Name = "cmdOk";
-            cmdOk.Text = "Anmelden";
+            cmdOk.Text = Resources.login_cmd;
             cmdOk.TabIndex = 2;
             cmdOk.UseVisualStyleBackColor = false;
             cmdOk.Click += new EventHandler(cmdOk_Click);
@@ -235,7 +235,7 @@ namespace DorneVex.UI
             cmdCancel.Location = new Point(374, 246);
             cmdCancel.Size = new Size(110, 32);
             cmdCancel.Name = "cmdCancel";
-            cmdCancel.Text = "Abbrechen";
+            cmdCancel.Text = Resources.cmd_cancel;
             cmdCancel.TabIndex = 3;
             cmdCancel.UseVisualStyleBackColor = false;
             cmdCancel.Click += new EventHandler(cmdCancel_Click);
@@ -265,7 +265,7 @@ namespace DorneVex.UI
             Name = "frmChildLogin";
             ShowIcon = false;
             StartPosition = FormStartPosition.CenterScreen;
-            Text = "Anmeldung";
+            Text = Resources.childlogin_headline;
             TopMost = true;
             Load += new EventHandler(frmChildLogin_Load);
             ((System.ComponentModel.ISupportInitialize)(pbLogo)).EndInit();

@@ -58,7 +58,7 @@ namespace DorneVex.UI
         private void refreshJpmButton()
         {
             cmdJpm.Visible = _pm.JpmEnabled;
-            cmdJpm.Text = _pm.hasJpmPairing ? "Verbindung zum Elternportal trennen" : "Mit dem Elternportal verbinden";
+            cmdJpm.Text = _pm.hasJpmPairing ? Resources.jpm_disconnect : Resources.jpm_connect;
         }
 
         private void showPage(Form page)
@@ -145,10 +145,10 @@ namespace DorneVex.UI
             pbLogo = new PictureBox();
             lblHeadline = new Label();
             lblSubline = new Label();
-            cmdParentSettings = pageButton("cmdParentSettings", "Elterneinstellungen", 50, 130, new EventHandler(cmdParentSettings_Click));
-            cmdProfiles = pageButton("cmdProfiles", "Kinderprofile", 404, 130, new EventHandler(cmdProfiles_Click));
-            cmdProtectionLevel = pageButton("cmdProtectionLevel", "Schutzeinstellungen", 50, 254, new EventHandler(cmdProtectionLevel_Click));
-            cmdSchedules = pageButton("cmdSchedules", "Zeitpläne", 404, 254, new EventHandler(cmdSchedules_Click));
+            cmdParentSettings = pageButton("cmdParentSettings", Resources.dashboard_parent_settings, 50, 130, new EventHandler(cmdParentSettings_Click));
+            cmdProfiles = pageButton("cmdProfiles", Resources.dashboard_profiles, 404, 130, new EventHandler(cmdProfiles_Click));
+            cmdProtectionLevel = pageButton("cmdProtectionLevel", Resources.dashboard_protection, 50, 254, new EventHandler(cmdProtectionLevel_Click));
+            cmdSchedules = pageButton("cmdSchedules", Resources.dashboard_schedules, 404, 254, new EventHandler(cmdSchedules_Click));
             cmdWizard = new UIButton();
             cmdJpm = new UIButton();
             cmdOk = new UIButton();
@@ -172,7 +172,7 @@ namespace DorneVex.UI
             lblHeadline.Location = new Point(130, 28);
             lblHeadline.Size = new Size(600, 30);
             lblHeadline.Name = "lblHeadline";
-            lblHeadline.Text = "Einstellungen";
+            lblHeadline.Text = Resources.mnu_settings;
             // 
             // lblSubline
             // 
@@ -180,7 +180,7 @@ namespace DorneVex.UI
             lblSubline.Location = new Point(130, 64);
             lblSubline.Size = new Size(600, 36);
             lblSubline.Name = "lblSubline";
-            lblSubline.Text = "Wählen Sie, was Sie einstellen möchten, oder gehen Sie alle Einstellungen nacheinander durch.";
+            lblSubline.Text = Resources.dashboard_subline;
             cmdParentSettings.TabIndex = 0;
             cmdProfiles.TabIndex = 1;
             cmdProtectionLevel.TabIndex = 2;
@@ -195,7 +195,7 @@ namespace DorneVex.UI
             cmdWizard.Location = new Point(50, 388);
             cmdWizard.Size = new Size(340, 40);
             cmdWizard.Name = "cmdWizard";
-            cmdWizard.Text = "Alle Einstellungen nacheinander";
+            cmdWizard.Text = Resources.dashboard_wizard;
             cmdWizard.TabIndex = 4;
             cmdWizard.UseVisualStyleBackColor = false;
             cmdWizard.Click += new EventHandler(cmdWizard_Click);
@@ -234,7 +234,7 @@ namespace DorneVex.UI
             cmdCancel.Location = new Point(634, 540);
             cmdCancel.Size = new Size(110, 32);
             cmdCancel.Name = "cmdCancel";
-            cmdCancel.Text = "Abbrechen";
+            cmdCancel.Text = Resources.cmd_cancel;
             cmdCancel.TabIndex = 7;
             cmdCancel.UseVisualStyleBackColor = false;
             cmdCancel.Click += new EventHandler(cmdCancel_Click);
@@ -262,7 +262,7 @@ namespace DorneVex.UI
             Name = "frmDashboard";
             ShowIcon = false;
             StartPosition = FormStartPosition.CenterScreen;
-            Text = "Einstellungen";
+            Text = Resources.mnu_settings;
             TopMost = true;
             Load += new EventHandler(frmDashboard_Load);
             ((System.ComponentModel.ISupportInitialize)(pbLogo)).EndInit();

@@ -92,7 +92,7 @@ namespace DorneVex.UI
             lblHeadline.Location = new Point(100, 20);
             lblHeadline.Size = new Size(390, 28);
             lblHeadline.Name = "lblHeadline";
-            lblHeadline.Text = "Surfzeit pro Tag";
+            lblHeadline.Text = Resources.schedule_edit_title;
             // 
             // lblSubline
             // 
@@ -100,11 +100,11 @@ namespace DorneVex.UI
             lblSubline.Location = new Point(100, 52);
             lblSubline.Size = new Size(390, 36);
             lblSubline.Name = "lblSubline";
-            lblSubline.Text = "Wie lange darf an diesem Tag insgesamt gesurft werden?";
+            lblSubline.Text = Resources.schedule_edit_subline;
             // 
             // numHours
             // 
-            numHours.AccessibleName = "Stunden";
+            numHours.AccessibleName = Resources.hours;
             numHours.Location = new Point(100, 110);
             numHours.Size = new Size(60, 22);
             numHours.Maximum = 23;
@@ -116,12 +116,12 @@ namespace DorneVex.UI
             lblHours.Location = new Point(166, 110);
             lblHours.Size = new Size(70, 22);
             lblHours.Name = "lblHours";
-            lblHours.Text = "Stunden";
+            lblHours.Text = Resources.hours;
             lblHours.TextAlign = ContentAlignment.MiddleLeft;
             // 
             // numMinutes
             // 
-            numMinutes.AccessibleName = "Minuten";
+            numMinutes.AccessibleName = Resources.minutes;
             numMinutes.Location = new Point(250, 110);
             numMinutes.Size = new Size(60, 22);
             numMinutes.Maximum = 59;
@@ -133,7 +133,7 @@ namespace DorneVex.UI
             lblMinutes.Location = new Point(316, 110);
             lblMinutes.Size = new Size(70, 22);
             lblMinutes.Name = "lblMinutes";
-            lblMinutes.Text = "Minuten";
+            lblMinutes.Text = Resources.minutes;
             lblMinutes.TextAlign = ContentAlignment.MiddleLeft;
             // 
             // cmdOk
@@ -158,7 +158,7 @@ namespace DorneVex.UI
             cmdCancel.Location = new Point(374, 186);
             cmdCancel.Size = new Size(110, 32);
             cmdCancel.Name = "cmdCancel";
-            cmdCancel.Text = "Abbrechen";
+            cmdCancel.Text = Resources.cmd_cancel;
             cmdCancel.TabIndex = 3;
             cmdCancel.UseVisualStyleBackColor = false;
             cmdCancel.Click += new EventHandler(cmdCancel_Click);
@@ -185,7 +185,7 @@ namespace DorneVex.UI
             Name = "frmEditSchedule";
             ShowIcon = false;
             StartPosition = FormStartPosition.CenterParent;
-            Text = "Surfzeit pro Tag";
+            Text = Resources.schedule_edit_title;
             Load += new EventHandler(frmEditSchedule_Load);
             ((System.ComponentModel.ISupportInitialize)(pbLogo)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(numHours)).EndInit();

@@ -89,7 +89,7 @@ namespace DorneVex.UI
             this.cmdOk.Name = "cmdOk";
             this.cmdOk.Size = new System.Drawing.Size(150, 40);
             this.cmdOk.TabIndex = 0;
-            this.cmdOk.Text = "Weiter";
+            this.cmdOk.Text = Resources.cmd_continue;
             this.cmdOk.UseVisualStyleBackColor = false;
             // 
             // ucEasyLanguage1

@@ -33,8 +33,8 @@ namespace DorneVex.UI
             if (uninstall)
             {
                 Text = Resources.mb_dialog_title_deinstallation;
-                lblHeadline.Text = "Deinstallation bestätigen";
-                lblSubline.Text = "Zum Entfernen des Jugendschutzprogramms geben Sie bitte das Elternpasswort ein.";
+                lblHeadline.Text = Resources.parentlogin_uninstall_headline;
+                lblSubline.Text = Resources.parentlogin_uninstall_subline;
             }
             FormHelper.resizeDialog(this, FormHelper.DialogSizes.FreeSized, 300, 520);
         }
@@ -96,7 +96,7 @@ namespace DorneVex.UI
             lblHeadline.Location = new Point(100, 20);
             lblHeadline.Size = new Size(390, 28);
             lblHeadline.Name = "lblHeadline";
-            lblHeadline.Text = "Elternanmeldung";
+            lblHeadline.Text = Resources.parentlogin_headline;
             // 
             // lblSubline
             // 
@@ -104,18 +104,18 @@ namespace DorneVex.UI
             lblSubline.Location = new Point(100, 52);
             lblSubline.Size = new Size(390, 36);
             lblSubline.Name = "lblSubline";
-            lblSubline.Text = "Bitte geben Sie das Elternpasswort ein.";
+            lblSubline.Text = Resources.parentlogin_subline;
             // 
             // lblPassword
             // 
             lblPassword.Location = new Point(100, 104);
             lblPassword.Size = new Size(390, 18);
             lblPassword.Name = "lblPassword";
-            lblPassword.Text = "Passwort:";
+            lblPassword.Text = Resources.login_password;
             // 
             // txtPassword
             // 
-            txtPassword.AccessibleName = "Elternpasswort";
+            txtPassword.AccessibleName = Resources.parentlogin_password_name;
             txtPassword.Location = new Point(100, 124);
             txtPassword.Size = new Size(260, 22);
             txtPassword.Name = "txtPassword";
@@ -128,7 +128,7 @@ namespace DorneVex.UI
             lblWrongPassword.Location = new Point(100, 154);
             lblWrongPassword.Size = new Size(390, 36);
             lblWrongPassword.Name = "lblWrongPassword";
-            lblWrongPassword.Text = "Das Passwort ist nicht richtig. Bitte versuchen Sie es noch einmal.";
+            lblWrongPassword.Text = Resources.login_wrong_password;
             lblWrongPassword.Visible = false;
             // 
             // cmdOk
@@ -140,7 +140,7 @@ namespace DorneVex.UI
             cmdOk.Location = new Point(250, 206);
             cmdOk.Size = new Size(110, 32);
             cmdOk.Name = "cmdOk";
-            cmdOk.Text = "Anmelden";
+            cmdOk.Text = Resources.login_cmd;
             cmdOk.TabIndex = 1;
             cmdOk.UseVisualStyleBackColor = false;
             cmdOk.Click += new EventHandler(cmdOk_Click);
@@ -153,7 +153,7 @@ namespace DorneVex.UI
             cmdCancel.Location = new Point(374, 206);
             cmdCancel.Size = new Size(110, 32);
             cmdCancel.Name = "cmdCancel";
-            cmdCancel.Text = "Abbrechen";
+            cmdCancel.Text = Resources.cmd_cancel;
             cmdCancel.TabIndex = 2;
             cmdCancel.UseVisualStyleBackColor = false;
             cmdCancel.Click += new EventHandler(cmdCancel_Click);
@@ -179,7 +179,7 @@ namespace DorneVex.UI
             Name = "frmParentLogin";
             ShowIcon = false;
             StartPosition = FormStartPosition.CenterScreen;
-            Text = "Elternanmeldung";
+            Text = Resources.parentlogin_headline;
             TopMost = true;
             Load += new EventHandler(frmParentLogin_Load);
             ((System.ComponentModel.ISupportInitialize)(pbLogo)).EndInit();

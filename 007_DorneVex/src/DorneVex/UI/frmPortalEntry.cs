@@ -107,7 +107,7 @@ namespace DorneVex.UI
             this.cmdCancel.Name = "cmdCancel";
             this.cmdCancel.Size = new System.Drawing.Size(150, 40);
             this.cmdCancel.TabIndex = 2;
-            this.cmdCancel.Text = "Abbrechen";
+            this.cmdCancel.Text = Resources.cmd_cancel;
             this.cmdCancel.UseVisualStyleBackColor = false;
             // 
             // frmPortalEntry

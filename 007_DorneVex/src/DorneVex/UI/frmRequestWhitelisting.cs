@@ -1,3 +1,5 @@
+using DorneVex.Properties;
+
 namespace DorneVex.UI
 {
     /// <summary>
@@ -6,7 +8,7 @@ namespace DorneVex.UI
     /// </summary>
     public class frmRequestWhitelisting : frmPortalEntry
     {
-        public frmRequestWhitelisting() : base("URL Freischaltung anfragen", "Adresse der Seite", "Anfragen")
+        public frmRequestWhitelisting() : base(Resources.jpm_request_url_title, Resources.jpm_request_url_entry, Resources.jpm_request_url_cmd)
         {
             Name = "frmRequestWhitelisting";
         }

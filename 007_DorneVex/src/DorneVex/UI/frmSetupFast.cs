@@ -229,18 +229,18 @@ namespace DorneVex.UI
             this.lblHeadline.Location = new System.Drawing.Point(20, 85);
             this.lblHeadline.Name = "lblHeadline";
             this.lblHeadline.Size = new System.Drawing.Size(740, 30);
-            this.lblHeadline.Text = "Schnelleinrichtung";
+            this.lblHeadline.Text = Resources.setup_fast_headline;
             // 
             // lblPassword
             // 
             this.lblPassword.Location = new System.Drawing.Point(20, 133);
             this.lblPassword.Name = "lblPassword";
             this.lblPassword.Size = new System.Drawing.Size(220, 24);
-            this.lblPassword.Text = "Eltern-Passwort";
+            this.lblPassword.Text = Resources.parent_password;
             // 
             // txtPassword
             // 
-            this.txtPassword.AccessibleName = "Eltern-Passwort";
+            this.txtPassword.AccessibleName = Resources.parent_password;
             this.txtPassword.Location = new System.Drawing.Point(250, 130);
             this.txtPassword.Name = "txtPassword";
             this.txtPassword.Size = new System.Drawing.Size(300, 24);
@@ -252,11 +252,11 @@ namespace DorneVex.UI
             this.lblPasswordConfirm.Location = new System.Drawing.Point(20, 167);
             this.lblPasswordConfirm.Name = "lblPasswordConfirm";
             this.lblPasswordConfirm.Size = new System.Drawing.Size(220, 24);
-            this.lblPasswordConfirm.Text = "Passwort wiederholen";
+            this.lblPasswordConfirm.Text = Resources.setup_password_confirm;
             // 
             // txtPasswordConfirm
             // 
-            this.txtPasswordConfirm.AccessibleName = "Passwort wiederholen";
+            this.txtPasswordConfirm.AccessibleName = Resources.setup_password_confirm;
             this.txtPasswordConfirm.Location = new System.Drawing.Point(250, 164);
             this.txtPasswordConfirm.Name = "txtPasswordConfirm";
             this.txtPasswordConfirm.Size = new System.Drawing.Size(300, 24);
@@ -268,11 +268,11 @@ namespace DorneVex.UI
             this.lblChildName.Location = new System.Drawing.Point(20, 215);
             this.lblChildName.Name = "lblChildName";
             this.lblChildName.Size = new System.Drawing.Size(220, 24);
-            this.lblChildName.Text = "Name des Kindes";
+            this.lblChildName.Text = Resources.setup_child_name;
             // 
             // txtChildName
             // 
-            this.txtChildName.AccessibleName = "Name des Kindes";
+            this.txtChildName.AccessibleName = Resources.setup_child_name;
             this.txtChildName.Location = new System.Drawing.Point(250, 212);
             this.txtChildName.Name = "txtChildName";
             this.txtChildName.Size = new System.Drawing.Size(300, 24);
@@ -283,11 +283,11 @@ namespace DorneVex.UI
             this.lblAge.Location = new System.Drawing.Point(20, 249);
             this.lblAge.Name = "lblAge";
             this.lblAge.Size = new System.Drawing.Size(220, 24);
-            this.lblAge.Text = "Alter des Kindes";
+            this.lblAge.Text = Resources.setup_child_age;
             // 
             // cmbAge
             // 
-            this.cmbAge.AccessibleName = "Alter des Kindes";
+            this.cmbAge.AccessibleName = Resources.setup_child_age;
             this.cmbAge.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cmbAge.Location = new System.Drawing.Point(250, 246);
             this.cmbAge.Name = "cmbAge";
@@ -299,11 +299,11 @@ namespace DorneVex.UI
             this.lblSecurityQuestion.Location = new System.Drawing.Point(20, 297);
             this.lblSecurityQuestion.Name = "lblSecurityQuestion";
             this.lblSecurityQuestion.Size = new System.Drawing.Size(220, 24);
-            this.lblSecurityQuestion.Text = "Sicherheitsfrage";
+            this.lblSecurityQuestion.Text = Resources.setup_security_question;
             // 
             // cmbSecurityQuestion
             // 
-            this.cmbSecurityQuestion.AccessibleName = "Sicherheitsfrage";
+            this.cmbSecurityQuestion.AccessibleName = Resources.setup_security_question;
             this.cmbSecurityQuestion.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cmbSecurityQuestion.Location = new System.Drawing.Point(250, 294);
             this.cmbSecurityQuestion.Name = "cmbSecurityQuestion";
@@ -316,11 +316,11 @@ namespace DorneVex.UI
             this.lblOwnQuestion.Location = new System.Drawing.Point(20, 331);
             this.lblOwnQuestion.Name = "lblOwnQuestion";
             this.lblOwnQuestion.Size = new System.Drawing.Size(220, 24);
-            this.lblOwnQuestion.Text = "Eigene Frage";
+            this.lblOwnQuestion.Text = Resources.setup_own_question;
             // 
             // txtOwnQuestion
             // 
-            this.txtOwnQuestion.AccessibleName = "Eigene Frage";
+            this.txtOwnQuestion.AccessibleName = Resources.setup_own_question;
             this.txtOwnQuestion.Location = new System.Drawing.Point(250, 328);
             this.txtOwnQuestion.Name = "txtOwnQuestion";
             this.txtOwnQuestion.Size = new System.Drawing.Size(510, 24);
@@ -331,11 +331,11 @@ namespace DorneVex.UI
             this.lblAnswer.Location = new System.Drawing.Point(20, 365);
             this.lblAnswer.Name = "lblAnswer";
             this.lblAnswer.Size = new System.Drawing.Size(220, 24);
-            this.lblAnswer.Text = "Antwort";
+            this.lblAnswer.Text = Resources.setup_answer;
             // 
             // txtAnswer
             // 
-            this.txtAnswer.AccessibleName = "Antwort";
+            this.txtAnswer.AccessibleName = Resources.setup_answer;
             this.txtAnswer.Location = new System.Drawing.Point(250, 362);
             this.txtAnswer.Name = "txtAnswer";
             this.txtAnswer.Size = new System.Drawing.Size(510, 24);
@@ -387,7 +387,7 @@ namespace DorneVex.UI
             this.cbAutostart.Name = "cbAutostart";
             this.cbAutostart.Size = new System.Drawing.Size(510, 24);
             this.cbAutostart.TabIndex = 11;
-            this.cbAutostart.Text = "DorneVex beim Anmelden automatisch starten";
+            this.cbAutostart.Text = Resources.setup_autostart;
             // 
             // cmdDone
             // 
@@ -399,7 +399,7 @@ namespace DorneVex.UI
             this.cmdDone.Name = "cmdDone";
             this.cmdDone.Size = new System.Drawing.Size(150, 40);
             this.cmdDone.TabIndex = 12;
-            this.cmdDone.Text = "Fertig";
+            this.cmdDone.Text = Resources.setup_done;
             this.cmdDone.UseVisualStyleBackColor = false;
             this.cmdDone.Click += new System.EventHandler(this.cmdDone_Click);
             // 
@@ -413,7 +413,7 @@ namespace DorneVex.UI
             this.cmdMoreSettings.Name = "cmdMoreSettings";
             this.cmdMoreSettings.Size = new System.Drawing.Size(210, 40);
             this.cmdMoreSettings.TabIndex = 13;
-            this.cmdMoreSettings.Text = "Weitere Einstellungen";
+            this.cmdMoreSettings.Text = Resources.setup_more_settings;
             this.cmdMoreSettings.UseVisualStyleBackColor = false;
             this.cmdMoreSettings.Click += new System.EventHandler(this.cmdMoreSettings_Click);
             // 
@@ -428,7 +428,7 @@ namespace DorneVex.UI
             this.cmdCancel.Name = "cmdCancel";
             this.cmdCancel.Size = new System.Drawing.Size(150, 40);
             this.cmdCancel.TabIndex = 14;
-            this.cmdCancel.Text = "Abbrechen";
+            this.cmdCancel.Text = Resources.cmd_cancel;
             this.cmdCancel.UseVisualStyleBackColor = false;
             // 
             // frmSetupFast

@@ -38,7 +38,7 @@ namespace DorneVex.UI
                 lblPairingCode.Visible = false;
                 txtPairingCode.Visible = false;
                 cmdConnect.Visible = false;
-                lblSubline.Text = "Das Elternportal ist nicht eingeschaltet. Bitte fahren Sie ohne Elternportal fort.";
+                lblSubline.Text = Resources.setup_jpm_off;
             }
             FormHelper.resizeDialog(this, FormHelper.DialogSizes.StandardBackground);
         }
@@ -64,7 +64,7 @@ namespace DorneVex.UI
             else
             {
                 MessageBox.Show(
-                    "Die Verbindung mit dem Elternportal ist nicht gelungen. Bitte prüfen Sie den Code.",
+                    Resources.setup_jpm_failed,
                     Resources.jpm_title,
                     MessageBoxButtons.OK,
                     MessageBoxIcon.Warning);
@@ -101,7 +101,7 @@ namespace DorneVex.UI
             this.lblHeadline.Location = new System.Drawing.Point(20, 90);
             this.lblHeadline.Name = "lblHeadline";
             this.lblHeadline.Size = new System.Drawing.Size(600, 30);
-            this.lblHeadline.Text = "Mit dem Elternportal verbinden";
+            this.lblHeadline.Text = Resources.jpm_connect;
             // 
             // lblSubline
             // 
@@ -110,8 +110,7 @@ namespace DorneVex.UI
             this.lblSubline.Location = new System.Drawing.Point(20, 130);
             this.lblSubline.Name = "lblSubline";
             this.lblSubline.Size = new System.Drawing.Size(600, 100);
-            this.lblSubline.Text = "Geben Sie den Kopplungscode ein, den das Elternportal für dieses Gerät anzeigt. "
-                + "Die Einstellungen werden danach aus dem Elternportal übernommen.";
+            this.lblSubline.Text = Resources.setup_jpm_subline;
             // 
             // lblPairingCode
             // 
@@ -119,11 +118,11 @@ namespace DorneVex.UI
             this.lblPairingCode.Location = new System.Drawing.Point(20, 250);
             this.lblPairingCode.Name = "lblPairingCode";
             this.lblPairingCode.Size = new System.Drawing.Size(180, 24);
-            this.lblPairingCode.Text = "Kopplungscode";
+            this.lblPairingCode.Text = Resources.jpm_pairing_code;
             // 
             // txtPairingCode
             // 
-            this.txtPairingCode.AccessibleName = "Kopplungscode";
+            this.txtPairingCode.AccessibleName = Resources.jpm_pairing_code;
             this.txtPairingCode.Location = new System.Drawing.Point(210, 247);
             this.txtPairingCode.Name = "txtPairingCode";
             this.txtPairingCode.Size = new System.Drawing.Size(250, 24);
@@ -139,7 +138,7 @@ namespace DorneVex.UI
             this.cmdConnect.Name = "cmdConnect";
             this.cmdConnect.Size = new System.Drawing.Size(150, 36);
             this.cmdConnect.TabIndex = 1;
-            this.cmdConnect.Text = "Verbinden";
+            this.cmdConnect.Text = Resources.jpm_cmd_connect;
             this.cmdConnect.UseVisualStyleBackColor = false;
             this.cmdConnect.Click += new System.EventHandler(this.cmdConnect_Click);
             // 
@@ -154,7 +153,7 @@ namespace DorneVex.UI
             this.cmdWithoutPortal.Name = "cmdWithoutPortal";
             this.cmdWithoutPortal.Size = new System.Drawing.Size(220, 40);
             this.cmdWithoutPortal.TabIndex = 2;
-            this.cmdWithoutPortal.Text = "Ohne Elternportal weiter";
+            this.cmdWithoutPortal.Text = Resources.setup_jpm_without;
             this.cmdWithoutPortal.UseVisualStyleBackColor = false;
             // 
             // cmdCancel
@@ -168,7 +167,7 @@ namespace DorneVex.UI
             this.cmdCancel.Name = "cmdCancel";
             this.cmdCancel.Size = new System.Drawing.Size(150, 40);
             this.cmdCancel.TabIndex = 3;
-            this.cmdCancel.Text = "Abbrechen";
+            this.cmdCancel.Text = Resources.cmd_cancel;
             this.cmdCancel.UseVisualStyleBackColor = false;
             // 
             // frmSetupWithJpm

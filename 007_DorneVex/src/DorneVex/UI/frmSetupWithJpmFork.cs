@@ -57,7 +57,7 @@ namespace DorneVex.UI
             this.lblHeadline.Location = new System.Drawing.Point(20, 90);
             this.lblHeadline.Name = "lblHeadline";
             this.lblHeadline.Size = new System.Drawing.Size(600, 30);
-            this.lblHeadline.Text = "Einrichtung";
+            this.lblHeadline.Text = Resources.setup_fork_headline;
             // 
             // lblSubline
             // 
@@ -66,9 +66,7 @@ namespace DorneVex.UI
             this.lblSubline.Location = new System.Drawing.Point(20, 130);
             this.lblSubline.Name = "lblSubline";
             this.lblSubline.Size = new System.Drawing.Size(600, 200);
-            this.lblSubline.Text = "Möchten Sie DorneVex mit dem Elternportal verbinden?\n\n"
-                + "Mit dem Elternportal verwalten Sie die Einstellungen online; Profile und Listen werden von dort übernommen.\n\n"
-                + "Ohne Elternportal legen Sie die Einstellungen hier an diesem Computer fest.";
+            this.lblSubline.Text = Resources.setup_fork_subline;
             // 
             // cmdWithPortal
             // 
@@ -81,7 +79,7 @@ namespace DorneVex.UI
             this.cmdWithPortal.Name = "cmdWithPortal";
             this.cmdWithPortal.Size = new System.Drawing.Size(190, 40);
             this.cmdWithPortal.TabIndex = 1;
-            this.cmdWithPortal.Text = "Mit Elternportal";
+            this.cmdWithPortal.Text = Resources.setup_fork_with;
             this.cmdWithPortal.UseVisualStyleBackColor = false;
             // 
             // cmdWithoutPortal
@@ -95,7 +93,7 @@ namespace DorneVex.UI
             this.cmdWithoutPortal.Name = "cmdWithoutPortal";
             this.cmdWithoutPortal.Size = new System.Drawing.Size(190, 40);
             this.cmdWithoutPortal.TabIndex = 0;
-            this.cmdWithoutPortal.Text = "Ohne Elternportal";
+            this.cmdWithoutPortal.Text = Resources.setup_fork_without;
             this.cmdWithoutPortal.UseVisualStyleBackColor = false;
             // 
             // frmSetupWithJpmFork

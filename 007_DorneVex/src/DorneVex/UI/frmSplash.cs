@@ -29,11 +29,11 @@ namespace DorneVex.UI
             cbDoNotShow.Visible = !firstRun;
             if (firstRun)
             {
-                lblSubline.Text = "Willkommen! Im Folgenden richten Sie DorneVex ein.";
+                lblSubline.Text = Resources.splash_first_run;
             }
             else
             {
-                lblSubline.Text = "Der Jugendschutz wird gestartet.";
+                lblSubline.Text = Resources.splash_start;
             }
             FormHelper.resizeDialog(this, FormHelper.DialogSizes.StandardBackground);
         }
@@ -89,7 +89,7 @@ namespace DorneVex.UI
             this.cbDoNotShow.Location = new System.Drawing.Point(20, 430);
             this.cbDoNotShow.Name = "cbDoNotShow";
             this.cbDoNotShow.Size = new System.Drawing.Size(400, 24);
-            this.cbDoNotShow.Text = "Nicht mehr anzeigen";
+            this.cbDoNotShow.Text = Resources.splash_do_not_show;
             this.cbDoNotShow.UseVisualStyleBackColor = false;
             // 
             // cmdOk
@@ -102,7 +102,7 @@ namespace DorneVex.UI
             this.cmdOk.Location = new System.Drawing.Point(470, 420);
             this.cmdOk.Name = "cmdOk";
             this.cmdOk.Size = new System.Drawing.Size(150, 40);
-            this.cmdOk.Text = "Weiter";
+            this.cmdOk.Text = Resources.cmd_continue;
             this.cmdOk.UseVisualStyleBackColor = false;
             // 
             // frmSplash

@@ -144,7 +144,7 @@ namespace DorneVex.UI
             // 
             // txtDomain
             // 
-            txtDomain.AccessibleName = "Neue Domain";
+            txtDomain.AccessibleName = Resources.bwlist_new_domain;
             txtDomain.Location = new Point(20, 100);
             txtDomain.Size = new Size(440, 22);
             txtDomain.Name = "txtDomain";
@@ -158,7 +158,7 @@ namespace DorneVex.UI
             cmdAdd.Location = new Point(470, 96);
             cmdAdd.Size = new Size(120, 30);
             cmdAdd.Name = "cmdAdd";
-            cmdAdd.Text = "Hinzufügen";
+            cmdAdd.Text = Resources.bwlist_add;
             cmdAdd.TabIndex = 1;
             cmdAdd.UseVisualStyleBackColor = false;
             cmdAdd.Click += new EventHandler(cmdAdd_Click);
@@ -181,7 +181,7 @@ namespace DorneVex.UI
             cmdRemove.Location = new Point(470, 134);
             cmdRemove.Size = new Size(120, 30);
             cmdRemove.Name = "cmdRemove";
-            cmdRemove.Text = "Entfernen";
+            cmdRemove.Text = Resources.bwlist_remove;
             cmdRemove.TabIndex = 3;
             cmdRemove.UseVisualStyleBackColor = false;
             cmdRemove.Click += new EventHandler(cmdRemove_Click);
@@ -222,7 +222,7 @@ namespace DorneVex.UI
             cmdCancel.Location = new Point(480, 470);
             cmdCancel.Size = new Size(110, 32);
             cmdCancel.Name = "cmdCancel";
-            cmdCancel.Text = "Abbrechen";
+            cmdCancel.Text = Resources.cmd_cancel;
             cmdCancel.TabIndex = 5;
             cmdCancel.UseVisualStyleBackColor = false;
             cmdCancel.Click += new EventHandler(cmdCancel_Click);

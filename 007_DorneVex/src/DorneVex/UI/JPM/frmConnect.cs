@@ -1,3 +1,5 @@
+using DorneVex.Properties;
+
 namespace DorneVex.UI.JPM
 {
     /// <summary>
@@ -5,7 +7,7 @@ namespace DorneVex.UI.JPM
     /// </summary>
     public class frmConnect : frmPortalEntry
     {
-        public frmConnect() : base("Mit dem Elternportal verbinden", "Kopplungscode", "Verbinden")
+        public frmConnect() : base(Resources.jpm_connect, Resources.jpm_pairing_code, Resources.jpm_cmd_connect)
         {
             Name = "frmConnect";
         }
