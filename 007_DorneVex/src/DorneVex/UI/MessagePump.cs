@@ -4,8 +4,8 @@ using System.Windows.Forms;
 namespace DorneVex.UI
 {
     /// <summary>
-    /// Unsichtbares Hauptfenster des ApplicationContext: traegt die Nachrichtenschleife und den
-    /// SynchronizationContext des UI-Threads.
+    /// Invisible main window of the ApplicationContext: carries the message loop and the
+    /// SynchronizationContext of the UI thread.
     /// </summary>
     public class MessagePump : Form
     {

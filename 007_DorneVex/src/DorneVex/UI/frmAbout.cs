@@ -9,7 +9,7 @@ using System.Windows.Forms;
 namespace DorneVex.UI
 {
     /// <summary>
-    /// Programmname und Version, aus der Assembly gelesen.
+    /// Program name and version, read from the assembly.
     /// </summary>
     public class frmAbout : Form
     {

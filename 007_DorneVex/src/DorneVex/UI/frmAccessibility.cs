@@ -8,8 +8,8 @@ using System.Windows.Forms;
 namespace DorneVex.UI
 {
     /// <summary>
-    /// Zeigt, welche Bedienungshilfen DorneVex erkannt hat: Bildschirmleser, hoher Kontrast und
-    /// reduzierte Darstellung.
+    /// Shows which accessibility aids DorneVex has detected: screen reader, high contrast and
+    /// reduced display.
     /// </summary>
     public class frmAccessibility : Form
     {

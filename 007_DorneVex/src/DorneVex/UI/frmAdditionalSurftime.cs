@@ -9,8 +9,7 @@ using System.Windows.Forms;
 namespace DorneVex.UI
 {
     /// <summary>
-    /// Zusaetzliche Surfzeit fuer das angemeldete Kind; die Eltern geben sie mit ihrem Passwort
-    /// frei.
+    /// Extra surf time for the logged-in child; the parents grant it with their password.
     /// </summary>
     public class frmAdditionalSurftime : Form
     {

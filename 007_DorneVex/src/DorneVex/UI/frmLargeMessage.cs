@@ -8,8 +8,8 @@ using System.Windows.Forms;
 namespace DorneVex.UI
 {
     /// <summary>
-    /// Grosse Mitteilung aus den Ressourcen: formatierter Text mit Bild, z.B. Info zum Start und
-    /// Willkommen nach der Einrichtung.
+    /// Large message from the resources: formatted text with an image, e.g. the info at the start
+    /// and the welcome after the setup.
     /// </summary>
     public class frmLargeMessage : Form
     {

@@ -8,8 +8,8 @@ using System.Windows.Forms;
 namespace DorneVex.UI
 {
     /// <summary>
-    /// Ein Dialog mit einer Zeile Eingabe fuer das Elternportal: die Grundlage von frmConnect
-    /// und frmRequestWhitelisting.
+    /// A dialog with one line of input for the parent portal: the base of frmConnect and
+    /// frmRequestWhitelisting.
     /// </summary>
     public class frmPortalEntry : Form
     {

@@ -3,8 +3,8 @@ using DorneVex.Properties;
 namespace DorneVex.UI
 {
     /// <summary>
-    /// Anfrage an das Elternportal, eine Seite freizuschalten (Portal-Menue des Kindes);
-    /// AppController sendet die Adresse bei OK.
+    /// Request to the parent portal to unblock a site (the child's portal menu); AppController
+    /// sends the address on OK.
     /// </summary>
     public class frmRequestWhitelisting : frmPortalEntry
     {

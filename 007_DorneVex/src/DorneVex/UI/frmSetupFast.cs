@@ -14,9 +14,8 @@ using System.Windows.Forms;
 namespace DorneVex.UI
 {
     /// <summary>
-    /// Schnelleinrichtung beim ersten Start: Eltern-Passwort, erstes Kind, Sicherheitsfrage,
-    /// Autostart und Browser. OK = gespeichert, Yes = gespeichert und weiter zu den Einstellungen,
-    /// Abort = Einrichtung abgebrochen.
+    /// Quick setup at the first start: parent password, first child, security question, autostart
+    /// and browser. OK = saved, Yes = saved and on to the settings, Abort = setup cancelled.
     /// </summary>
     public class frmSetupFast : Form
     {

@@ -9,8 +9,8 @@ using System.Windows.Forms;
 namespace DorneVex.UI
 {
     /// <summary>
-    /// Ersteinrichtung mit Elternportal: Kopplung per Code. OK = gekoppelt, Abort = weiter mit der
-    /// Schnelleinrichtung, Cancel = Programm beenden.
+    /// First-run setup with the parent portal: pairing by code. OK = paired, Abort = on to the
+    /// quick setup, Cancel = quit the program.
     /// </summary>
     public class frmSetupWithJpm : Form
     {

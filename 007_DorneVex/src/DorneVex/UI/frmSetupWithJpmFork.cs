@@ -8,8 +8,8 @@ using System.Windows.Forms;
 namespace DorneVex.UI
 {
     /// <summary>
-    /// Weiche der Ersteinrichtung: mit Elternportal (OK) oder ohne, also Schnelleinrichtung
-    /// (Abort).
+    /// Fork of the first-run setup: with the parent portal (OK) or without it, that is the quick
+    /// setup (Abort).
     /// </summary>
     public class frmSetupWithJpmFork : Form
     {

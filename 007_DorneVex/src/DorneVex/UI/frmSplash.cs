@@ -8,7 +8,7 @@ using System.Windows.Forms;
 namespace DorneVex.UI
 {
     /// <summary>
-    /// Startbild beim Programmstart; beim ersten Start der Auftakt zur Einrichtung.
+    /// Start screen at program start; on the first start the opening of the setup.
     /// </summary>
     public class frmSplash : Form
     {

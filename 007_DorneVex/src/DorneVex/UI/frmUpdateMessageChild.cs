@@ -9,7 +9,7 @@ using System.Windows.Forms;
 namespace DorneVex.UI
 {
     /// <summary>
-    /// Hinweis an das Kind, dass ein Update bereitsteht; der Text kommt vom Update-Server.
+    /// Notice to the child that an update is ready; the text comes from the update server.
     /// </summary>
     public class frmUpdateMessageChild : Form
     {

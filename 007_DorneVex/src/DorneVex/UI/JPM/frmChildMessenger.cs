@@ -3,8 +3,8 @@ using System.Windows.Forms;
 namespace DorneVex.UI.JPM
 {
     /// <summary>
-    /// Messenger-Fenster fuer das Kind. JpmUIManager haelt nur ein Feld dieses Typs; der
-    /// Messenger selbst oeffnet sich im Browser (ShowMessenger).
+    /// Messenger window for the child. JpmUIManager only holds a field of this type; the
+    /// messenger itself opens in the browser (ShowMessenger).
     /// </summary>
     public class frmChildMessenger : Form
     {

@@ -3,7 +3,7 @@ using DorneVex.Properties;
 namespace DorneVex.UI.JPM
 {
     /// <summary>
-    /// Eingabe des Kopplungscodes fuer das Elternportal (JpmUIManager.Connect).
+    /// Entry of the pairing code for the parent portal (JpmUIManager.Connect).
     /// </summary>
     public class frmConnect : frmPortalEntry
     {
