@@ -117,6 +117,26 @@ namespace DorneVex.Tests
         }
 
         [Fact]
+        public void LanguageSwitchGivesTheDialogsTheirEnglishTexts()
+        {
+            try
+            {
+                _app.Locale = "en";
+                // frmProfiles reads its .resx, frmParentLogin Properties.Resources.
+                using (var profiles = new DorneVex.UI.frmProfiles())
+                using (var login = new DorneVex.UI.frmParentLogin(false))
+                {
+                    Assert.Equal("Add profile", profiles.Controls.Find("cmdAddProfile", true)[0].Text);
+                    Assert.Equal("Parent login", login.Text);
+                }
+            }
+            finally
+            {
+                _app.Locale = "de";
+            }
+        }
+
+        [Fact]
         public void AboutShowsTheProgramsVersion()
         {
             using (var about = new DorneVex.UI.frmAbout())
