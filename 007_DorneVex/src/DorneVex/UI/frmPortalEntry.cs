@@ -8,8 +8,8 @@ using System.Windows.Forms;
 namespace DorneVex.UI
 {
     /// <summary>
-    /// Ein Dialog mit einer Zeile Eingabe fuer das Elternportal: die Grundlage von frmConnect
-    /// und frmRequestWhitelisting.
+    /// A dialog with one line of input for the parent portal: the base of frmConnect and
+    /// frmRequestWhitelisting.
     /// </summary>
     public class frmPortalEntry : Form
     {
@@ -107,7 +107,7 @@ namespace DorneVex.UI
             this.cmdCancel.Name = "cmdCancel";
             this.cmdCancel.Size = new System.Drawing.Size(150, 40);
             this.cmdCancel.TabIndex = 2;
-            this.cmdCancel.Text = "Abbrechen";
+            this.cmdCancel.Text = Resources.cmd_cancel;
             this.cmdCancel.UseVisualStyleBackColor = false;
             // 
             // frmPortalEntry

@@ -1,12 +1,14 @@
+using DorneVex.Properties;
+
 namespace DorneVex.UI
 {
     /// <summary>
-    /// Anfrage an das Elternportal, eine Seite freizuschalten (Portal-Menue des Kindes);
-    /// AppController sendet die Adresse bei OK.
+    /// Request to the parent portal to unblock a site (the child's portal menu); AppController
+    /// sends the address on OK.
     /// </summary>
     public class frmRequestWhitelisting : frmPortalEntry
     {
-        public frmRequestWhitelisting() : base("URL Freischaltung anfragen", "Adresse der Seite", "Anfragen")
+        public frmRequestWhitelisting() : base(Resources.jpm_request_url_title, Resources.jpm_request_url_entry, Resources.jpm_request_url_cmd)
         {
             Name = "frmRequestWhitelisting";
         }

@@ -1,11 +1,13 @@
+using DorneVex.Properties;
+
 namespace DorneVex.UI.JPM
 {
     /// <summary>
-    /// Eingabe des Kopplungscodes fuer das Elternportal (JpmUIManager.Connect).
+    /// Entry of the pairing code for the parent portal (JpmUIManager.Connect).
     /// </summary>
     public class frmConnect : frmPortalEntry
     {
-        public frmConnect() : base("Mit dem Elternportal verbinden", "Kopplungscode", "Verbinden")
+        public frmConnect() : base(Resources.jpm_connect, Resources.jpm_pairing_code, Resources.jpm_cmd_connect)
         {
             Name = "frmConnect";
         }
