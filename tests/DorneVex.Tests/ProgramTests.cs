@@ -54,6 +54,17 @@ namespace DorneVex.Tests
             return _app;
         }
 
+        /// <summary>Ends the pipe server's thread, which logs into the data folder as it is aborted.</summary>
+        public static void StopPipeServer()
+        {
+            if (_app != null)
+            {
+                var worker = (Thread)typeof(TeldaVik.BrowserExtension.BrowserExtBase).GetProperty("_worker_thread", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(_app.BrowserExtensionServiceInstance.teldavikPeerSide);
+                _app.BrowserExtensionServiceInstance.Stop();
+                worker.Join();
+            }
+        }
+
         /// <summary>One line to the filter-driver stand-in; returns the verdict it got back.</summary>
         public static string Drive(string line)
         {
