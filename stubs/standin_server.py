@@ -31,7 +31,6 @@ The program finds it through these appSettings keys (DorneVex.local.config besid
 
 import argparse
 import hashlib
-import html
 import json
 import os
 import secrets
@@ -230,33 +229,15 @@ def portal(method, endpoint, query, body, headers, host_header):
     return refused(404, "unknown endpoint " + endpoint), dev
 
 
-def messenger_page(query):
-    """The page behind the messenger link: what the child sent to the portal, read from the log."""
-    child = urllib.parse.parse_qs(query).get("ChildUuid", [""])[0]
-    rows = []
-    try:
-        with open(os.path.join(LOG, "standin.log"), encoding="utf-8") as f:
-            for line in f:
-                e = json.loads(line)
-                b = e.get("body")
-                if isinstance(b, dict) and b.get("ChildUuid") == child and e.get("path", "").endswith(
-                        ("sync/sendMessage", "sync/request-whitelisting")):
-                    rows.append("<li>%s %s: %s</li>" % (html.escape(e["time"]), html.escape(e["path"].rsplit("/", 1)[-1]),
-                                                        html.escape(str(b.get("Body") or b.get("Url") or ""))))
-    except OSError:
-        pass
-    return "<html><body><h1>Messenger %s</h1><ul>%s</ul></body></html>" % (html.escape(child), "".join(rows))
-
-
 # ---------------------------------------------------------------- HTTP
 
 class Handler(BaseHTTPRequestHandler):
     protocol_version = "HTTP/1.1"
 
-    def send(self, status, answer, content_type="application/json; charset=utf-8"):
+    def send(self, status, answer):
         data = (answer if isinstance(answer, str) else json.dumps(answer, ensure_ascii=False)).encode("utf-8")
         self.send_response(status)
-        self.send_header("Content-Type", content_type)
+        self.send_header("Content-Type", "application/json; charset=utf-8")
         self.send_header("Content-Length", str(len(data)))
         self.end_headers()
         self.wfile.write(data)
@@ -283,16 +264,13 @@ class Handler(BaseHTTPRequestHandler):
                                                    body if isinstance(body, dict) else {},
                                                    self.headers, self.headers.get("Host", ""))
                     entry.update(service="portal", device=dev)
-                elif path == "/messenger":
-                    status, answer = 200, messenger_page(query)
-                    entry.update(service="portal")
                 else:
                     status, answer = 404, {"Ack": "nok", "message": "unknown path"}
             except Exception as e:   # a broken data file shows in the answer and the log
                 status, answer = 500, {"Ack": "nok", "message": repr(e), "errors": repr(e)}
             entry.update(status=status, answer=answer)
             record(entry)
-        self.send(status, answer, "text/html; charset=utf-8" if path == "/messenger" else "application/json; charset=utf-8")
+        self.send(status, answer)
 
     def do_GET(self):
         self.handle_any("GET")

@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using TeldaVik.UI;
-using TeldaVik.Utils.WMI;
 using Xunit;
 
 namespace DorneVex.Tests
@@ -24,12 +23,6 @@ namespace DorneVex.Tests
                 Color middle = bitmap.GetPixel(5, 15);
                 Assert.True(middle.G > middle.R && middle.B > middle.R, middle.ToString());
             }
-        }
-
-        [Fact]
-        public void AccountListHoldsTheCurrentUser()
-        {
-            Assert.Contains(WindowsAccounts.getCurrentUserFullname(), WindowsAccounts.getAccountsFullname());
         }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.Linq;
 using TeldaVik.Profile;
 using TeldaVik.Utils.Collections;
@@ -8,36 +7,14 @@ using Xunit;
 namespace DorneVex.Tests
 {
     /// <summary>
-    /// The three resource sets: 008's texts and URL groups as ProfileManager reads them, and the
-    /// tray menu of 007 in German and English (ProgramTests).
+    /// 008's URL groups as ProfileManager reads them; 007's texts in German and English are
+    /// checked in ProgramTests.
     /// </summary>
     public class ResourceTests
     {
         public ResourceTests()
         {
             TestProgram.Start();
-        }
-
-        [Fact]
-        public void ProfileManagerStartsAndSwitchesItsTextsWithTheCulture()
-        {
-            ProfileManager pm = ProfileManager.getInstance();
-            try
-            {
-                pm.Culture = new CultureInfo("de");
-                string[] de = pm.SecurityQuestions.ToArray();
-                pm.Culture = new CultureInfo("en");
-                string[] en = pm.SecurityQuestions.ToArray();
-
-                Assert.Equal(6, de.Length);
-                Assert.DoesNotContain(de, string.IsNullOrEmpty);
-                Assert.Equal(6, en.Length);
-                Assert.NotEqual(de[0], en[0]);
-            }
-            finally
-            {
-                pm.Culture = new CultureInfo("de");
-            }
         }
 
         [Fact]

@@ -24,16 +24,14 @@ namespace TeldaVik.BrowserExtension.RemoteApi
         private readonly string _programSubPath;
         private readonly string _cacheSubPath;
         private readonly string _settingsUrl;
-        private readonly string _installUrlKey;
         private readonly string _installUrl;
 
-        protected BrowserApi(string processName, string programSubPath, string cacheSubPath, string settingsUrl, string installUrlKey, string installUrl)
+        protected BrowserApi(string processName, string programSubPath, string cacheSubPath, string settingsUrl, string installUrl)
         {
             _processName = processName;
             _programSubPath = programSubPath;
             _cacheSubPath = cacheSubPath;
             _settingsUrl = settingsUrl;
-            _installUrlKey = installUrlKey;
             _installUrl = installUrl;
         }
 
@@ -92,11 +90,11 @@ namespace TeldaVik.BrowserExtension.RemoteApi
         }
 
         /// <summary>
-        /// Opens the extension's page in the browser's add-on store; the appSettings key names it.
+        /// Opens the browser's add-on store.
         /// </summary>
         public override void runExtensionInstall(bool forceInstall = false)
         {
-            start(System.Configuration.ConfigurationManager.AppSettings[_installUrlKey] ?? _installUrl);
+            start(_installUrl);
         }
 
         public override void showExtensionSettings() => start(_settingsUrl);

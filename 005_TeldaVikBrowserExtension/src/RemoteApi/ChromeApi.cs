@@ -5,7 +5,7 @@ namespace TeldaVik.BrowserExtension.RemoteApi
         private static ChromeApi _instance;
 
         private ChromeApi() : base("chrome", @"\Google\Chrome\Application\chrome.exe", @"Google\Chrome\User Data\Default\Cache",
-                                   "chrome://extensions", "ChromeExtensionInstallUrl", "https://chromewebstore.google.com/")
+                                   "chrome://extensions", "https://chromewebstore.google.com/")
         {
         }
 

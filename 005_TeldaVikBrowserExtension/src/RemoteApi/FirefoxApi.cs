@@ -6,7 +6,7 @@ namespace TeldaVik.BrowserExtension.RemoteApi
 
         // The local Profiles folder holds only the caches; the profiles themselves are roaming.
         private FirefoxApi() : base("firefox", @"\Mozilla Firefox\firefox.exe", @"Mozilla\Firefox\Profiles",
-                                    "about:addons", "FirefoxExtensionInstallUrl", "https://addons.mozilla.org/")
+                                    "about:addons", "https://addons.mozilla.org/")
         {
         }
 

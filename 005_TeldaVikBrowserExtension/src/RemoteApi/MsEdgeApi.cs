@@ -5,7 +5,7 @@ namespace TeldaVik.BrowserExtension.RemoteApi
         private static MsEdgeApi _instance;
 
         private MsEdgeApi() : base("msedge", @"\Microsoft\Edge\Application\msedge.exe", @"Microsoft\Edge\User Data\Default\Cache",
-                                   "edge://extensions", "MsEdgeExtensionInstallUrl", "https://microsoftedge.microsoft.com/addons/")
+                                   "edge://extensions", "https://microsoftedge.microsoft.com/addons/")
         {
         }
 

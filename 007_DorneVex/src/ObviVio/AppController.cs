@@ -450,7 +450,7 @@ namespace ObviVio
 
         /// <summary>
         /// With cancel, it stops the installer (closes the dialog if the installer is idle,
-        /// otherwise releases its waiter) and, only for CONNECTED, clears the pending profile's
+        /// otherwise releases its waiter) and, only for ConnectionEstablished, clears the pending profile's
         /// install flag and persists it. Without cancel, it records the profile UUID and shows the
         /// dialog on the UI thread.
         /// </summary>
@@ -545,7 +545,7 @@ namespace ObviVio
                 {
                     bool hasRunningInstances = browserExtensionInstaller.hasRunningInstances(_profileManager.browserExtension);
 
-                    // A NON_FUNCTIONAL status shows the dialog only while a browser of the
+                    // A CurrentlyNotAllowedToCommunicate status shows the dialog only while a browser of the
                     // configured kind is running; otherwise the pushed menu mode is undone.
                     if (connStatus == BrowserConnectionStatus.CurrentlyNotAllowedToCommunicate)
                     {
@@ -572,7 +572,7 @@ namespace ObviVio
         }
 
         /// <summary>
-        /// Arms or disarms the broken-browser countdown. A CONNECTED status always disarms,
+        /// Arms or disarms the broken-browser countdown. A ConnectionEstablished status always disarms,
         /// whatever mode is passed. Arming replaces any earlier timer, so only one timer is alive
         /// at a time.
         /// </summary>
@@ -1485,8 +1485,8 @@ namespace ObviVio
         {
         }
         /// <summary>
-        /// Bare and www-prefixed domains get soft, de-duplicated notices. IPs and deeper subdomains
-        /// always get a strong notice, which is hidden when notifications are set to Soft.
+        /// Bare and www-prefixed domains get de-duplicated System notices. IPs and deeper subdomains
+        /// always get a Warning notice, which is hidden when notifications are set to System.
         /// </summary>
         private void _filterManager_OnBlockingEvent(object? sender, BlockingEventArgs e)
         {
@@ -2065,7 +2065,7 @@ namespace ObviVio
                     }
                 default:
                     {
-                        // Any persisted status other than CONNECTED, NON_FUNCTIONAL or NONE counts
+                        // Any persisted status other than ConnectionEstablished, CurrentlyNotAllowedToCommunicate or Undefined counts
                         // as an interrupted install.
                         bIsInstallMode = this._profileManager.persistentBrowserConnectionStatus != BrowserConnectionStatus.Undefined;
                         break;
@@ -2556,8 +2556,8 @@ namespace ObviVio
 
 
         /// <summary>
-        /// Text is cut to 63 characters, the limit of NotifyIcon.Text, before being shown. A Strong
-        /// notice is hidden when notifications are Soft.
+        /// Text is cut to 63 characters, the limit of NotifyIcon.Text, before being shown. A Warning
+        /// notice is hidden when notifications are System.
         /// </summary>
         public void ShowBlockingTooltip(String tipTitle, String tipText, ProfileManager.NotificationType notificationType = ProfileManager.NotificationType.Warning)
         {
@@ -2715,8 +2715,8 @@ namespace ObviVio
             }
         }
         /// <summary>
-        /// Goes through parent login first; the ParentLoginDlg mode is rolled back before the
-        /// dashboard mode is pushed, so the single saved mode stays the original one.
+        /// Goes through parent login first; the ParentLoginDlg mode, while still current, is rolled back
+        /// before the dashboard mode is pushed, so the single saved mode stays the original one.
         /// </summary>
         protected void mnuSettings(object? sender, EventArgs e)
         {

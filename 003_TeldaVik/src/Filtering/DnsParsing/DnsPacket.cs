@@ -72,19 +72,12 @@ namespace TeldaVik.Filtering.DnsParsing
             {
                 Name = new List<Label>();
                 long resumeAt = -1;
-                // Each pointer goes to an earlier occurrence than the last, so following them ends.
-                long before = m_io.Pos;
                 while (true)
                 {
                     byte length = m_io.ReadU1();
                     if ((length & 0xC0) == 0xC0)
                     {
                         int offset = ((length & 0x3F) << 8) | m_io.ReadU1();
-                        if (offset >= before)
-                        {
-                            throw new System.IO.InvalidDataException("name pointer to " + offset + " does not point back");
-                        }
-                        before = offset;
                         if (resumeAt < 0)
                         {
                             resumeAt = m_io.Pos;

@@ -1381,15 +1381,6 @@ namespace DorneVex.Properties
         }
         
         /// <summary>
-        ///   Sucht eine lokalisierte Zeichenfolge, die Das Elternportal ist nicht eingeschaltet. Bitte fahren Sie ohne Elternportal fort. ähnelt.
-        /// </summary>
-        internal static string setup_jpm_off {
-            get {
-                return ResourceManager.GetString("setup_jpm_off", resourceCulture);
-            }
-        }
-        
-        /// <summary>
         ///   Sucht eine lokalisierte Zeichenfolge, die Geben Sie den Kopplungscode ein, den das Elternportal für dieses Gerät anzeigt. Die Einstellungen werden danach aus dem Elternportal übernommen. ähnelt.
         /// </summary>
         internal static string setup_jpm_subline {

@@ -17,7 +17,6 @@ namespace DorneVex.UI
     public class frmDashboard : Form
     {
         private ProfileManager _pm;
-        private bool _startWizard;
         private WizardController _wizard = null;
 
         private PictureBox pbLogo;
@@ -32,11 +31,9 @@ namespace DorneVex.UI
         private UIButton cmdOk;
         private UIButton cmdCancel;
 
-        /// <param name="startWizard">true starts the run through all four pages at once</param>
         public frmDashboard(bool startWizard)
         {
             _pm = ProfileManager.getInstance();
-            _startWizard = startWizard;
             InitializeComponent();
             FormHelper.resizeDialog(this, FormHelper.DialogSizes.Dashboard);
         }
@@ -45,10 +42,6 @@ namespace DorneVex.UI
         {
             AccessibilityHelper.getInstance().highContrastAdoption(this);
             refreshJpmButton();
-            if (_startWizard)
-            {
-                startWizard();
-            }
         }
 
         /// <summary>

@@ -25,21 +25,10 @@ namespace DorneVex.UI
         private UIButton cmdWithoutPortal;
         private UIButton cmdCancel;
 
-        /// <summary>
-        /// AppController hands in null when the portal is off (its manager is only made then);
-        /// pairing is not offered in that case.
-        /// </summary>
         public frmSetupWithJpm(teldavik.jpm.JpmUIManager jpmUIManager)
         {
             this.jpmUIManager = jpmUIManager;
             InitializeComponent();
-            if (jpmUIManager == null)
-            {
-                lblPairingCode.Visible = false;
-                txtPairingCode.Visible = false;
-                cmdConnect.Visible = false;
-                lblSubline.Text = Resources.setup_jpm_off;
-            }
             FormHelper.resizeDialog(this, FormHelper.DialogSizes.StandardBackground);
         }
 
