@@ -203,12 +203,14 @@ namespace TeldaVik.BrowserExtension
             logger?.Info("ServiceTeldaVik:: return");
         }
         /// <summary>
-        /// A zero-byte read means the client disconnected. The pipe is closed and the worker loop
+        /// A zero-byte or failed read means the client disconnected. The pipe is closed and the worker loop
         /// is told to rebuild it.
         /// </summary>
         private void readCallback(IAsyncResult iar)
         {
-            int read1 = _serverPipeToTeldaVik.EndRead(iar);
+            int read1;
+            try { read1 = _serverPipeToTeldaVik.EndRead(iar); }
+            catch (System.IO.IOException) { read1 = 0; } // reset by a host killed with frames unread
 
             VariableLengthPayloadMessage oState = (VariableLengthPayloadMessage)iar.AsyncState;
             if (read1 == 0)

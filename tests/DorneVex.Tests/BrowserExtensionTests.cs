@@ -99,6 +99,24 @@ namespace DorneVex.Tests
             }
         }
 
+        // A host killed with frames from the program still unread resets the connection.
+        [Fact]
+        public void NextHostConnectsAfterAHostWasKilledWithFramesUnread()
+        {
+            Process host = startHost();
+            try
+            {
+                sendHelo(host, "chrome");
+                readFrame(host);
+                // The host is stopped, so what the program sends now stays unread.
+                Process.Start("kill", "-STOP " + host.Id).WaitForExit();
+                service.teldavikPeerSide.postMessage(new msgProfile { Age = 12, Locale = "de" });
+                Thread.Sleep(1500);
+            }
+            finally { host.Kill(); host.WaitForExit(); }
+            NextHostConnectsAfterAHostWasKilled();
+        }
+
         [Fact]
         public void HostWritesTheForwardedMessagesAsSent()
         {
