@@ -180,7 +180,7 @@ namespace DorneVex.Tests
             _pm.useSurftimeRestrictions = true;
             try
             {
-                var today = mia.surfTimeContingent.Restrictions.List[DateTime.Now.DayOfWeek];
+                var today = mia.surfTimeContingent.getSurfTimeRestriction(DateTime.Now);
                 today.contingentInMinutes = 0;
                 mia.recalcSurftimeContingent = true;
                 Assert.False(_pm.surfTimePreCheckByUUID(mia.UUID));
