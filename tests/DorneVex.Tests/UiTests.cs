@@ -2,6 +2,7 @@ using System.Linq;
 using System.Windows.Forms;
 using DorneVex.UI;
 using TeldaVik.Profile;
+using TeldaVik.UI;
 using TeldaVik.Utils.Collections;
 using Xunit;
 
@@ -131,6 +132,54 @@ namespace DorneVex.Tests
 
                 Assert.Equal(DialogResult.OK, frm.DialogResult);
                 Assert.Equal(new[] { "alt.example", "neu.example" }, frm.domainlist.domainList.Select(d => d.url));
+            }
+        }
+
+        // Minutes per row of a day bar (night end, usable, school, usable, blocker, usable, night
+        // start), read back from the row weights of 1/36 per minute.
+        static int[] Rows(ucRestrictionsForDay day) =>
+            Find<TableLayoutPanel>(day, "tableLayout").RowStyles.Cast<RowStyle>().Select(r => (int)System.Math.Round(r.Height * 36)).ToArray();
+
+        [Fact]
+        public void DayBarSizesTheAfternoonAfterSchool()
+        {
+            using (var day = new ucRestrictionsForDay())
+                Assert.Equal(new[] { 420, 60, 300, 480, 0, 0, 180 }, Rows(day));
+        }
+
+        [Fact]
+        public void DayBarSizesASecondBlockerBetweenSchoolAndNight()
+        {
+            using (var day = new ucRestrictionsForDay())
+            {
+                day.activateBlocker2("15:00", "16:00");
+                Assert.Equal(new[] { 420, 60, 300, 120, 60, 300, 180 }, Rows(day));
+            }
+        }
+
+        [Fact]
+        public void DayBarShowsASecondBlocker()
+        {
+            using (var day = new ucRestrictionsForDay())
+            {
+                day.activateBlocker2("15:00", "16:00");
+                Assert.True(Find<Label>(day, "lblBlock2").Visible);
+                Assert.True(Find<Label>(day, "lblAvail3").Visible);
+            }
+        }
+
+        [Fact]
+        public void DayBarGivesClearedSchoolAndBlockerTimeBack()
+        {
+            using (var day = new ucRestrictionsForDay())
+            {
+                day.activateBlocker2("15:00", "16:00");
+                day.activateSchool("08:00", "13:00");
+                day.activateBlocker2("", "");
+                Assert.Equal(new[] { 420, 60, 300, 480, 0, 0, 180 }, Rows(day));
+                Assert.False(Find<Label>(day, "lblAvail3").Visible);
+                day.activateSchool("", "");
+                Assert.Equal(new[] { 420, 840, 0, 0, 0, 0, 180 }, Rows(day));
             }
         }
     }

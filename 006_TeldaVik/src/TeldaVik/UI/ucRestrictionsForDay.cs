@@ -136,6 +136,8 @@ namespace TeldaVik.UI
 
                     TimeSpan diff = DateTime.Parse(till).Subtract(DateTime.Parse(from));
                     setRowSizeMinutes(BlockPosType.School, toMinutes(diff));
+                    // The second usable block runs from the end of school to the night start.
+                    setRowSizeMinutes(BlockPosType.Avail2, 60*24 - blockSizes[(int)BlockPosType.NightStart] - toMinutes(DateTime.Parse(till)));
 
                     lblBlock1.Text = "Schule\n" + from + " bis " + till;
                     lblBlock1.Visible = true;
@@ -145,6 +147,8 @@ namespace TeldaVik.UI
                     // Without school, the first usable block fills the day between the two night
                     // blocks.
                     availSize = 60*24 - blockSizes[(int)BlockPosType.NightEnd] - blockSizes[(int)BlockPosType.NightStart];
+                    setRowSizeMinutes(BlockPosType.School, 0);
+                    setRowSizeMinutes(BlockPosType.Avail2, 0);
                     lblBlock1.Visible = false;
                 }
 
@@ -163,19 +167,27 @@ namespace TeldaVik.UI
 
                 if (doBlocker2)
                 {
-                    // This uses the stored School and Avail2 minutes, so activateSchool must run
+                    // This uses the stored rows up to the end of school, so activateSchool must run
                     // before it.
-                    int availSize = toMinutes(DateTime.Parse(from)) - blockSizes[(int)BlockPosType.School];
-                    setRowSizeMinutes(BlockPosType.OtherBlocker, blockSizes[(int)BlockPosType.Avail2] + availSize);
+                    int availSize = toMinutes(DateTime.Parse(from)) - blockSizes[(int)BlockPosType.NightEnd] - blockSizes[(int)BlockPosType.Avail1] - blockSizes[(int)BlockPosType.School];
+                    setRowSizeMinutes(BlockPosType.Avail2, availSize);
 
                     TimeSpan diff = DateTime.Parse(till).Subtract(DateTime.Parse(from));
-                    setRowSizeMinutes(BlockPosType.Avail3, toMinutes(diff));
+                    setRowSizeMinutes(BlockPosType.OtherBlocker, toMinutes(diff));
+                    setRowSizeMinutes(BlockPosType.Avail3, 60*24 - blockSizes[(int)BlockPosType.NightStart] - toMinutes(DateTime.Parse(till)));
 
                     lblBlock2.Text = "Blockiert\n" + from + " bis " + till;
+                    lblBlock2.Visible = true;
+                    lblAvail3.Visible = true;
                 }
                 else
                 {
+                    // The second usable block runs again from the end of school to the night start.
+                    setRowSizeMinutes(BlockPosType.Avail2, 60*24 - blockSizes[(int)BlockPosType.NightStart] - blockSizes[(int)BlockPosType.NightEnd] - blockSizes[(int)BlockPosType.Avail1] - blockSizes[(int)BlockPosType.School]);
+                    setRowSizeMinutes(BlockPosType.OtherBlocker, 0);
+                    setRowSizeMinutes(BlockPosType.Avail3, 0);
                     lblBlock2.Visible = false;
+                    lblAvail3.Visible = false;
                 }
             }
             catch (Exception ex)
