@@ -1,5 +1,5 @@
 /*
- * Stand-in for Gdi32.dll: Windows is a host missing here. Only the entry point the code calls.
+ * Stand-in for Gdi32.dll: Windows is a host missing here. Only the entry points the code calls.
  * Under Mono, Region.FromHrgn hands the handle to libgdiplus as a region, so the region is made
  * by libgdiplus (link with -lgdiplus).
  */
@@ -12,6 +12,7 @@ int GdipClosePathFigure(void *path);
 int GdipDeletePath(void *path);
 int GdipCreateRegionPath(void *path, void **region);
 int GdipCreateRegionRectI(const GpRect *rect, void **region);
+int GdipDeleteRegion(void *region);
 
 /* A rectangle from (left, top) to (right, bottom) with corners rounded by ellipses of the given
    width and height; NULL on failure, as on Windows. */
@@ -38,4 +39,10 @@ void *CreateRoundRectRgn(int left, int top, int right, int bottom, int widthElli
         region = NULL;
     GdipDeletePath(path);
     return region;
+}
+
+/* Deletes a region made by CreateRoundRectRgn (the only objects handed here); nonzero on success. */
+int DeleteObject(void *object)
+{
+    return object != NULL && GdipDeleteRegion(object) == 0;
 }

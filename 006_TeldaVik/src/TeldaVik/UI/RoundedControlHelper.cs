@@ -19,5 +19,8 @@ namespace TeldaVik.UI
             int nWidthEllipse,
             int nHeightEllipse
         );
+
+        [DllImport("Gdi32.dll", EntryPoint = "DeleteObject")]
+        public static extern bool DeleteObject(IntPtr hObject);
     }
 }

@@ -153,7 +153,10 @@ namespace TeldaVik.UI
             {
                 // The region is rebuilt on every paint, so it follows size changes; the corner
                 // radius is passed as both ellipse width and height, giving circular corners.
-                Region = Region.FromHrgn(RoundedControlHelper.CreateRoundRectRgn(0, 0, Width, Height, _CornerRadius, _CornerRadius));
+                // Region.FromHrgn copies the native region, which is then deleted.
+                IntPtr hrgn = RoundedControlHelper.CreateRoundRectRgn(0, 0, Width, Height, _CornerRadius, _CornerRadius);
+                Region = Region.FromHrgn(hrgn);
+                RoundedControlHelper.DeleteObject(hrgn);
 
                 var colorLight = LightGreen;
                 var colorDark = DarkGreen;
@@ -209,7 +212,10 @@ namespace TeldaVik.UI
                 format.LineAlignment = StringAlignment.Center;
                 // Shows the ampersand mnemonic as an underline rather than as a literal character.
                 format.HotkeyPrefix = HotkeyPrefix.Show;
-                paintEv.Graphics.DrawString(Text, Font, new SolidBrush(this.ForeColor), ClientRectangle, format);
+                var textBrush = new SolidBrush(this.ForeColor);
+                paintEv.Graphics.DrawString(Text, Font, textBrush, ClientRectangle, format);
+                textBrush.Dispose();
+                format.Dispose();
 
                 if (hasFocus)
                 {
