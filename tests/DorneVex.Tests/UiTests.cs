@@ -148,21 +148,12 @@ namespace DorneVex.Tests
         }
 
         [Fact]
-        public void DayBarSizesASecondBlockerBetweenSchoolAndNight()
+        public void DayBarSizesAndShowsASecondBlockerBetweenSchoolAndNight()
         {
             using (var day = new ucRestrictionsForDay())
             {
                 day.activateBlocker2("15:00", "16:00");
                 Assert.Equal(new[] { 420, 60, 300, 120, 60, 300, 180 }, Rows(day));
-            }
-        }
-
-        [Fact]
-        public void DayBarShowsASecondBlocker()
-        {
-            using (var day = new ucRestrictionsForDay())
-            {
-                day.activateBlocker2("15:00", "16:00");
                 Assert.True(Find<Label>(day, "lblBlock2").Visible);
                 Assert.True(Find<Label>(day, "lblAvail3").Visible);
             }
