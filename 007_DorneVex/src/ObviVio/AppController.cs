@@ -1721,11 +1721,11 @@ namespace ObviVio
         {
             if (SyncContext != null)
             {
-                SyncContext.Post(state => quitApplicationForUninstall(), null);
+                SyncContext.Post(state => ProcessUninstallLoginInternal(), null);
             }
             else
             {
-                quitApplicationForUninstall();
+                ProcessUninstallLoginInternal();
             }
         }
 
