@@ -47,12 +47,17 @@ namespace DorneVex.Tests
                 var setup = new SetupModel(pm) { AdminPassword = "eltern", AdminPasswordConfirm = "eltern", NameOfFirstChild = "Mia", BrowserExtension = "none" };
                 setup.createInitialProfilFromSetup(ConfigurationManager.getInstance());
                 pm.ShowSplashScreen = false;
+                pm.Locale = "de";   // as every start after the first finds it
                 pm.isDirty = true;
                 pm.saveToStorage();
                 _app = new AppController();
+                StartCulture = System.Globalization.CultureInfo.CurrentUICulture;
             }
             return _app;
         }
+
+        /// <summary>The UI culture that the start left, the one the program's texts follow.</summary>
+        public static System.Globalization.CultureInfo StartCulture { get; private set; }
 
         /// <summary>Ends the pipe server's thread, which logs into the data folder as it is aborted.</summary>
         public static void StopPipeServer()
@@ -125,6 +130,12 @@ namespace DorneVex.Tests
             {
                 _app.Locale = "de";
             }
+        }
+
+        [Fact]
+        public void StartWithGermanConfiguredSetsTheGermanCulture()
+        {
+            Assert.Equal("de", TestProgram.StartCulture?.Name);
         }
 
         [Fact]

@@ -267,11 +267,11 @@ namespace ObviVio
             {
                 return _locale;
             }
-            // Assigning the current value does nothing. An unsupported value resets to "de"
-            // without updating Culture, so resources keep their previous culture.
+            // Assigning the current value does nothing once a culture is set. An unsupported
+            // value resets to "de" with the German culture.
             set
             {
-                if (_locale != value)
+                if (_locale != value || _culture == null)
                 {
                     if (isSupportedLocale(value))
                     {
@@ -281,6 +281,7 @@ namespace ObviVio
                     else
                     {
                         _locale = "de";
+                        Culture = new System.Globalization.CultureInfo(_locale);
                     }
                 }
             }
