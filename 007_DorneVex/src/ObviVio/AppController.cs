@@ -1037,10 +1037,10 @@ namespace ObviVio
                     {
                         // Fallback for an unknown browser kind: opens the URL with the shell
                         // default and blocks the calling thread until the process responds, then
-                        // another 2 s. Process.Start can return null when an existing process
-                        // handles the URL, which would throw here.
+                        // another 2 s. Process.Start returns null when an existing process
+                        // handles the URL; then only the 2 s are waited.
                         Process p = Process.Start(url);
-                        while (!p.Responding)
+                        while (p != null && !p.Responding)
                         {
                             Thread.Sleep(50);
                         }
@@ -1089,7 +1089,7 @@ namespace ObviVio
                     default:
                         {
                             Process p = Process.Start(url);
-                            while (!p.Responding)
+                            while (p != null && !p.Responding)
                             {
                                 Thread.Sleep(50);
                             }
@@ -1140,7 +1140,7 @@ namespace ObviVio
                     default:
                         {
                             Process p = Process.Start(strUrl);
-                            while (!p.Responding)
+                            while (p != null && !p.Responding)
                             {
                                 Thread.Sleep(50);
                             }
