@@ -710,7 +710,7 @@ namespace ObviVio
             }
             else if (status == BrowserConnectionStatus.ConnectionBrokenHeartbeatExpired ||
                      status == BrowserConnectionStatus.ConnectionEstablishedPermissionTampered ||
-                     status == BrowserConnectionStatus.ConnectionBrokenHeartbeatExpired ||
+                     status == BrowserConnectionStatus.ConnectionEstablishedNoIncognitoAndPermissionTampered ||
                      status == BrowserConnectionStatus.STATUS_EXTENTION_SERVICE_DIDNT_STARTED)
             {
                 if (BrowserInstallationChecker.getInstance().isChromeInstalled)
