@@ -74,6 +74,8 @@ namespace ObviVio
 
         private string formatedAvailString = "";
         private string formatedBrowserString = DorneVex.Properties.Resources.tt_msg_browser_integration_OFF;
+        private readonly object formatedAvailLock = new object();
+        private readonly object formatedBrowserLock = new object();
 
         public bool isBrowserDenyMessageAvailiable = false;
 
@@ -796,10 +798,7 @@ namespace ObviVio
                         SendCurrentProfile(profile);
                         SendAgeDeXmlList();
 
-                        // The lock is taken on the string object that the block then replaces, so
-                        // two threads can hold "the" lock on different instances; the lock object
-                        // changes on each assignment.
-                        lock (formatedBrowserString)
+                        lock (formatedBrowserLock)
                         {
                             formatedBrowserString = DorneVex.Properties.Resources.tt_msg_browser_integration_ON;
                         }
@@ -826,7 +825,7 @@ namespace ObviVio
                 case BrowserConnectionStatus.ConnectionBrokenHeartbeatExpired:
                     {
                         _profileManager.persistentBrowserConnectionStatus = e.Status;
-                        lock (formatedBrowserString)
+                        lock (formatedBrowserLock)
                         {
                             formatedBrowserString = DorneVex.Properties.Resources.tt_msg_browser_integration_OFF;
                         }
@@ -842,7 +841,7 @@ namespace ObviVio
                 case BrowserConnectionStatus.ConnectionEstablishedNoIncognito:
                     {
                         _profileManager.persistentBrowserConnectionStatus = e.Status;
-                        lock (formatedBrowserString)
+                        lock (formatedBrowserLock)
                         {
                             formatedBrowserString = DorneVex.Properties.Resources.tt_msg_browser_integration_BROKEN;
                         }
@@ -854,7 +853,7 @@ namespace ObviVio
 
                 case BrowserConnectionStatus.CurrentlyNotAllowedToCommunicate:
                     {
-                        lock (formatedBrowserString)
+                        lock (formatedBrowserLock)
                         {
                             formatedBrowserString = DorneVex.Properties.Resources.tt_msg_browser_integration_OFF;
                         }
@@ -866,12 +865,12 @@ namespace ObviVio
 
             // Builds the tray tooltip text: with a remaining surf time it uses the format that
             // includes it, otherwise the login format without it.
-            lock (formatedAvailString)
+            lock (formatedAvailLock)
             {
                 string bbrowser = "";
                 if (_profileManager.browserExtension != TeldaVik.BrowserExtension.BrowserKind.None)
                 {
-                    lock (formatedBrowserString)
+                    lock (formatedBrowserLock)
                     {
                         bbrowser = _profileManager.GetDisplayNameForBrowser(_profileManager.browserExtension) + formatedBrowserString;
                     }
@@ -1418,7 +1417,7 @@ namespace ObviVio
 
         private void SurfTimeWatcher_OnSurfTimeChanged(object? sender, SurfTimeChangedEventArgs e)
         {
-            lock (formatedAvailString)
+            lock (formatedAvailLock)
             {
                 if (_profileManager.useSurftimeRestrictions)
                 {
@@ -2171,7 +2170,7 @@ namespace ObviVio
 
                     if (_profileManager.useSurftimeRestrictions == false)
                     {
-                        lock (formatedAvailString)
+                        lock (formatedAvailLock)
                         {
                             formatedAvailString = "";
                         }
@@ -2198,12 +2197,12 @@ namespace ObviVio
 
                         SendCurrentProfile(e.Profile);
 
-                        lock (formatedAvailString)
+                        lock (formatedAvailLock)
                         {
                             string bbrowser = "";
                             if (_profileManager.browserExtension != TeldaVik.BrowserExtension.BrowserKind.None)
                             {
-                                lock (formatedBrowserString)
+                                lock (formatedBrowserLock)
                                 {
                                     bbrowser = _profileManager.browserExtension.ToString() + formatedBrowserString;
                                 }
@@ -2372,8 +2371,8 @@ namespace ObviVio
         /// </summary>
         private void _trayIcon_MouseMove(object? sender, MouseEventArgs e)
         {
-            lock (formatedAvailString)
-                lock (formatedBrowserString)
+            lock (formatedAvailLock)
+                lock (formatedBrowserLock)
                     if (_profileManager.CurrentProfile != null)
                         if ((_profileManager.CurrentProfile.isFunctional == false))
                         {
