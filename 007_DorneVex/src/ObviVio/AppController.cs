@@ -74,6 +74,8 @@ namespace ObviVio
 
         private string formatedAvailString = "";
         private string formatedBrowserString = DorneVex.Properties.Resources.tt_msg_browser_integration_OFF;
+        private readonly object formatedAvailLock = new object();
+        private readonly object formatedBrowserLock = new object();
 
         public bool isBrowserDenyMessageAvailiable = false;
 
@@ -267,11 +269,11 @@ namespace ObviVio
             {
                 return _locale;
             }
-            // Assigning the current value does nothing. An unsupported value resets to "de"
-            // without updating Culture, so resources keep their previous culture.
+            // Assigning the current value does nothing once a culture is set. An unsupported
+            // value resets to "de" with the German culture.
             set
             {
-                if (_locale != value)
+                if (_locale != value || _culture == null)
                 {
                     if (isSupportedLocale(value))
                     {
@@ -281,6 +283,7 @@ namespace ObviVio
                     else
                     {
                         _locale = "de";
+                        Culture = new System.Globalization.CultureInfo(_locale);
                     }
                 }
             }
@@ -709,7 +712,7 @@ namespace ObviVio
             }
             else if (status == BrowserConnectionStatus.ConnectionBrokenHeartbeatExpired ||
                      status == BrowserConnectionStatus.ConnectionEstablishedPermissionTampered ||
-                     status == BrowserConnectionStatus.ConnectionBrokenHeartbeatExpired ||
+                     status == BrowserConnectionStatus.ConnectionEstablishedNoIncognitoAndPermissionTampered ||
                      status == BrowserConnectionStatus.STATUS_EXTENTION_SERVICE_DIDNT_STARTED)
             {
                 if (BrowserInstallationChecker.getInstance().isChromeInstalled)
@@ -795,10 +798,7 @@ namespace ObviVio
                         SendCurrentProfile(profile);
                         SendAgeDeXmlList();
 
-                        // The lock is taken on the string object that the block then replaces, so
-                        // two threads can hold "the" lock on different instances; the lock object
-                        // changes on each assignment.
-                        lock (formatedBrowserString)
+                        lock (formatedBrowserLock)
                         {
                             formatedBrowserString = DorneVex.Properties.Resources.tt_msg_browser_integration_ON;
                         }
@@ -825,7 +825,7 @@ namespace ObviVio
                 case BrowserConnectionStatus.ConnectionBrokenHeartbeatExpired:
                     {
                         _profileManager.persistentBrowserConnectionStatus = e.Status;
-                        lock (formatedBrowserString)
+                        lock (formatedBrowserLock)
                         {
                             formatedBrowserString = DorneVex.Properties.Resources.tt_msg_browser_integration_OFF;
                         }
@@ -841,7 +841,7 @@ namespace ObviVio
                 case BrowserConnectionStatus.ConnectionEstablishedNoIncognito:
                     {
                         _profileManager.persistentBrowserConnectionStatus = e.Status;
-                        lock (formatedBrowserString)
+                        lock (formatedBrowserLock)
                         {
                             formatedBrowserString = DorneVex.Properties.Resources.tt_msg_browser_integration_BROKEN;
                         }
@@ -853,7 +853,7 @@ namespace ObviVio
 
                 case BrowserConnectionStatus.CurrentlyNotAllowedToCommunicate:
                     {
-                        lock (formatedBrowserString)
+                        lock (formatedBrowserLock)
                         {
                             formatedBrowserString = DorneVex.Properties.Resources.tt_msg_browser_integration_OFF;
                         }
@@ -865,12 +865,12 @@ namespace ObviVio
 
             // Builds the tray tooltip text: with a remaining surf time it uses the format that
             // includes it, otherwise the login format without it.
-            lock (formatedAvailString)
+            lock (formatedAvailLock)
             {
                 string bbrowser = "";
                 if (_profileManager.browserExtension != TeldaVik.BrowserExtension.BrowserKind.None)
                 {
-                    lock (formatedBrowserString)
+                    lock (formatedBrowserLock)
                     {
                         bbrowser = _profileManager.GetDisplayNameForBrowser(_profileManager.browserExtension) + formatedBrowserString;
                     }
@@ -1036,10 +1036,10 @@ namespace ObviVio
                     {
                         // Fallback for an unknown browser kind: opens the URL with the shell
                         // default and blocks the calling thread until the process responds, then
-                        // another 2 s. Process.Start can return null when an existing process
-                        // handles the URL, which would throw here.
+                        // another 2 s. Process.Start returns null when an existing process
+                        // handles the URL; then only the 2 s are waited.
                         Process p = Process.Start(url);
-                        while (!p.Responding)
+                        while (p != null && !p.Responding)
                         {
                             Thread.Sleep(50);
                         }
@@ -1088,7 +1088,7 @@ namespace ObviVio
                     default:
                         {
                             Process p = Process.Start(url);
-                            while (!p.Responding)
+                            while (p != null && !p.Responding)
                             {
                                 Thread.Sleep(50);
                             }
@@ -1139,7 +1139,7 @@ namespace ObviVio
                     default:
                         {
                             Process p = Process.Start(strUrl);
-                            while (!p.Responding)
+                            while (p != null && !p.Responding)
                             {
                                 Thread.Sleep(50);
                             }
@@ -1417,7 +1417,7 @@ namespace ObviVio
 
         private void SurfTimeWatcher_OnSurfTimeChanged(object? sender, SurfTimeChangedEventArgs e)
         {
-            lock (formatedAvailString)
+            lock (formatedAvailLock)
             {
                 if (_profileManager.useSurftimeRestrictions)
                 {
@@ -1721,11 +1721,11 @@ namespace ObviVio
         {
             if (SyncContext != null)
             {
-                SyncContext.Post(state => quitApplicationForUninstall(), null);
+                SyncContext.Post(state => ProcessUninstallLoginInternal(), null);
             }
             else
             {
-                quitApplicationForUninstall();
+                ProcessUninstallLoginInternal();
             }
         }
 
@@ -2170,7 +2170,7 @@ namespace ObviVio
 
                     if (_profileManager.useSurftimeRestrictions == false)
                     {
-                        lock (formatedAvailString)
+                        lock (formatedAvailLock)
                         {
                             formatedAvailString = "";
                         }
@@ -2197,12 +2197,12 @@ namespace ObviVio
 
                         SendCurrentProfile(e.Profile);
 
-                        lock (formatedAvailString)
+                        lock (formatedAvailLock)
                         {
                             string bbrowser = "";
                             if (_profileManager.browserExtension != TeldaVik.BrowserExtension.BrowserKind.None)
                             {
-                                lock (formatedBrowserString)
+                                lock (formatedBrowserLock)
                                 {
                                     bbrowser = _profileManager.browserExtension.ToString() + formatedBrowserString;
                                 }
@@ -2371,8 +2371,8 @@ namespace ObviVio
         /// </summary>
         private void _trayIcon_MouseMove(object? sender, MouseEventArgs e)
         {
-            lock (formatedAvailString)
-                lock (formatedBrowserString)
+            lock (formatedAvailLock)
+                lock (formatedBrowserLock)
                     if (_profileManager.CurrentProfile != null)
                         if ((_profileManager.CurrentProfile.isFunctional == false))
                         {
