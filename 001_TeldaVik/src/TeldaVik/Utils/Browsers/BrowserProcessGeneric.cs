@@ -48,15 +48,22 @@ namespace TeldaVik.Utils.Browsers
             }
             // Children are found by WMI parent id and killed depth-first before the parent, so
             // each level is listed while its parent still exists.
-            ManagementObjectSearcher searcher = new ManagementObjectSearcher
-                ("Select * From Win32_Process Where ParentProcessID=" + pid);
-            ManagementObjectCollection moc = searcher.Get();
-            foreach (ManagementObject mo in moc)
+            using (ManagementObjectSearcher searcher = new ManagementObjectSearcher
+                ("Select * From Win32_Process Where ParentProcessID=" + pid))
+            using (ManagementObjectCollection moc = searcher.Get())
             {
-                KillProcessAndChildren((uint)Convert.ToInt32(mo["ProcessID"]));
+                foreach (ManagementObject mo in moc)
+                {
+                    using (mo)
+                    {
+                        KillProcessAndChildren((uint)Convert.ToInt32(mo["ProcessID"]));
+                    }
+                }
             }
             // GetProcessById throws ArgumentException when the pid no longer exists, for example
-            // when a child already exited along with its parent.
+            // when a child already exited along with its parent. Kill throws InvalidOperationException
+            // or Win32Exception when the process exits first or may not be ended; the rest of the
+            // tree is still ended.
             try
             {
                 Process proc = Process.GetProcessById((int)pid);
@@ -66,6 +73,8 @@ namespace TeldaVik.Utils.Browsers
             {
                 //ignore errors while process is already dead
             }
+            catch (InvalidOperationException) { }
+            catch (System.ComponentModel.Win32Exception) { }
         }
 
         protected void terminateProcessByName(string imageName)
@@ -141,7 +150,7 @@ namespace TeldaVik.Utils.Browsers
 
         protected bool isWow64()
         {
-            return Environment.Is64BitOperatingSystem;
+            return Environment.Is64BitOperatingSystem && !Environment.Is64BitProcess;
         }
 
     }
