@@ -4,6 +4,7 @@ using System.Json;
 using teldavik.jpm;
 using TeldaVik.Profile;
 using TeldaVik.Qualatia.Api.Model;
+using TeldaVik.Qualatia.Services;
 using Xunit;
 
 namespace DorneVex.Tests
@@ -77,6 +78,22 @@ namespace DorneVex.Tests
             jpm.assembleTimeLabel(out int after);
 
             Assert.Equal(before - 5, after);
+        }
+
+        [Fact]
+        public void RewardMinutesOfADeviceThePortalDroppedGiveNoLabelAndNothingToReserve()
+        {
+            var pm = ProfileManager.getInstance();
+            var jpm = JpmUIManager.getInstance(pm);
+            jpm.ForgetToken();
+            Assert.True(jpm.ConnectHeadless((string)_portal["pairingCodes"][1]));
+            jpm.stopSyncThread();
+            Profile child = pm.getProfileByName("Lotta") ?? pm.addProfile("Lotta", "lotta", Profile.AgeDefinition.FromYear12);
+            Assert.True(pm.login("Lotta", "lotta"));
+            Assert.True(JpmServiceSync.getInstance(pm).Disconnect(pm.JpmDeviceUuid));   // the portal answers no more
+
+            Assert.Null(jpm.assembleTimeLabel(out int reservable));
+            Assert.Equal(0, reservable);
         }
     }
 }

@@ -72,7 +72,7 @@ namespace TeldaVik.Qualatia.Api
                 var replyobject = JsonConvert.DeserializeObject(response.Content, deserializerSettings) as JObject;
                 if (replyobject == null)
                 {
-                    return messagesList;
+                    return null;
                 }
                 JArray result = (JArray)replyobject["result"];
                 if (result != null)
@@ -88,7 +88,7 @@ namespace TeldaVik.Qualatia.Api
             catch (Exception ex)
             {
                 Console.WriteLine(ex.Message);
-                return messagesList;
+                return null;
             }
             return messagesList;
         }

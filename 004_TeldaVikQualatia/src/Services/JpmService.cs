@@ -94,10 +94,8 @@ namespace TeldaVik.Qualatia.Services {
 
         public bool uploadSync()
         {
-            // The result of UploadSync is dropped, so this returns true whether or not the server
-            // acknowledged.
-            _client.UploadSync(_profileManager);
-            return true;
+            // True only when the server acknowledged the upload.
+            return _client.UploadSync(_profileManager);
         }
 
         public List<JpmMessage> fetchControlMessages()
@@ -123,9 +121,9 @@ namespace TeldaVik.Qualatia.Services {
         }
         public JpmRedemption FetchRedemptionInfo(string uuidChild, string uuidDevice)
         {
-            // First() throws InvalidOperationException on an empty list. FetchRedemptionInfo
-            // returns an empty list on any failed or empty response.
-            return _client.FetchRedemptionInfo(uuidChild, uuidDevice).First();
+            // Null when the request failed or brought no entry: FetchRedemptionInfo returns an
+            // empty list on any failed or empty response.
+            return _client.FetchRedemptionInfo(uuidChild, uuidDevice).FirstOrDefault();
         }
         public bool InformRedemptionTime(string uuidChild, string uuidDevice, string contingent, string operation)
         {
@@ -232,8 +230,11 @@ namespace TeldaVik.Qualatia.Services {
         public bool refreshMessages()
         {
             List<JpmMessage> newMessages = _client.LoadMessages();
-            // This replaces the list contents rather than merging, so messages are not duplicated
-            // across refreshes. It returns true even when loading failed.
+            // A failed load (null) keeps the current messages and returns false. Otherwise this
+            // replaces the list contents rather than merging, so messages are not duplicated
+            // across refreshes.
+            if (newMessages == null)
+                return false;
             transferData("msg", _messages, newMessages);
             _messages.ResetBindings();
             return true;

@@ -17,7 +17,7 @@ namespace TeldaVik.Qualatia.Api.Model
             String serialized = JsonConvert.SerializeObject(this, Formatting.None,
                 new JsonSerializerSettings { DefaultValueHandling = defaultHandling });
 
-            RequestBody requestbody = new RequestBody("application/json", "",serialized);
+            RequestBody requestbody = new RequestBody(contentType, "",serialized);
             request.Body = requestbody;
             return true;
         }

@@ -204,6 +204,8 @@ namespace teldavik.jpm {
 				tempUUIDloggedOffChild = prfl.UUID;
 			}
 			JpmRedemption rinfo = syncService.FetchRedemptionInfo( tempUUIDloggedOffChild, this._pm.JpmDeviceUuid );
+			// No redemption info (the portal failed or sent none): no label and nothing to reserve.
+			if ( rinfo == null ) { reservableTime = 0; return null; }
 			// Both values come as strings from the service, and int.Parse throws on anything
 			// non-numeric. Nothing in this method catches that.
 			int reservedTime = int.Parse( rinfo.incentiveContingentReserved );
