@@ -30,23 +30,25 @@ namespace TeldaVik.Storage {
         public bool saveToStorage() {
 
             string folder = SpecialFolder.appDataFolder("net", "TeldaVik");
+            bool success = true;
 
             foreach (IStorable module in _modules) {
-                module.saveToStorage(folder);
+                success &= module.saveToStorage(folder);
             }
 
-            return true;
+            return success;
         }
 
         public bool loadFromStorage() {
 
             string folder = SpecialFolder.appDataFolder("net", "TeldaVik");
+            bool success = true;
 
             foreach (IStorable module in _modules) {
-                module.loadFromStorage(folder);
+                success &= module.loadFromStorage(folder);
             }
 
-            return true;
+            return success;
         }
 
     }

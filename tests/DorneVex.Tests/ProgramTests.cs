@@ -209,5 +209,24 @@ namespace DorneVex.Tests
 
             Assert.Contains("labelled.example", ageXml.getFullListOfDomains(AgeXmlManager.AgeXmlExistMode.OnlyWithAgeDeXml));
         }
+
+        class ModuleThatFailsToSave : IStorable
+        {
+            public bool failing = true;
+            public string ModuleName => "failing";
+            public bool saveToStorage(string folder) => !failing;
+            public bool loadFromStorage(string folder) => true;
+        }
+
+        [Fact]
+        public void SavingReportsAModuleThatFailedToSave()
+        {
+            var module = new ModuleThatFailsToSave();
+            StorageManager.getInstance().register(module, module.ModuleName);
+
+            Assert.False(StorageManager.getInstance().saveToStorage());
+            module.failing = false;   // the module stays registered for the rest of the run
+            Assert.True(StorageManager.getInstance().saveToStorage());
+        }
     }
 }
