@@ -9,7 +9,7 @@ using TeldaVik.Filtering.DnsParsing;
 namespace TeldaVik.Caching
 {
     /// <summary>
-    /// One learned address. Add(string, IPAddress) fills only ipAddress and Name.
+    /// One learned address. Add(string, IPAddress) fills ipAddress, Name and Names (that one name).
     /// </summary>
     public class DnsCacheItem
     {
@@ -70,6 +70,7 @@ namespace TeldaVik.Caching
             DnsCacheItem item  = new DnsCacheItem();
             item.ipAddress = addr;
             item.Name = name;
+            item.Names = new string[] { name };
             _dnsLogger?.Info(string.Format("{0} => {1}", item.Name, item.ipAddress.ToString()));
             Add(item);
         }
@@ -166,8 +167,9 @@ namespace TeldaVik.Caching
         }
 
         /// <summary>
-        /// Every A and AAAA answer is credited to the query name, including addresses reached
-        /// through a CNAME chain. CNAME and other record types add nothing.
+        /// Every A and AAAA answer is credited to the query name (the last one when a reply carries
+        /// several), including addresses reached through a CNAME chain. CNAME and other record
+        /// types add nothing.
         /// </summary>
         protected void ProcessResponse(DnsPacket aPaket)
         {
@@ -179,6 +181,7 @@ namespace TeldaVik.Caching
 
                     foreach (var aQuery in aPaket.Queries)
                     {                        
+                        domain = "";
                         foreach (var aLabel in aQuery.Name.Name)
                         {
                             // Zero-length labels, such as the root terminator, add nothing.
