@@ -35,8 +35,8 @@ namespace TeldaVik.Filtering
     public string Locale { get => _locale; set => _locale = value; }
 
     /// <summary>
-    /// vars is never read here. Each call rewrites the .dat file for its block type, so callers
-    /// share one file per reason and locale group.
+    /// vars is never read here. Each call rewrites the .dat file for its block type, locale and
+    /// calling thread, so requests blocked at once on different threads never share a file.
     /// </summary>
     public string GetBlockingPagePath(BlockingReasons blocktype, Dictionary<string, string> vars = null)
     {
@@ -79,9 +79,8 @@ namespace TeldaVik.Filtering
       else
       { //Locale is set
         tempPath += "blocks" + Path.DirectorySeparatorChar + _locale + Path.DirectorySeparatorChar + file;
-        // Every non-German locale writes to the same "tmp_en" folder, so block files of two such
-        // locales overwrite each other.
-        tmpFilePath += "_en" + Path.DirectorySeparatorChar;
+        // Each non-German locale writes to its own folder, e.g. "tmp_en".
+        tmpFilePath += "_" + _locale + Path.DirectorySeparatorChar;
       }
 
       StringBuilder sb = new StringBuilder();
@@ -101,13 +100,12 @@ namespace TeldaVik.Filtering
       sb.AppendLine("HTTP/1.1 200 OK");
       sb.AppendLine("Cache-Control: no-cache");
       sb.AppendLine("Content-Type: text/html; charset=utf-8");
-      // Content-Length counts UTF-16 characters, not UTF-8 bytes, so it is too small for pages
-      // with non-ASCII text, e.g. "ü" counts as 1 but is 2 bytes.
-      sb.AppendLine("Content-Length: " + contents.Length);
+      // Content-Length counts the UTF-8 bytes the file is written with, e.g. "ü" counts as 2.
+      sb.AppendLine("Content-Length: " + Encoding.UTF8.GetByteCount(contents));
       sb.AppendLine("");
       sb.AppendLine(contents);
 
-      string path = tmpFilePath + file + ".dat";
+      string path = tmpFilePath + file + "." + System.Threading.Thread.CurrentThread.ManagedThreadId + ".dat";
 
       Directory.CreateDirectory(tmpFilePath);
       StreamWriter sr = File.CreateText(path);
