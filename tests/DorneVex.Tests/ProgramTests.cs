@@ -209,5 +209,15 @@ namespace DorneVex.Tests
 
             Assert.Contains("labelled.example", ageXml.getFullListOfDomains(AgeXmlManager.AgeXmlExistMode.OnlyWithAgeDeXml));
         }
+
+        [Fact]
+        public void AgeDeCacheLoadsPastADeclarationWithoutLabelDefinitions()
+        {
+            var ageXml = AgeXmlManager.getInstance();
+            ageXml.RecreateFromCacheAgeDeXml("unlabelled.example", "<age-declaration><ageblock-basic><country>de</country></ageblock-basic></age-declaration>", DateTime.Now.AddDays(3));
+            StorageManager.getInstance().saveToStorage();
+
+            Assert.True(ageXml.loadFromStorage(SpecialFolder.appDataFolder("net", "TeldaVik")));
+        }
     }
 }

@@ -86,6 +86,8 @@ namespace TeldaVik.Filtering.AgeXml
                     }
                     Uri patterDomainPath = new Uri(patternDomain);
                     patternPath = patterDomainPath.AbsolutePath;
+                    patternDomain = patterDomainPath.Host;
+                    patternDomainSub = "." + patternDomain;
                 }
             }
             else
@@ -483,10 +485,12 @@ namespace TeldaVik.Filtering.AgeXml
                             xe = xeLabeltype.Element("default-age");
                             if (xe != null)
                             {
-                                // TryParse sets the out value to 0 when it fails, so an unreadable
-                                // default-age becomes 0, not 18.
+                                // An unreadable default-age becomes 18.
                                 Int16 iTmp = 18;
-                                Int16.TryParse(xe.Value, out iTmp);
+                                if (!Int16.TryParse(xe.Value, out iTmp))
+                                {
+                                    iTmp = 18;
+                                }
                                 Labeltype.defaultAge = iTmp;
                             }
                             var alternates = xeLabeltype.Elements();
@@ -595,7 +599,7 @@ namespace TeldaVik.Filtering.AgeXml
                                         }
                                         else
                                         {
-                                            labelDefItem.defaultAge = 0;
+                                            labelDefItem.defaultAge = 18;
                                         }
                                     }
 
@@ -609,7 +613,7 @@ namespace TeldaVik.Filtering.AgeXml
                                         }
                                         else
                                         {
-                                            labelDefItem.age = 0;
+                                            labelDefItem.age = 18;
                                         }
                                     }
 
@@ -718,7 +722,7 @@ namespace TeldaVik.Filtering.AgeXml
                 }
             }
             Uri uriTest;
-            if (!Uri.TryCreate(uriString, UriKind.RelativeOrAbsolute, out uriTest))
+            if (!Uri.TryCreate(uriString, UriKind.Absolute, out uriTest))
             {
                 return null;
             }
@@ -828,12 +832,15 @@ namespace TeldaVik.Filtering.AgeXml
             }
 
             // Hashtable.Add throws on a duplicate key, so an expired entry has to be removed
-            // first.
-            if (_ageDeXmlCache.ContainsKey(normalizedDom))
+            // first. The lock keeps two requests for the same new domain from both adding it.
+            lock (_ageDeXmlCache)
             {
-                _ageDeXmlCache.Remove(normalizedDom);
+                if (_ageDeXmlCache.ContainsKey(normalizedDom))
+                {
+                    _ageDeXmlCache.Remove(normalizedDom);
+                }
+                _ageDeXmlCache.Add(normalizedDom, item2);
             }
-            _ageDeXmlCache.Add(normalizedDom, item2);
 
             if (tmpAgeDe.hasXml.HasValue && tmpAgeDe.hasXml.Value)
             {
@@ -1090,7 +1097,7 @@ namespace TeldaVik.Filtering.AgeXml
                     {
                         localFN = valForHost["localfilename"].ToString().Trim(new char[] { '\"' });
                         normDom = valForHost["normalizedDomain"].ToString().Trim(new char[] { '\"' });
-                        hasAgeDeXml = bool.Parse(((string)valForHost["hasXml"]).Trim(new char[] { '\"' }));
+                        bool.TryParse(((string)valForHost["hasXml"]).Trim(new char[] { '\"' }), out hasAgeDeXml);
 
                         // A domain without a declaration has no file; it is looked up again
                         // when next visited.
