@@ -19,7 +19,7 @@ namespace TeldaVik.Caching
 
         public void clearCache ()
         {
-            _dict.Clear();
+            lock (_dict) _dict.Clear();
         }
 
         /// <summary>
@@ -27,7 +27,7 @@ namespace TeldaVik.Caching
         /// </summary>
         public BaseCacheItem<T> get (string key)
         {
-            return _dict[key];
+            lock (_dict) return _dict[key];
         }
 
         /// <summary>
@@ -35,19 +35,22 @@ namespace TeldaVik.Caching
         /// </summary>
         public void put (string key, BaseCacheItem<T> data)
         {
-            if (_dict.ContainsKey(key) == true)
+            lock (_dict)
             {
-                _dict[key] = data;
-            }
-            else
-            {
-                _dict.Add(key, data);
+                if (_dict.ContainsKey(key) == true)
+                {
+                    _dict[key] = data;
+                }
+                else
+                {
+                    _dict.Add(key, data);
+                }
             }
         }
 
         public bool containsKey(string key)
         {
-            return _dict.ContainsKey(key);
+            lock (_dict) return _dict.ContainsKey(key);
         }
 
     }

@@ -277,7 +277,7 @@ namespace TeldaVik.Filtering
             )
         {
             if (clearEvalCache)
-                _evalCache.Clear();
+                lock (_evalCache) _evalCache.Clear();
 
             var f = _filterManager;
             _whitelistedProcessNames.Clear();
@@ -350,9 +350,12 @@ namespace TeldaVik.Filtering
                 }
                 else if (!_currentProfile.isParentMode)
                 {
-                    if (_evalCache.ContainsKey(key))
+                    bool isCached;
+                    BlockingReasons cachedReason;
+                    lock (_evalCache) isCached = _evalCache.TryGetValue(key, out cachedReason);
+                    if (isCached)
                     {
-                        tReturnTmp = _evalCache[key];
+                        tReturnTmp = cachedReason;
                     }
                     else
                     {
@@ -476,10 +479,13 @@ namespace TeldaVik.Filtering
                         // cached, so the verdict is re-evaluated once the label is acknowledged.
                         if (!doNotCache)
                         {
-                            if (!_evalCache.ContainsKey(key))
+                            lock (_evalCache)
                             {
-                                _filterLogger?.Info("Store to cache");
-                                _evalCache.Add(key, tReturnTmp);
+                                if (!_evalCache.ContainsKey(key))
+                                {
+                                    _filterLogger?.Info("Store to cache");
+                                    _evalCache.Add(key, tReturnTmp);
+                                }
                             }
                         }
                     }
@@ -629,7 +635,9 @@ namespace TeldaVik.Filtering
             if (_currentProfile != null && !_currentProfile.isParentMode)
             {
                 BlockingReasons tReturnTmp = IsProcessAllowed((int)processId, ref sAppName);
-                if (tReturnTmp == BlockingReasons.BLOCK_NOT_NECESSARY)
+                // Only whitelisted processes pass here; the configured browser still needs its
+                // extension below.
+                if (tReturnTmp == BlockingReasons.BLOCK_NOT_NECESSARY && isProcessNameWhitelisted(sAppName))
                     return tReturnTmp;
                 if (tReturnTmp == BlockingReasons.BLOCK_REASON_BROWSER_NOT_ALLOWED)
                 {
