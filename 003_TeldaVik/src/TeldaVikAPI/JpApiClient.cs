@@ -268,23 +268,20 @@ namespace TeldaVik.TeldaVikAPI
 
                 // Any show value other than "0" allows the page. Otherwise only ages 0, 6, 12, 16
                 // and 18 give an age result. 99, -1, other numbers and non-numeric text give
-                // FORBIDDEN.
+                // FORBIDDEN, which is cached with the markers like any other answer.
                 if (show == "0")
                 {
                     if (overrule == "0")
                     {
-                        // This return and the one after a failed parse skip the cache write and
-                        // the marker updates at the end, so the same URL is queried again on the
-                        // next call.
                         if (ageString == "99")
                         {
-                            return BlockReasonType.BLOCK_REASON_TELDAVIKAPI_FORBIDDEN;
+                            returnValue = BlockReasonType.BLOCK_REASON_TELDAVIKAPI_FORBIDDEN;
                         }
                     }
                     int ageValue;
                     if (!Int32.TryParse(ageString, out ageValue))
                     {
-                        return BlockReasonType.BLOCK_REASON_TELDAVIKAPI_FORBIDDEN;
+                        ageValue = -1;
                     }
                     switch (ageValue)
                     {
