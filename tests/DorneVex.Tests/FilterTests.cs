@@ -1,7 +1,12 @@
+using System;
+using System.Diagnostics;
 using System.IO;
+using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
+using TeldaVik.BrowserExtension;
 using TeldaVik.Filtering;
+using TeldaVik.Filtering.AgeXml;
 using TeldaVik.Profile;
 using Xunit;
 
@@ -37,6 +42,28 @@ namespace DorneVex.Tests
         }
 
         [Fact]
+        public void BlockingPageLengthCountsTheBytesOfItsUmlauts()
+        {
+            // The folder is joined as the builder joins it.
+            string folder = AppDomain.CurrentDomain.BaseDirectory + "blocks" + Path.DirectorySeparatorChar + "ch";
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "blacklist-block.html"), "<p>Für dich gesperrt.</p>");
+            BlockingPageBuilder builder = BlockingPageBuilder.getInstance();
+            string locale = builder.Locale;
+            builder.Locale = "ch";
+            try
+            {
+                string response = File.ReadAllText(builder.GetBlockingPagePath(BlockingReasons.BLOCK_REASON_BLACKLIST), Encoding.UTF8);
+                Assert.Contains("Content-Length: " + Encoding.UTF8.GetByteCount("<p>Für dich gesperrt.</p>"), response);
+            }
+            finally
+            {
+                builder.Locale = locale;
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
         public void RatingAboveTheChildsAgeIsBlockedUnlessWhitelisted()
         {
             _ben.WhiteList.addDomain("arena.example", true, true);
@@ -44,6 +71,45 @@ namespace DorneVex.Tests
 
             Assert.StartsWith("15 ", TestProgram.Drive("http www.casino.example /a 4711 80"));
             Assert.Equal("0 -", TestProgram.Drive("http www.arena.example /a 4711 80"));
+        }
+
+        [Fact]
+        public void WildcardAgeDeScopeWithAPathBlocksThatPathOnly()
+        {
+            AgeXmlManager.getInstance().RecreateFromCacheAgeDeXml("familie.example",
+                "<age-declaration><ageblock-labeltype><xmlfile>true</xmlfile></ageblock-labeltype><ageblock-labeltype-definition><labeltype-xmlfile><label class=\"a\"><age>18</age><scope>*.familie.example/erwachsene</scope></label></labeltype-xmlfile></ageblock-labeltype-definition></age-declaration>",
+                DateTime.Now.AddDays(3));
+            Assert.True(_pm.login("Ben", "ben"));
+
+            Assert.StartsWith("12 ", TestProgram.Drive("http www.familie.example /erwachsene 4711 80"));
+            Assert.Equal("0 -", TestProgram.Drive("http www.familie.example /kinder 4711 80"));
+        }
+
+        [Fact]
+        public void ChosenBrowserWaitsUntilItsExtensionHasConnected()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            File.Copy("/bin/sleep", Path.Combine(dir, "chrome"));
+            Assert.True(_pm.login("Ben", "ben"));
+            BrowserKind chosen = _pm.browserExtension;
+            bool connected = _pm.BrowserConnectionEstablished;
+            using (Process chrome = Process.Start(Path.Combine(dir, "chrome"), "30"))
+            {
+                _pm.browserExtension = BrowserKind.Chrome;
+                _pm.BrowserConnectionEstablished = false;
+                try
+                {
+                    Assert.Equal("51 -", TestProgram.Drive($"http www.lernportal.example / {chrome.Id} 80"));
+                }
+                finally
+                {
+                    _pm.browserExtension = chosen;
+                    _pm.BrowserConnectionEstablished = connected;
+                    chrome.Kill();
+                    Directory.Delete(dir, true);
+                }
+            }
         }
 
         [Fact]
