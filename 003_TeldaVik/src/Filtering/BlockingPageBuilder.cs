@@ -68,10 +68,9 @@ namespace TeldaVik.Filtering
       string tempPath = basePath;
       string tmpFilePath = SpecialFolder.appDataFolder("net", "TeldaVik") + "tmp";
 
-      // An empty locale or "de" uses the root blocks folder; any other locale uses a subfolder of
-      // that name. A null locale falls into the else branch and builds a path with an empty
-      // segment.
-      if (_locale == "" || _locale == "de")
+      // A null or empty locale (not set yet at a German start) or "de" uses the root blocks
+      // folder; any other locale uses a subfolder of that name.
+      if (string.IsNullOrEmpty(_locale) || _locale == "de")
       {
         tempPath += "blocks" + Path.DirectorySeparatorChar + file;
         tmpFilePath += Path.DirectorySeparatorChar;
