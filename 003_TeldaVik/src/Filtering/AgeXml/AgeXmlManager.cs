@@ -599,7 +599,7 @@ namespace TeldaVik.Filtering.AgeXml
                                         }
                                         else
                                         {
-                                            labelDefItem.defaultAge = 18;
+                                            labelDefItem.defaultAge = 0;
                                         }
                                     }
 
@@ -613,7 +613,7 @@ namespace TeldaVik.Filtering.AgeXml
                                         }
                                         else
                                         {
-                                            labelDefItem.age = 18;
+                                            labelDefItem.age = 0;
                                         }
                                     }
 
