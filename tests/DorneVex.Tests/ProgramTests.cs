@@ -193,6 +193,7 @@ namespace DorneVex.Tests
             {
                 var today = mia.surfTimeContingent.getSurfTimeRestriction(DateTime.Now);
                 today.contingentInMinutes = 0;
+                today.FreeBlockList = new bool[24];   // no blocked hour (a portal sync may have set some), whatever the time
                 mia.recalcSurftimeContingent = true;
                 Assert.False(_pm.surfTimePreCheckByUUID(mia.UUID));
 
