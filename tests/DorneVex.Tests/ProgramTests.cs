@@ -173,6 +173,75 @@ namespace DorneVex.Tests
             Assert.Equal(Profile.AgeDefinition.FromYear16, _pm.getProfileByName("Mia").age);
         }
 
+        static string ConfigFile => SpecialFolder.appDataFolder("net", "TeldaVik") + "config.dat";
+
+        /// <summary>config.dat's JSON text, through the program's own decryption.</summary>
+        static string ReadConfig()
+        {
+            using (var reader = new StreamReader(Crypto.getStreamReader(File.OpenRead(ConfigFile)).BaseStream))
+                return reader.ReadToEnd();
+        }
+
+        static string WriteConfig(string json)
+        {
+            string file = Path.Combine(Path.GetTempPath(), "dornevex-test-config.dat");
+            byte[] bytes = System.Text.Encoding.UTF8.GetBytes(json);
+            using (var writer = Crypto.getStreamWriter(File.Create(file)))
+                writer.Write(bytes, 0, bytes.Length);
+            return file;
+        }
+
+        [Fact]
+        public void ConfigEditedPastItsDigestIsRefusedWithNothingApplied()
+        {
+            string deviceUuid = _pm.JpmDeviceUuid;
+            _pm.isDirty = true;
+            _pm.saveToStorage();
+            var config = (System.Json.JsonObject)System.Json.JsonValue.Parse(ReadConfig());
+            config["data"]["globalcfg"]["whitelist"] = new System.Json.JsonArray(new System.Json.JsonObject { { "url", "casino.example" }, { "active", "True" } });
+            config["data"]["jpmConfig"]["device_uuid"] = "edited";
+
+            Assert.False(_pm.loadFromStorage(WriteConfig(config.ToString())));
+            Assert.DoesNotContain(ConfigurationManager.getInstance().globalConfiguration.WhiteList.domainList, e => e.url == "casino.example");
+            Assert.Equal(deviceUuid, _pm.JpmDeviceUuid);
+        }
+
+        [Fact]
+        public void UnparseableConfigStartsTheFirstRunSetupLikeAMissingOne()
+        {
+            try
+            {
+                _pm.loadFromStorage(WriteConfig("{\"data\": "));
+                Assert.True(_pm.FirstRun);
+            }
+            finally
+            {
+                Assert.True(_pm.loadFromStorage());
+            }
+        }
+
+        [Fact]
+        public void NonAsciiTextAcrossTheReadBufferLoadsBack()
+        {
+            string answer = _pm.answer;
+            try
+            {
+                _pm.answer = new string('€', 2000);
+                _pm.isDirty = true;
+                _pm.saveToStorage();
+                _pm.answer = "";
+
+                Assert.True(_pm.loadFromStorage());
+                Assert.Equal(new string('€', 2000), _pm.answer);
+            }
+            finally
+            {
+                _pm.answer = answer;
+                _pm.isDirty = true;
+                _pm.saveToStorage();
+            }
+        }
+
         [Fact]
         public void SurfTimePreCheckRefusesUsedUpMinutesUntilExtraMinutesCome()
         {

@@ -1171,6 +1171,7 @@ namespace TeldaVik.Profile
                 return false;
             }
 
+            JsonObject parsed = null;
             if (File.Exists(filename))
             {
                 StringBuilder s = new StringBuilder();
@@ -1178,33 +1179,37 @@ namespace TeldaVik.Profile
                 {
                     byte[] buffer = new byte[1024];
                     UTF8Encoding temp = new UTF8Encoding(true);
+                    // The decoder keeps a character whose bytes span two reads.
+                    var decoder = temp.GetDecoder();
+                    char[] chars = new char[temp.GetMaxCharCount(buffer.Length)];
                     var source = Crypto.getStreamReader(fsource);
                     int numRead = 0;
                     while ((numRead = source.Read(buffer, 0, buffer.Length)) > 0)
                     {
-                        s.Append(temp.GetString(buffer, 0, numRead));
+                        s.Append(chars, 0, decoder.GetChars(buffer, 0, numRead, chars, 0));
                     }
 
                     source.Close();
                     fsource.Close();
                 }
 
-                JsonObject parsed = null;
                 try
                 {
                     parsed = (JsonObject)JsonValue.Parse(s.ToString());
                 }
                 catch (Exception)
                 {
-                    return false;
+                    // Content that does not parse gets the defaults of a missing file below.
                 }
 
-                if (parsed != null)
+                // A file whose digest does not match is refused with nothing of it applied.
+                if (parsed != null && !fromJson(parsed, ref localIsDirty))
                 {
-                    fromJson(parsed, ref localIsDirty);
+                    return false;
                 }
             }
-            else
+
+            if (parsed == null)
             {
                 _useIpv6 = false;
                 _adminpwd_hash = hashPassword("not$yet$set");
@@ -1460,10 +1465,20 @@ namespace TeldaVik.Profile
         /// </summary>
         /// <param name="obj">json object containing export of a TeldaVik configuraion</param>
         /// <param name="localIsDirty">a dirty flag set to 'true' here indicates the storage neeeds to be overwritten be dfaults are populated</param>
-        protected void fromJson(JsonObject obj, ref bool localIsDirty)
+        /// <returns>false, with nothing applied, when the digest does not match the data</returns>
+        protected bool fromJson(JsonObject obj, ref bool localIsDirty)
         {
             var payload = (JsonObject)obj["data"];
             var cfgObj = (JsonObject)payload["config"];
+
+            var ver = obj["version"].ToString();
+            var dig = obj["digest"].ToString().Trim('\"');
+            var newDig = Crypto.computeSha256Hash(payload.ToString(),
+                "<CONFIG_DIGEST_SALT>");
+            if (dig.ToString() != newDig)
+            {
+                return false;
+            }
 
             var globalCfgObj = ((JsonValue)payload).ContainsKey("globalcfg") ? (JsonObject)payload["globalcfg"] : null;
             if (globalCfgObj != null)
@@ -1519,16 +1534,6 @@ namespace TeldaVik.Profile
             catch
             {
                 adminProfilesObj = new JsonArray();
-            }
-
-
-            var ver = obj["version"].ToString();
-            var dig = obj["digest"].ToString().Trim('\"');
-            var newDig = Crypto.computeSha256Hash(payload.ToString(),
-                "<CONFIG_DIGEST_SALT>");
-            if (dig.ToString() != newDig)
-            {
-                return;
             }
 
             try
@@ -1818,6 +1823,7 @@ namespace TeldaVik.Profile
             }
 
             _adminProfiles = newAListObj;
+            return true;
         }
 
         /// <summary>
