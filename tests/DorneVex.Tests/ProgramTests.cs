@@ -243,6 +243,33 @@ namespace DorneVex.Tests
         }
 
         [Fact]
+        public void NewPasswordSetLocallyReplacesThePortalsBcryptPassword()
+        {
+            Profile mia = _pm.getProfileByName("Mia");
+            string hash = _pm.adminPasswordHash, bcrypt = _pm.adminPasswordHashBcrypt, miaHash = mia.passwordHash, miaBcrypt = mia.passwordHashBc;
+            try
+            {
+                // The stand-in portal's bcrypt hashes of "elternpass" and of Mia's "mia".
+                _pm.adminPasswordHashBcrypt = "$2b$10$nA1R9PnAPEIhTZEDWu0xneLfsjCNhnod.U8oEECZxZDTIW4wezbje";
+                mia.passwordHashBc = "$2b$10$SW2aY9cN.4Woaz5mZG8W1eNf0Bjn27wtAWECi1o6Hv80YsZgiIaCm";
+                _pm.adminPassword = "neueltern";
+                mia.password = "neumia";
+
+                Assert.True(_pm.isParentPassword("neueltern"));
+                Assert.False(_pm.isParentPassword("elternpass"));
+                Assert.True(mia.checkPassword("neumia"));
+                Assert.False(mia.checkPassword("mia"));
+            }
+            finally
+            {
+                _pm.adminPasswordHash = hash;
+                _pm.adminPasswordHashBcrypt = bcrypt;
+                mia.passwordHash = miaHash;
+                mia.passwordHashBc = miaBcrypt;
+            }
+        }
+
+        [Fact]
         public void SurfTimePreCheckRefusesUsedUpMinutesUntilExtraMinutesCome()
         {
             Profile mia = _pm.getProfileByName("Mia");

@@ -340,8 +340,8 @@ namespace TeldaVik.Profile
         }
 
         /// <summary>
-        /// Never reveals the password, only empty or a fixed mask. Setting it updates only the
-        /// legacy hash and leaves the bcrypt hash as it is.
+        /// Never reveals the password, only empty or a fixed mask. Setting it updates the legacy
+        /// hash and drops the bcrypt hash, which belongs to the former password.
         /// </summary>
         public String password
         {
@@ -359,6 +359,7 @@ namespace TeldaVik.Profile
             set
             {
                 _password_hash = hashPassword(value);
+                _password_hash_bcrypt = "";
             }
         }
 
@@ -605,8 +606,8 @@ namespace TeldaVik.Profile
         {
             if (isParentMode)
                 return true;
-            // A stored bcrypt hash is tried first. A malformed one counts as a mismatch, and the
-            // legacy hash is still accepted as a fallback.
+            // A stored bcrypt hash is the only one checked; a malformed one counts as a mismatch.
+            // The legacy hash counts only when no bcrypt hash is stored.
             bool valid = false;
             if (_password_hash_bcrypt != null && _password_hash_bcrypt != "")
             {
@@ -618,8 +619,6 @@ namespace TeldaVik.Profile
                 {
                     valid = false;
                 }
-                if(!valid)
-                    valid = hashPassword(clearPassword) == _password_hash;
             }
             else
             {

@@ -1881,7 +1881,11 @@ namespace TeldaVik.Profile
         public string adminPassword
         {
             get => "******";
-            set => _adminpwd_hash = hashPassword(value);
+            set
+            {
+                _adminpwd_hash = hashPassword(value);
+                _adminpwd_hash_bc = "";
+            }
         }
 
         /// <summary>
@@ -2168,8 +2172,7 @@ namespace TeldaVik.Profile
                     compareHashResult = false;
                 }
             }
-
-            if (!compareHashResult)
+            else
             {
                 compareHashResult = (hashPassword(clearPassword) == _adminpwd_hash);
             }
@@ -2481,6 +2484,7 @@ namespace TeldaVik.Profile
             string ownQuestion, string answer, string aBrowserExtension, string executablePath)
         {
             _adminpwd_hash = ProfileManager.hashPassword(adminPassword);
+            _adminpwd_hash_bc = "";
             _startIntoChildProfile = autoLogin;
             _autostart = autoStart;
             StartOptions.RegisterAsStartup(autoStart, executablePath);
