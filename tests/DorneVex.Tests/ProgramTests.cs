@@ -243,6 +243,15 @@ namespace DorneVex.Tests
         }
 
         [Fact]
+        public void PortalUploadSendsTheConfigInItsMessageEnvelope()
+        {
+            var message = (System.Json.JsonObject)System.Json.JsonValue.Parse(_pm.JpmSaveConfiguration());
+
+            Assert.Equal("config", (string)message["PayloadType"]);
+            Assert.True(message["Payload"].ContainsKey("data"));
+        }
+
+        [Fact]
         public void NewPasswordSetLocallyReplacesThePortalsBcryptPassword()
         {
             Profile mia = _pm.getProfileByName("Mia");

@@ -1374,7 +1374,7 @@ namespace TeldaVik.Profile
             messageObj.Add("Timestamp", DateTimeOffset.UtcNow.ToUnixTimeSeconds());
             messageObj.Add("PayloadType", "config");
             messageObj.Add("Payload", localDataObj);
-            return ((JsonObject)localDataObj).ToString();
+            return messageObj.ToString();
         }
 
         /// <summary>
