@@ -243,6 +243,26 @@ namespace DorneVex.Tests
         }
 
         [Fact]
+        public void WindowsAccountWithABackslashLoadsBackUnchanged()
+        {
+            try
+            {
+                _pm.getProfileByName("Mia").WindowsAccount = @"PC\mia";
+                _pm.isDirty = true;
+                _pm.saveToStorage();
+
+                Assert.True(_pm.loadFromStorage());
+                Assert.Equal(@"PC\mia", _pm.getProfileByName("Mia").WindowsAccount);
+            }
+            finally
+            {
+                _pm.getProfileByName("Mia").WindowsAccount = "";
+                _pm.isDirty = true;
+                _pm.saveToStorage();
+            }
+        }
+
+        [Fact]
         public void PortalUploadSendsTheConfigInItsMessageEnvelope()
         {
             var message = (System.Json.JsonObject)System.Json.JsonValue.Parse(_pm.JpmSaveConfiguration());

@@ -739,7 +739,7 @@ namespace TeldaVik.Profile
         {
             if (o.ContainsKey("login"))
             {
-                _login = o["login"].ToString().Trim(new char[] { '\"' });
+                _login = (string)o["login"];
                 if (_login == null)
                 {
                     _login = "__empty$$$";
@@ -770,7 +770,7 @@ namespace TeldaVik.Profile
             else
                 return false;
             if (o.ContainsKey("domainAccount"))
-                _domainAccount = o["domainAccount"].ToString().Trim(new char[] { '\"' });
+                _domainAccount = (string)o["domainAccount"];
             else
                 _domainAccount = "";
             if (o.ContainsKey("uuid"))

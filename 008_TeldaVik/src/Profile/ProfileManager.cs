@@ -1700,7 +1700,7 @@ namespace TeldaVik.Profile
                 AdminUserWindowsAccounts.Clear();
                 foreach (var admin in admJsonList)
                 {
-                    setAdminWindowsUser(admin.ToString().Trim('\"'), true);
+                    setAdminWindowsUser((string)admin, true);
                 }
             }
             catch (Exception)
@@ -1755,8 +1755,8 @@ namespace TeldaVik.Profile
             {
                 var JSONPWL = (JsonObject)cfgObj["passwordforgot"];
                 _questionIndex = int.Parse(JSONPWL["quest_index"].ToString().Trim('\"'));
-                _ownQuestion = JSONPWL["own_quest"].ToString().Trim('\"');
-                _answer = JSONPWL["answer"].ToString().Trim('\"');
+                _ownQuestion = (string)JSONPWL["own_quest"];
+                _answer = (string)JSONPWL["answer"];
             }
             catch (Exception)
             {
