@@ -299,6 +299,21 @@ namespace DorneVex.Tests
         }
 
         [Fact]
+        public void NewProfileOfAgeZeroGetsTheAgeDefaults()
+        {
+            Profile ben = _pm.addProfile("Ben", "", Profile.AgeDefinition.FromYear0);
+            try
+            {
+                Assert.True(ben.ifSafeSearchEngine);
+                Assert.NotEmpty(ben.FunctionalUrlsGroupInfos);
+            }
+            finally
+            {
+                _pm.removeProfile(ben.UUID);
+            }
+        }
+
+        [Fact]
         public void SurfTimePreCheckRefusesUsedUpMinutesUntilExtraMinutesCome()
         {
             Profile mia = _pm.getProfileByName("Mia");

@@ -489,7 +489,9 @@ namespace TeldaVik.Profile
             this.profileManager = pm;
             this.createCollections();
             this.MakeId();
-            this.age = age;
+            // Set directly so that the age defaults also apply to FromYear0, the field's default.
+            _age = age;
+            ageChanged();
             _isParentMode = isParent;
             _domainAccount = windowsAccount;
             this.setCredentials(login, password, doHashing);
