@@ -335,6 +335,51 @@ namespace DorneVex.Tests
         }
 
         [Fact]
+        public void ExtraMinutesGivenBeforeAnySurfTimeCheckAreKept()
+        {
+            Profile nele = _pm.addProfile("Nele", "", Profile.AgeDefinition.FromYear12);
+            _pm.useSurftimeRestrictions = true;
+            try
+            {
+                nele.surfTimeContingent.getSurfTimeRestriction(DateTime.Now).contingentInMinutes = 0;
+                nele.recalcSurftimeContingent = true;
+                Assert.False(_pm.surfTimePreCheckByUUID(nele.UUID));
+                _pm.isDirty = true;
+                _pm.saveToStorage();
+
+                Assert.True(_pm.loadFromStorage());   // new profile objects, as after a restart
+                _pm.getProfileByUUID(nele.UUID).surfTimeContingent.addExtraContingent(5);
+                Assert.True(_pm.surfTimePreCheckByUUID(nele.UUID));
+            }
+            finally
+            {
+                _pm.useSurftimeRestrictions = false;
+                _pm.removeProfile(nele.UUID);
+                _pm.saveToStorage();
+            }
+        }
+
+        [Fact]
+        public void SurfTimeDayWithoutARestrictionIsNotBlocked()
+        {
+            Profile nele = _pm.addProfile("Nele", "", Profile.AgeDefinition.FromYear12);
+            _pm.useSurftimeRestrictions = true;
+            try
+            {
+                nele.surfTimeContingent.Restrictions.fullweekMode = false;
+                nele.surfTimeContingent.Restrictions.List.Remove(DateTime.Now.DayOfWeek);
+                nele.recalcSurftimeContingent = true;
+
+                Assert.True(_pm.surfTimePreCheckByUUID(nele.UUID));
+            }
+            finally
+            {
+                _pm.useSurftimeRestrictions = false;
+                _pm.removeProfile(nele.UUID);
+            }
+        }
+
+        [Fact]
         public void AgeDeCacheSurvivesSaveAndLoad()
         {
             var ageXml = AgeXmlManager.getInstance();

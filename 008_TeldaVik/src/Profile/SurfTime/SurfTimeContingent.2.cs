@@ -97,7 +97,7 @@ namespace TeldaVik.Profile.SurfTime
 
         public override string ToString()
         {
-            return "SurfTimeContingent:" + Environment.NewLine + Restrictions.ToString();
+            return "SurfTimeContingent:" + Environment.NewLine + Restrictions?.ToString();
         }
 
         /// <summary>
@@ -148,10 +148,10 @@ namespace TeldaVik.Profile.SurfTime
         /// <returns></returns>
         private int getTimeLeftInCurrentBlock(DateTime relevantStartTime)
         {
-            // With no restrictions, 0 seconds are left, which getSurftimeContingent reports as the
-            // end of the available block.
+            // With no restrictions nothing is blocked: a whole day, as getTimeLeftOrDailyContingent
+            // allows then.
             if (Restrictions == null)
-                return 0;  // keine Einschränkung
+                return 1440 * 60;  // keine Einschränkung
 
             return Restrictions.getTimeLeftInCurrentBlock(relevantStartTime);
         }
@@ -168,6 +168,9 @@ namespace TeldaVik.Profile.SurfTime
             var ukey = this.profile.userRegKey;
             if (ukey == null)
                 return false;
+
+            // Brings the stored counters to today first; setContingent writes the day set there.
+            getTimeLeftOrDailyContingent(DateTime.Now, false);
 
             // When was last update
             var dayOfdayOfYear = (int)ukey.GetValue("H6Hd", 00000000);

@@ -18,9 +18,9 @@ namespace TeldaVik.Profile.SurfTime
             get
             {
                 var ts = TimeSpan.FromMinutes(this.contingentInMinutes);
-                // Minutes are not zero-padded: 90 minutes give "1:30", 65 give "1:5". Allowances
-                // of a day or more lose the days.
-                return string.Format("{0}:{1}",ts.Hours, ts.Minutes);
+                // Hours include whole days and minutes have two digits: 65 minutes give "1:05",
+                // a full day "24:00".
+                return string.Format("{0}:{1:00}", (int)ts.TotalHours, ts.Minutes);
             }
             
         }

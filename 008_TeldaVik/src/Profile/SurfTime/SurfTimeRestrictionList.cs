@@ -130,7 +130,9 @@ namespace TeldaVik.Profile.SurfTime
         internal int getTimeLeftInCurrentBlock(DateTime relevantStartTime)
         {
             var sr = this.getSurfTimeRestriction(relevantStartTime);
-            // Throws when no restriction exists for that day, since sr is then null.
+            // A day without a restriction has no blocked hours: a whole day, as for its allowance.
+            if (sr == null)
+                return 1440 * 60;
             if (sr.isIncluded(relevantStartTime))
             {
                 return sr.secondsToEnd(relevantStartTime);
