@@ -184,6 +184,146 @@ namespace DorneVex.Tests
             Assert.Equal(Profile.AgeDefinition.FromYear16, _pm.getProfileByName("Mia").age);
         }
 
+        static string ConfigFile => SpecialFolder.appDataFolder("net", "TeldaVik") + "config.dat";
+
+        /// <summary>config.dat's JSON text, through the program's own decryption.</summary>
+        static string ReadConfig()
+        {
+            using (var reader = new StreamReader(Crypto.getStreamReader(File.OpenRead(ConfigFile)).BaseStream))
+                return reader.ReadToEnd();
+        }
+
+        static string WriteConfig(string json)
+        {
+            string file = Path.Combine(Path.GetTempPath(), "dornevex-test-config.dat");
+            byte[] bytes = System.Text.Encoding.UTF8.GetBytes(json);
+            using (var writer = Crypto.getStreamWriter(File.Create(file)))
+                writer.Write(bytes, 0, bytes.Length);
+            return file;
+        }
+
+        [Fact]
+        public void ConfigEditedPastItsDigestIsRefusedWithNothingApplied()
+        {
+            string deviceUuid = _pm.JpmDeviceUuid;
+            _pm.isDirty = true;
+            _pm.saveToStorage();
+            var config = (System.Json.JsonObject)System.Json.JsonValue.Parse(ReadConfig());
+            config["data"]["globalcfg"]["whitelist"] = new System.Json.JsonArray(new System.Json.JsonObject { { "url", "casino.example" }, { "active", "True" } });
+            config["data"]["jpmConfig"]["device_uuid"] = "edited";
+
+            Assert.False(_pm.loadFromStorage(WriteConfig(config.ToString())));
+            Assert.DoesNotContain(ConfigurationManager.getInstance().globalConfiguration.WhiteList.domainList, e => e.url == "casino.example");
+            Assert.Equal(deviceUuid, _pm.JpmDeviceUuid);
+        }
+
+        [Fact]
+        public void UnparseableConfigStartsTheFirstRunSetupLikeAMissingOne()
+        {
+            try
+            {
+                _pm.loadFromStorage(WriteConfig("{\"data\": "));
+                Assert.True(_pm.FirstRun);
+            }
+            finally
+            {
+                Assert.True(_pm.loadFromStorage());
+            }
+        }
+
+        [Fact]
+        public void NonAsciiTextAcrossTheReadBufferLoadsBack()
+        {
+            string answer = _pm.answer;
+            try
+            {
+                _pm.answer = new string('€', 2000);
+                _pm.isDirty = true;
+                _pm.saveToStorage();
+                _pm.answer = "";
+
+                Assert.True(_pm.loadFromStorage());
+                Assert.Equal(new string('€', 2000), _pm.answer);
+            }
+            finally
+            {
+                _pm.answer = answer;
+                _pm.isDirty = true;
+                _pm.saveToStorage();
+            }
+        }
+
+        [Fact]
+        public void WindowsAccountWithABackslashLoadsBackUnchanged()
+        {
+            try
+            {
+                _pm.getProfileByName("Mia").WindowsAccount = @"PC\mia";
+                _pm.isDirty = true;
+                _pm.saveToStorage();
+
+                Assert.True(_pm.loadFromStorage());
+                Assert.Equal(@"PC\mia", _pm.getProfileByName("Mia").WindowsAccount);
+            }
+            finally
+            {
+                _pm.getProfileByName("Mia").WindowsAccount = "";
+                _pm.isDirty = true;
+                _pm.saveToStorage();
+            }
+        }
+
+        [Fact]
+        public void PortalUploadSendsTheConfigInItsMessageEnvelope()
+        {
+            var message = (System.Json.JsonObject)System.Json.JsonValue.Parse(_pm.JpmSaveConfiguration());
+
+            Assert.Equal("config", (string)message["PayloadType"]);
+            Assert.True(message["Payload"].ContainsKey("data"));
+        }
+
+        [Fact]
+        public void NewPasswordSetLocallyReplacesThePortalsBcryptPassword()
+        {
+            Profile mia = _pm.getProfileByName("Mia");
+            string hash = _pm.adminPasswordHash, bcrypt = _pm.adminPasswordHashBcrypt, miaHash = mia.passwordHash, miaBcrypt = mia.passwordHashBc;
+            try
+            {
+                // The stand-in portal's bcrypt hashes of "elternpass" and of Mia's "mia".
+                _pm.adminPasswordHashBcrypt = "$2b$10$nA1R9PnAPEIhTZEDWu0xneLfsjCNhnod.U8oEECZxZDTIW4wezbje";
+                mia.passwordHashBc = "$2b$10$SW2aY9cN.4Woaz5mZG8W1eNf0Bjn27wtAWECi1o6Hv80YsZgiIaCm";
+                _pm.adminPassword = "neueltern";
+                mia.password = "neumia";
+
+                Assert.True(_pm.isParentPassword("neueltern"));
+                Assert.False(_pm.isParentPassword("elternpass"));
+                Assert.True(mia.checkPassword("neumia"));
+                Assert.False(mia.checkPassword("mia"));
+            }
+            finally
+            {
+                _pm.adminPasswordHash = hash;
+                _pm.adminPasswordHashBcrypt = bcrypt;
+                mia.passwordHash = miaHash;
+                mia.passwordHashBc = miaBcrypt;
+            }
+        }
+
+        [Fact]
+        public void NewProfileOfAgeZeroGetsTheAgeDefaults()
+        {
+            Profile ben = _pm.addProfile("Ben", "", Profile.AgeDefinition.FromYear0);
+            try
+            {
+                Assert.True(ben.ifSafeSearchEngine);
+                Assert.NotEmpty(ben.FunctionalUrlsGroupInfos);
+            }
+            finally
+            {
+                _pm.removeProfile(ben.UUID);
+            }
+        }
+
         [Fact]
         public void SurfTimePreCheckRefusesUsedUpMinutesUntilExtraMinutesCome()
         {
@@ -203,6 +343,51 @@ namespace DorneVex.Tests
             finally
             {
                 _pm.useSurftimeRestrictions = false;
+            }
+        }
+
+        [Fact]
+        public void ExtraMinutesGivenBeforeAnySurfTimeCheckAreKept()
+        {
+            Profile nele = _pm.addProfile("Nele", "", Profile.AgeDefinition.FromYear12);
+            _pm.useSurftimeRestrictions = true;
+            try
+            {
+                nele.surfTimeContingent.getSurfTimeRestriction(DateTime.Now).contingentInMinutes = 0;
+                nele.recalcSurftimeContingent = true;
+                Assert.False(_pm.surfTimePreCheckByUUID(nele.UUID));
+                _pm.isDirty = true;
+                _pm.saveToStorage();
+
+                Assert.True(_pm.loadFromStorage());   // new profile objects, as after a restart
+                _pm.getProfileByUUID(nele.UUID).surfTimeContingent.addExtraContingent(5);
+                Assert.True(_pm.surfTimePreCheckByUUID(nele.UUID));
+            }
+            finally
+            {
+                _pm.useSurftimeRestrictions = false;
+                _pm.removeProfile(nele.UUID);
+                _pm.saveToStorage();
+            }
+        }
+
+        [Fact]
+        public void SurfTimeDayWithoutARestrictionIsNotBlocked()
+        {
+            Profile nele = _pm.addProfile("Nele", "", Profile.AgeDefinition.FromYear12);
+            _pm.useSurftimeRestrictions = true;
+            try
+            {
+                nele.surfTimeContingent.Restrictions.fullweekMode = false;
+                nele.surfTimeContingent.Restrictions.List.Remove(DateTime.Now.DayOfWeek);
+                nele.recalcSurftimeContingent = true;
+
+                Assert.True(_pm.surfTimePreCheckByUUID(nele.UUID));
+            }
+            finally
+            {
+                _pm.useSurftimeRestrictions = false;
+                _pm.removeProfile(nele.UUID);
             }
         }
 

@@ -340,8 +340,8 @@ namespace TeldaVik.Profile
         }
 
         /// <summary>
-        /// Never reveals the password, only empty or a fixed mask. Setting it updates only the
-        /// legacy hash and leaves the bcrypt hash as it is.
+        /// Never reveals the password, only empty or a fixed mask. Setting it updates the legacy
+        /// hash and drops the bcrypt hash, which belongs to the former password.
         /// </summary>
         public String password
         {
@@ -359,6 +359,7 @@ namespace TeldaVik.Profile
             set
             {
                 _password_hash = hashPassword(value);
+                _password_hash_bcrypt = "";
             }
         }
 
@@ -488,7 +489,9 @@ namespace TeldaVik.Profile
             this.profileManager = pm;
             this.createCollections();
             this.MakeId();
-            this.age = age;
+            // Set directly so that the age defaults also apply to FromYear0, the field's default.
+            _age = age;
+            ageChanged();
             _isParentMode = isParent;
             _domainAccount = windowsAccount;
             this.setCredentials(login, password, doHashing);
@@ -605,8 +608,8 @@ namespace TeldaVik.Profile
         {
             if (isParentMode)
                 return true;
-            // A stored bcrypt hash is tried first. A malformed one counts as a mismatch, and the
-            // legacy hash is still accepted as a fallback.
+            // A stored bcrypt hash is the only one checked; a malformed one counts as a mismatch.
+            // The legacy hash counts only when no bcrypt hash is stored.
             bool valid = false;
             if (_password_hash_bcrypt != null && _password_hash_bcrypt != "")
             {
@@ -618,8 +621,6 @@ namespace TeldaVik.Profile
                 {
                     valid = false;
                 }
-                if(!valid)
-                    valid = hashPassword(clearPassword) == _password_hash;
             }
             else
             {
@@ -740,7 +741,7 @@ namespace TeldaVik.Profile
         {
             if (o.ContainsKey("login"))
             {
-                _login = o["login"].ToString().Trim(new char[] { '\"' });
+                _login = (string)o["login"];
                 if (_login == null)
                 {
                     _login = "__empty$$$";
@@ -771,7 +772,7 @@ namespace TeldaVik.Profile
             else
                 return false;
             if (o.ContainsKey("domainAccount"))
-                _domainAccount = o["domainAccount"].ToString().Trim(new char[] { '\"' });
+                _domainAccount = (string)o["domainAccount"];
             else
                 _domainAccount = "";
             if (o.ContainsKey("uuid"))

@@ -1171,6 +1171,7 @@ namespace TeldaVik.Profile
                 return false;
             }
 
+            JsonObject parsed = null;
             if (File.Exists(filename))
             {
                 StringBuilder s = new StringBuilder();
@@ -1178,33 +1179,37 @@ namespace TeldaVik.Profile
                 {
                     byte[] buffer = new byte[1024];
                     UTF8Encoding temp = new UTF8Encoding(true);
+                    // The decoder keeps a character whose bytes span two reads.
+                    var decoder = temp.GetDecoder();
+                    char[] chars = new char[temp.GetMaxCharCount(buffer.Length)];
                     var source = Crypto.getStreamReader(fsource);
                     int numRead = 0;
                     while ((numRead = source.Read(buffer, 0, buffer.Length)) > 0)
                     {
-                        s.Append(temp.GetString(buffer, 0, numRead));
+                        s.Append(chars, 0, decoder.GetChars(buffer, 0, numRead, chars, 0));
                     }
 
                     source.Close();
                     fsource.Close();
                 }
 
-                JsonObject parsed = null;
                 try
                 {
                     parsed = (JsonObject)JsonValue.Parse(s.ToString());
                 }
                 catch (Exception)
                 {
-                    return false;
+                    // Content that does not parse gets the defaults of a missing file below.
                 }
 
-                if (parsed != null)
+                // A file whose digest does not match is refused with nothing of it applied.
+                if (parsed != null && !fromJson(parsed, ref localIsDirty))
                 {
-                    fromJson(parsed, ref localIsDirty);
+                    return false;
                 }
             }
-            else
+
+            if (parsed == null)
             {
                 _useIpv6 = false;
                 _adminpwd_hash = hashPassword("not$yet$set");
@@ -1299,8 +1304,8 @@ namespace TeldaVik.Profile
             {
                 DirectorySecurity dSecurity = dInfo.GetAccessControl();
                 dSecurity.AddAccessRule(new FileSystemAccessRule(
-                    new SecurityIdentifier(WellKnownSidType.WorldSid, null),
-                    FileSystemRights.FullControl,
+                    new SecurityIdentifier(WellKnownSidType.BuiltinUsersSid, null),
+                    FileSystemRights.Read | FileSystemRights.Write,
                     InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit,
                     PropagationFlags.NoPropagateInherit,
                     AccessControlType.Allow));
@@ -1369,7 +1374,7 @@ namespace TeldaVik.Profile
             messageObj.Add("Timestamp", DateTimeOffset.UtcNow.ToUnixTimeSeconds());
             messageObj.Add("PayloadType", "config");
             messageObj.Add("Payload", localDataObj);
-            return ((JsonObject)localDataObj).ToString();
+            return messageObj.ToString();
         }
 
         /// <summary>
@@ -1460,10 +1465,20 @@ namespace TeldaVik.Profile
         /// </summary>
         /// <param name="obj">json object containing export of a TeldaVik configuraion</param>
         /// <param name="localIsDirty">a dirty flag set to 'true' here indicates the storage neeeds to be overwritten be dfaults are populated</param>
-        protected void fromJson(JsonObject obj, ref bool localIsDirty)
+        /// <returns>false, with nothing applied, when the digest does not match the data</returns>
+        protected bool fromJson(JsonObject obj, ref bool localIsDirty)
         {
             var payload = (JsonObject)obj["data"];
             var cfgObj = (JsonObject)payload["config"];
+
+            var ver = obj["version"].ToString();
+            var dig = obj["digest"].ToString().Trim('\"');
+            var newDig = Crypto.computeSha256Hash(payload.ToString(),
+                "<CONFIG_DIGEST_SALT>");
+            if (dig.ToString() != newDig)
+            {
+                return false;
+            }
 
             var globalCfgObj = ((JsonValue)payload).ContainsKey("globalcfg") ? (JsonObject)payload["globalcfg"] : null;
             if (globalCfgObj != null)
@@ -1519,16 +1534,6 @@ namespace TeldaVik.Profile
             catch
             {
                 adminProfilesObj = new JsonArray();
-            }
-
-
-            var ver = obj["version"].ToString();
-            var dig = obj["digest"].ToString().Trim('\"');
-            var newDig = Crypto.computeSha256Hash(payload.ToString(),
-                "<CONFIG_DIGEST_SALT>");
-            if (dig.ToString() != newDig)
-            {
-                return;
             }
 
             try
@@ -1695,7 +1700,7 @@ namespace TeldaVik.Profile
                 AdminUserWindowsAccounts.Clear();
                 foreach (var admin in admJsonList)
                 {
-                    setAdminWindowsUser(admin.ToString().Trim('\"'), true);
+                    setAdminWindowsUser((string)admin, true);
                 }
             }
             catch (Exception)
@@ -1750,8 +1755,8 @@ namespace TeldaVik.Profile
             {
                 var JSONPWL = (JsonObject)cfgObj["passwordforgot"];
                 _questionIndex = int.Parse(JSONPWL["quest_index"].ToString().Trim('\"'));
-                _ownQuestion = JSONPWL["own_quest"].ToString().Trim('\"');
-                _answer = JSONPWL["answer"].ToString().Trim('\"');
+                _ownQuestion = (string)JSONPWL["own_quest"];
+                _answer = (string)JSONPWL["answer"];
             }
             catch (Exception)
             {
@@ -1818,6 +1823,7 @@ namespace TeldaVik.Profile
             }
 
             _adminProfiles = newAListObj;
+            return true;
         }
 
         /// <summary>
@@ -1875,7 +1881,11 @@ namespace TeldaVik.Profile
         public string adminPassword
         {
             get => "******";
-            set => _adminpwd_hash = hashPassword(value);
+            set
+            {
+                _adminpwd_hash = hashPassword(value);
+                _adminpwd_hash_bc = "";
+            }
         }
 
         /// <summary>
@@ -2162,8 +2172,7 @@ namespace TeldaVik.Profile
                     compareHashResult = false;
                 }
             }
-
-            if (!compareHashResult)
+            else
             {
                 compareHashResult = (hashPassword(clearPassword) == _adminpwd_hash);
             }
@@ -2475,6 +2484,7 @@ namespace TeldaVik.Profile
             string ownQuestion, string answer, string aBrowserExtension, string executablePath)
         {
             _adminpwd_hash = ProfileManager.hashPassword(adminPassword);
+            _adminpwd_hash_bc = "";
             _startIntoChildProfile = autoLogin;
             _autostart = autoStart;
             StartOptions.RegisterAsStartup(autoStart, executablePath);
