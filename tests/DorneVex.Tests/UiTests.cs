@@ -1,4 +1,6 @@
+using System;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using DorneVex.UI;
 using TeldaVik.Profile;
@@ -131,6 +133,33 @@ namespace DorneVex.Tests
 
                 Assert.Equal(DialogResult.OK, frm.DialogResult);
                 Assert.Equal(new[] { "alt.example", "neu.example" }, frm.domainlist.domainList.Select(d => d.url));
+            }
+        }
+
+        [Fact]
+        public void WizardBackAndCancelOnTheSchedulePageActOnce()
+        {
+            using (frmDashboard dashboard = new frmDashboard(false))
+            {
+                // WizardController is internal: made, shown and listened to as frmDashboard does.
+                Type type = typeof(frmDashboard).Assembly.GetType("DorneVex.UI.WizardController");
+                object wizard = Activator.CreateInstance(type, dashboard);
+                Form Page(string name) => (Form)type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(wizard);
+                void Show(Form page) => type.GetMethod("Show").Invoke(wizard, new object[] { page });
+                Form schedules = Page("_frmSchedules"), protection = Page("_frmProtectionLevel");
+                int shown = 0, done = 0;
+                protection.VisibleChanged += (s, e) => shown += protection.Visible ? 1 : 0;
+                type.GetEvent("OnWizardDone").AddEventHandler(wizard, new EventHandler<EventArgs>((s, e) => done++));
+                dashboard.Show();
+                Show(schedules);
+
+                Find<Button>(schedules, "cmdWizBack").PerformClick();
+                Assert.Equal(1, shown);
+
+                Show(schedules);
+                ProfileManager.getInstance().isDirty = false;
+                Find<Button>(schedules, "cmdWizCancel").PerformClick();
+                Assert.Equal(1, done);
             }
         }
     }

@@ -42,9 +42,8 @@ namespace DorneVex.UI
 				cmdWizBack.Top = num;
 				cmdWizNext.Top = num;
 				cmdWizCancel.Top = num;
-				cmdWizBack.Click += CmdWizBack_Click;
+				// InitializeComponent already wires Back and Cancel, and Next to cmdOK_Click.
 				cmdWizNext.Click += CmdWizNext_Click;
-				cmdWizCancel.Click += CmdWizCancel_Click;
 				cmdCancel.Visible = false;
 				cmdClose.Visible = false;
 				cmdCancel.Enabled = false;
