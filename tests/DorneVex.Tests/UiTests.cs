@@ -162,5 +162,19 @@ namespace DorneVex.Tests
                 Assert.Equal(1, done);
             }
         }
+
+        [Fact]
+        public void ExtensionInstallerMadeWithoutTheProgramClosesOnCancelAndOk()
+        {
+            foreach (string button in new[] { "cmdCancel", "cmdOk" })
+            {
+                using (frmBrowserExtensionInstaller frm = new frmBrowserExtensionInstaller())
+                {
+                    frm.Show();
+                    Find<Button>(frm, button).PerformClick();
+                    Assert.NotEqual(DialogResult.None, frm.DialogResult);
+                }
+            }
+        }
     }
 }

@@ -50,8 +50,8 @@ namespace DorneVex.UI
         {
             InitializeComponent();
 
-            // _installer stays null here, so cmdBrowser_Click does nothing on a dialog made this
-            // way.
+            // _installer and appController stay null here, so cmdBrowser_Click does nothing and
+            // Cancel and OK only set the DialogResult on a dialog made this way.
             FormHelper.resizeDialog(this, DialogSizes.StandardBackground);
         }
 
@@ -120,6 +120,8 @@ namespace DorneVex.UI
         protected void adoptForConnectionStatus()
         {
             bool showWaitingBar = false;
+            // While the browser itself is not allowed there is nothing to install or repair.
+            bool showBrowserButton = connStatus != BrowserConnectionStatus.CurrentlyNotAllowedToCommunicate;
             switch (connStatus)
             {
                 case BrowserConnectionStatus.ConnectionEstablishedNoIncognitoAndPermissionTampered:
@@ -172,13 +174,14 @@ namespace DorneVex.UI
             }
             else
             {
-                // Stops the timer and shows and enables all three buttons again.
+                // Stops the timer and shows and enables the buttons again, the browser button only
+                // where it has something to do.
                 timer1.Enabled = false;
                 progressBarWait.Visible = false;
-                cmdBrowser.Visible = true;
+                cmdBrowser.Visible = showBrowserButton;
                 cmdCancel.Visible = true;
                 cmdOk.Visible = true;
-                cmdBrowser.Enabled = true;
+                cmdBrowser.Enabled = showBrowserButton;
                 cmdCancel.Enabled = true;
                 cmdOk.Enabled = true;
             }
@@ -197,7 +200,7 @@ namespace DorneVex.UI
 
             DialogResult = DialogResult.Cancel;
             TopMost = false;
-            appController.TearDownBrowserInstallDlg(false);
+            appController?.TearDownBrowserInstallDlg(false);
         }
 
         private void cmdBrowser_Click(object sender, EventArgs e)
@@ -222,7 +225,7 @@ namespace DorneVex.UI
         {
             DialogResult = DialogResult.OK;
             TopMost = false;
-            appController.TearDownBrowserInstallDlg(false);
+            appController?.TearDownBrowserInstallDlg(false);
         }
 
         private void timer1_Tick(object sender, EventArgs e)
@@ -245,6 +248,10 @@ namespace DorneVex.UI
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing && appController != null)
+            {
+                appController.BrowserExtensionServiceInstance.OnBrowserConnectionStatusChanged -= BrowserExtensionServiceInstance_OnBrowserConnectionStatusChanged;
             }
             base.Dispose(disposing);
         }
