@@ -164,6 +164,33 @@ namespace DorneVex.Tests
         }
 
         [Fact]
+        public void SchedulePageKeepsTheHoursOfTheProfileSwitchedTo()
+        {
+            ProfileManager pm = ProfileManager.getInstance();
+            Profile tim = pm.addProfile("Tim", "timpw", Profile.AgeDefinition.FromYear12);
+            try
+            {
+                // Full-week mode keeps the one schedule under Sunday; Tim's is the opposite of the first profile's.
+                bool[] first = pm.ProfilesList[0].surfTimeContingent.Restrictions.List[DayOfWeek.Sunday].FreeBlockList;
+                bool[] hours = tim.surfTimeContingent.Restrictions.List[DayOfWeek.Sunday].FreeBlockList;
+                for (int i = 0; i < 24; i++)
+                    hours[i] = !first[i];
+                bool[] expected = (bool[])hours.Clone();
+                using (frmSchedules frm = new frmSchedules())
+                {
+                    frm.Show();
+                    Find<ComboBox>(frm, "cmbProfileName").SelectedIndex = pm.ProfilesList.IndexOf(tim);
+
+                    Assert.Equal(expected, hours);
+                }
+            }
+            finally
+            {
+                pm.removeProfile(tim.UUID);
+            }
+        }
+
+        [Fact]
         public void ExtensionInstallerMadeWithoutTheProgramClosesOnCancelAndOk()
         {
             foreach (string button in new[] { "cmdCancel", "cmdOk" })

@@ -176,6 +176,10 @@ namespace DorneVex.UI
 
 		private void ShowCalendarWeek()
 		{
+			// Reload fills the day controls from the profile hour by hour; their OnChange must not
+			// write the half-filled hours back into it.
+			bool loading = initial_loading;
+			initial_loading = true;
 			int num = tableLayoutPanel1.Width;
 			if (!chkDefineForAllWeekdays.Checked)
 			{
@@ -250,6 +254,7 @@ namespace DorneVex.UI
 					cmdTime0.AccessibleName = Properties.Resources.schedules_access_name_cmd0_sunday;
 				}
 			}
+			initial_loading = loading;
 		}
 		private string ConvertToLocalizedString(DayOfWeek dayOfWeek)
 		{
