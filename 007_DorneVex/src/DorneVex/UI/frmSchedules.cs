@@ -317,8 +317,11 @@ namespace DorneVex.UI
 			}
 			else
 			{
-				// Changing Checked raises CheckedChanged, which redraws the calendar.
+				// Changing Checked raises CheckedChanged, which redraws the calendar; ScreenLoading
+				// keeps it from marking the unchanged profile dirty.
+				_pm.ScreenLoading = true;
 				chkDefineForAllWeekdays.Checked = !currentProfile.surfTimeContingent.Restrictions.fullweekMode;
+				_pm.ScreenLoading = false;
 			}
 		}
 
@@ -363,6 +366,7 @@ namespace DorneVex.UI
 			}
 			frmEditSchedule frmEditSchedule2 = new frmEditSchedule(ref restriction);
 			frmEditSchedule2.ShowDialog(this);
+			frmEditSchedule2.Dispose();
 		}
 
 		private void ucDaySchedule_OnConfigure(object sender, EventArgs e)
