@@ -107,6 +107,9 @@ namespace DorneVex.UI
             // (nothing selected) throws KeyNotFoundException.
             currentProfile = _dict[cmbProfileName.SelectedIndex];
             string lbl = currentProfile.loginName;
+            // Setting the checkboxes from the profile raises cbCheckChanged; ScreenLoading keeps
+            // that from marking the unchanged profiles dirty.
+            _pm.ScreenLoading = true;
 
             // Global blacklist (text)
             this.tbGlobalBlack.Text = Resources.restr_glob_bl_all;
@@ -162,6 +165,7 @@ namespace DorneVex.UI
             // safe-mode flags. On the very first load it may only build the rows, and the repeat
             // call from the Load handler then syncs them.
             listSearchSocialReload();
+            _pm.ScreenLoading = false;
         }
 
         /// <summary>
@@ -195,6 +199,12 @@ namespace DorneVex.UI
                     // The cast expects lstPanel to hold only FunctionalUrlListItem controls. Any
                     // other control added to it makes this throw InvalidCastException.
                     FunctionalUrlListItem x = (FunctionalUrlListItem)ctrl;
+                    if (!p.ContainsKey(x.serviceName))
+                    {
+                        // A service the profile has no entry for starts active, as its row was
+                        // built, and does not keep the previous profile's values.
+                        currentProfile.setFunctionalUrl(x.serviceName, true, false);
+                    }
                     if (p.ContainsKey(x.serviceName))
                     {
                         FunctionalUrlInfo fu = p[x.serviceName];
@@ -217,9 +227,7 @@ namespace DorneVex.UI
                                 break;
                         }
                     }
-                    // This runs for every row, including services missing from
-                    // FunctionalUrlsGroupInfos, so afterwards the profile has an entry for each
-                    // row shown.
+                    // Afterwards the profile has an entry for each row shown.
                     currentProfile.setFunctionalUrl(x.serviceName, x.serviceActive, x.serviceActiveSafeMode);
                 }
             }
@@ -369,6 +377,7 @@ namespace DorneVex.UI
                         break;
                 }
             }
+            frm.Dispose();
 
         }
 
