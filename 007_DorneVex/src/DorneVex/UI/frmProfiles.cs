@@ -241,6 +241,11 @@ namespace DorneVex.UI
         /// </summary>
         private void RefreshProfileList()
         {
+            // Disposing a row also takes it out of the panel, with its window handles.
+            for (int i = lstPanel.Controls.Count - 1; i >= 0; i--)
+            {
+                lstPanel.Controls[i].Dispose();
+            }
             lstPanel.Controls.Clear();
             _dict.Clear();
 
