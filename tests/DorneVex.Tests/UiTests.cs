@@ -1,4 +1,6 @@
+using System;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using DorneVex.UI;
 using TeldaVik.Profile;
@@ -171,6 +173,74 @@ namespace DorneVex.Tests
                 Assert.False(Find<Label>(day, "lblAvail3").Visible);
                 day.activateSchool("", "");
                 Assert.Equal(new[] { 420, 840, 0, 0, 0, 0, 180 }, Rows(day));
+            }
+        }
+
+        [Fact]
+        public void WizardBackAndCancelOnTheSchedulePageActOnce()
+        {
+            using (frmDashboard dashboard = new frmDashboard(false))
+            {
+                // WizardController is internal: made, shown and listened to as frmDashboard does.
+                Type type = typeof(frmDashboard).Assembly.GetType("DorneVex.UI.WizardController");
+                object wizard = Activator.CreateInstance(type, dashboard);
+                Form Page(string name) => (Form)type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(wizard);
+                void Show(Form page) => type.GetMethod("Show").Invoke(wizard, new object[] { page });
+                Form schedules = Page("_frmSchedules"), protection = Page("_frmProtectionLevel");
+                int shown = 0, done = 0;
+                protection.VisibleChanged += (s, e) => shown += protection.Visible ? 1 : 0;
+                type.GetEvent("OnWizardDone").AddEventHandler(wizard, new EventHandler<EventArgs>((s, e) => done++));
+                dashboard.Show();
+                Show(schedules);
+
+                Find<Button>(schedules, "cmdWizBack").PerformClick();
+                Assert.Equal(1, shown);
+
+                Show(schedules);
+                ProfileManager.getInstance().isDirty = false;
+                Find<Button>(schedules, "cmdWizCancel").PerformClick();
+                Assert.Equal(1, done);
+            }
+        }
+
+        [Fact]
+        public void SchedulePageKeepsTheHoursOfTheProfileSwitchedTo()
+        {
+            ProfileManager pm = ProfileManager.getInstance();
+            Profile tim = pm.addProfile("Tim", "timpw", Profile.AgeDefinition.FromYear12);
+            try
+            {
+                // Full-week mode keeps the one schedule under Sunday; Tim's is the opposite of the first profile's.
+                bool[] first = pm.ProfilesList[0].surfTimeContingent.Restrictions.List[DayOfWeek.Sunday].FreeBlockList;
+                bool[] hours = tim.surfTimeContingent.Restrictions.List[DayOfWeek.Sunday].FreeBlockList;
+                for (int i = 0; i < 24; i++)
+                    hours[i] = !first[i];
+                bool[] expected = (bool[])hours.Clone();
+                using (frmSchedules frm = new frmSchedules())
+                {
+                    frm.Show();
+                    Find<ComboBox>(frm, "cmbProfileName").SelectedIndex = pm.ProfilesList.IndexOf(tim);
+
+                    Assert.Equal(expected, hours);
+                }
+            }
+            finally
+            {
+                pm.removeProfile(tim.UUID);
+            }
+        }
+
+        [Fact]
+        public void ExtensionInstallerMadeWithoutTheProgramClosesOnCancelAndOk()
+        {
+            foreach (string button in new[] { "cmdCancel", "cmdOk" })
+            {
+                using (frmBrowserExtensionInstaller frm = new frmBrowserExtensionInstaller())
+                {
+                    frm.Show();
+                    Find<Button>(frm, button).PerformClick();
+                    Assert.NotEqual(DialogResult.None, frm.DialogResult);
+                }
             }
         }
     }

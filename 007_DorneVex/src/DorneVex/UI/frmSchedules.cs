@@ -42,9 +42,8 @@ namespace DorneVex.UI
 				cmdWizBack.Top = num;
 				cmdWizNext.Top = num;
 				cmdWizCancel.Top = num;
-				cmdWizBack.Click += CmdWizBack_Click;
+				// InitializeComponent already wires Back and Cancel, and Next to cmdOK_Click.
 				cmdWizNext.Click += CmdWizNext_Click;
-				cmdWizCancel.Click += CmdWizCancel_Click;
 				cmdCancel.Visible = false;
 				cmdClose.Visible = false;
 				cmdCancel.Enabled = false;
@@ -177,6 +176,10 @@ namespace DorneVex.UI
 
 		private void ShowCalendarWeek()
 		{
+			// Reload fills the day controls from the profile hour by hour; their OnChange must not
+			// write the half-filled hours back into it.
+			bool loading = initial_loading;
+			initial_loading = true;
 			int num = tableLayoutPanel1.Width;
 			if (!chkDefineForAllWeekdays.Checked)
 			{
@@ -251,6 +254,7 @@ namespace DorneVex.UI
 					cmdTime0.AccessibleName = Properties.Resources.schedules_access_name_cmd0_sunday;
 				}
 			}
+			initial_loading = loading;
 		}
 		private string ConvertToLocalizedString(DayOfWeek dayOfWeek)
 		{
@@ -313,8 +317,11 @@ namespace DorneVex.UI
 			}
 			else
 			{
-				// Changing Checked raises CheckedChanged, which redraws the calendar.
+				// Changing Checked raises CheckedChanged, which redraws the calendar; ScreenLoading
+				// keeps it from marking the unchanged profile dirty.
+				_pm.ScreenLoading = true;
 				chkDefineForAllWeekdays.Checked = !currentProfile.surfTimeContingent.Restrictions.fullweekMode;
+				_pm.ScreenLoading = false;
 			}
 		}
 
@@ -359,6 +366,7 @@ namespace DorneVex.UI
 			}
 			frmEditSchedule frmEditSchedule2 = new frmEditSchedule(ref restriction);
 			frmEditSchedule2.ShowDialog(this);
+			frmEditSchedule2.Dispose();
 		}
 
 		private void ucDaySchedule_OnConfigure(object sender, EventArgs e)
