@@ -25,13 +25,22 @@ namespace TeldaVik.BrowserExtension
             {
                 //---------------- LENGTH --------------------
                 byte[] bytesLen = new byte[4];
-                _pipe.Read(bytesLen, 0, bytesLen.Length);
+                readAll(bytesLen, 0, bytesLen.Length);
                 len = BitConverter.ToInt32(bytesLen, 0);
             }
             //---------------- VALUE --------------------
-            bytes = new byte[len + 4];
-            _pipe.Read(bytes, 4, len);
+            bytes = new byte[len];
+            readAll(bytes, 0, len);
             return streamEncoding.GetString(bytes);
+        }
+
+        // A pipe may hand a message over in several chunks: read until count bytes came or the
+        // stream ended.
+        private void readAll(byte[] buffer, int offset, int count)
+        {
+            int read = 0, n;
+            while (read < count && (n = _pipe.Read(buffer, offset + read, count - read)) > 0)
+                read += n;
         }
 
 
@@ -43,7 +52,7 @@ namespace TeldaVik.BrowserExtension
             if (len == -1)
             {
                 //---------------- LENGTH --------------------
-                _pipe.Read(bytesLen, 0, bytesLen.Length);
+                readAll(bytesLen, 0, bytesLen.Length);
                 len = BitConverter.ToInt32(bytesLen, 0);
             }
             else
@@ -56,7 +65,7 @@ namespace TeldaVik.BrowserExtension
             {
                 //---------------- VALUE --------------------
                 byte[] bytesValue = new byte[len];
-                _pipe.Read(bytesValue, 0, len);
+                readAll(bytesValue, 0, len);
 
                 // copy to raw stream buffer
                 rawBufferCopy = new byte[len + 4];
@@ -90,14 +99,17 @@ namespace TeldaVik.BrowserExtension
                     ManualResetEvent eventDone;
                     eventDone = new ManualResetEvent(false);
 
-                    _pipe.BeginWrite(BitConverter.GetBytes(len), 0, 4, new AsyncCallback(ar => { _pipe.EndWrite(ar); ((ManualResetEvent)ar.AsyncState).Set(); }), eventDone);
+                    // EndWrite runs here, not in the callback, so a broken pipe ends in the catch below.
+                    IAsyncResult arLen = _pipe.BeginWrite(BitConverter.GetBytes(len), 0, 4, new AsyncCallback(ar => ((ManualResetEvent)ar.AsyncState).Set()), eventDone);
                     eventDone.WaitOne();
+                    _pipe.EndWrite(arLen);
 
                     ManualResetEvent eventDone2;
                     eventDone2 = new ManualResetEvent(false);
 
-                    _pipe.BeginWrite(outBuffer, 0, len, new AsyncCallback(ar => { _pipe.EndWrite(ar); ((ManualResetEvent)ar.AsyncState).Set(); }), eventDone2);
+                    IAsyncResult arValue = _pipe.BeginWrite(outBuffer, 0, len, new AsyncCallback(ar => ((ManualResetEvent)ar.AsyncState).Set()), eventDone2);
                     eventDone2.WaitOne();
+                    _pipe.EndWrite(arValue);
                 }
                 else // SYNC IMPLEMENTATION
                 {

@@ -314,13 +314,15 @@ namespace TeldaVik.BrowserExtension
                     result = new msgToken();
                     break;
                 case "raw":
+                default:
                     result = new rawMessage(Encoding.UTF8.GetBytes(data));
                     break;
             }
 
             result.rawData = bytes;
-            // Update all fields
-            result.fromJsonString(data);
+            // Update all fields; a raw message has none, and its text need not be JSON
+            if (result.messageType != MessageType.Raw)
+                result.fromJsonString(data);
             return result;
         }
     }
