@@ -18,7 +18,7 @@ namespace TeldaVik.BrowserExtension
         public override void postMessage(Message msg)
         {
             logger?.Info("Send to bridge " + msg.Cmd);
-            _queueSend.Enqueue(msg);
+            lock (_queueSend) _queueSend.Enqueue(msg);
         }
 
         public override void Start()
@@ -42,7 +42,8 @@ namespace TeldaVik.BrowserExtension
                     {
                         while (_queueSend.Count > 0)
                         {
-                            Message msg = _queueSend.Dequeue();
+                            Message msg;
+                            lock (_queueSend) msg = _queueSend.Dequeue();
                             logger?.Info($"_queueSend bridge send data : { msg.Cmd }");
                             logger?.Info("--> " + msg.Data);
                             SendMessage(_clientPipeToBridge, msg);

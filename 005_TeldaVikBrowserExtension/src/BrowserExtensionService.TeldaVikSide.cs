@@ -20,12 +20,12 @@ namespace TeldaVik.BrowserExtension
         }
 
         /// <summary>
-        /// Queue&lt;T&gt; is not thread-safe; this Enqueue runs alongside the send thread's Dequeue
-        /// without a lock. It also throws if called before Start has created the queue.
+        /// Queue&lt;T&gt; is not thread-safe, so this Enqueue and the send thread's Dequeue lock the
+        /// queue. It throws if called before Start has created the queue.
         /// </summary>
         public override void postMessage(Message msg)
         {
-            _queueSend.Enqueue(msg);
+            lock (_queueSend) _queueSend.Enqueue(msg);
         }
         private bool _pipe_broken = false;
         private bool _reconnect = true;
@@ -61,7 +61,8 @@ namespace TeldaVik.BrowserExtension
                         {
                             try
                             {
-                                Message x = _queueSend.Dequeue();
+                                Message x;
+                                lock (_queueSend) x = _queueSend.Dequeue();
                                 logger?.Info("_queueSend teldavik send data : " + x.Cmd);
                                 logger?.Info("--> " + x.Data);
                                 // Writes synchronously (async false) and pauses 10 ms between
@@ -161,6 +162,7 @@ namespace TeldaVik.BrowserExtension
 
                             if (_pipe_broken)
                             {
+                                this.IsConnected = false;
                                 break;
                             }
 

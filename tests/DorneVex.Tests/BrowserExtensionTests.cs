@@ -117,6 +117,30 @@ namespace DorneVex.Tests
             NextHostConnectsAfterAHostWasKilled();
         }
 
+        // What the program posts while no host is connected waits for the next host.
+        [Fact]
+        public void MessagePostedBetweenTwoHostsReachesTheNextHost()
+        {
+            Process host = startHost();
+            try
+            {
+                sendHelo(host, "chrome");
+                readFrame(host);
+            }
+            finally { host.Kill(); host.WaitForExit(); }
+            Thread.Sleep(1000);
+            var profile = new msgProfile { Age = 16, Locale = "en" };
+            service.teldavikPeerSide.postMessage(profile);
+            Thread.Sleep(1000);
+            host = startHost();
+            try
+            {
+                sendHelo(host, "chrome");
+                Assert.True(receives(host, profile.asJsonString()));
+            }
+            finally { host.Kill(); }
+        }
+
         [Fact]
         public void HostWritesTheForwardedMessagesAsSent()
         {
