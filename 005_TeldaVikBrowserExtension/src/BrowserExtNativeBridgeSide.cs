@@ -64,6 +64,7 @@ namespace TeldaVik.BrowserExtension
             {
                 try
                 {
+                    _clientPipeToBridge?.Dispose();
                     _clientPipeToBridge = new NamedPipeClientStream(".", _serviceName,
                                              PipeDirection.InOut, PipeOptions.Asynchronous,
                                              TokenImpersonationLevel.None);
@@ -77,6 +78,7 @@ namespace TeldaVik.BrowserExtension
                     catch (Exception connectException)
                     {
                         logger?.Critcal("while connecting", connectException);
+                        throw;
                     }
 
                     logger?.Info("After Connected ! " + _clientPipeToBridge.IsConnected.ToString());
@@ -88,7 +90,7 @@ namespace TeldaVik.BrowserExtension
                     VariableLengthPayloadMessage varLenMsg = null;
                     while (_host_runing && IsConnected)
                     {
-                        if (!_clientPipeToBridge.IsConnected) invokePipeDisconnected();
+                        if (!_clientPipeToBridge.IsConnected) { IsConnected = false; invokePipeDisconnected(); }
 
                         if (bufferAsyncResult == null)
                         {
@@ -152,13 +154,15 @@ namespace TeldaVik.BrowserExtension
         private void readCallback(IAsyncResult iar)
         {
             int numBytesRead;
-            numBytesRead = _clientPipeToBridge.EndRead(iar);
+            try { numBytesRead = _clientPipeToBridge.EndRead(iar); }
+            catch (System.IO.IOException) { numBytesRead = 0; } // reset by a program that ended with frames unread
             VariableLengthPayloadMessage varLenMsg = (VariableLengthPayloadMessage)iar.AsyncState;
             //------------ DISCONNECT ---------------------
             if(numBytesRead == 0)
             {
               _clientPipeToBridge?.Close();
-              throw new Exception("Connection broken");
+              varLenMsg.eventDone.Set();
+              return;
             }
 
             //---- initial read of up to 4 byte gives us the length of packet to read 

@@ -159,9 +159,8 @@ namespace TeldaVik.BrowserExtension
             logger?.Info(message);
         }
         /// <summary>
-        /// Each call creates a new timer and overwrites _timer without disposing the previous one,
-        /// so an older timer can keep ticking. With the default 420 seconds the countdown reaches
-        /// zero after about 7 minutes of 1-second ticks.
+        /// Each call disposes the previous timer and creates a new one. With the default 420 seconds
+        /// the countdown reaches zero after about 7 minutes of 1-second ticks.
         /// </summary>
         virtual public void runInstallation(BrowserKind browser, int timeoutSeconds = 420, bool startRepoPage = false, bool forceInstall = false)
         {
@@ -171,6 +170,7 @@ namespace TeldaVik.BrowserExtension
             this.Action = InstallationActionType.Prepare;
             this.waitEvent.Reset();
             this.timeoutSecsTogo = timeoutSeconds;
+            _timer?.Dispose();
             _timer = new System.Threading.Timer(timerInterval, this, 1000, 1000); //default 420000 = 7 minutes
 
             // A forced install always takes the direct-install path, which closes the running

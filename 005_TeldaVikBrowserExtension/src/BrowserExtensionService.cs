@@ -122,6 +122,7 @@ namespace TeldaVik.BrowserExtension
                         controlMachine = (int)okMachine.GetValue("InPrivateModeAvailability", (int)0);
                     }
                     catch { controlMachine = 0; }
+                    okMachine?.Close();
 
                     RegistryKey okUser = Registry.CurrentUser.OpenSubKey(@"Software\Policies\Microsoft\Edge", false);
                     int controlUser = 0;
@@ -130,6 +131,7 @@ namespace TeldaVik.BrowserExtension
                         controlUser = (int)okUser.GetValue("InPrivateModeAvailability", (int)0);
                     }
                     catch { controlUser = 0; }
+                    okUser?.Close();
 
                     if (controlMachine == 1 || controlUser == 1)
                     {
@@ -201,8 +203,7 @@ namespace TeldaVik.BrowserExtension
            
                 this.teldavikPeerSide.OnReceivedData += TeldavikPeer_OnReceivedData;
                 // Sets the awaited signature without raising OnBrowserIntegration, because no one
-                // can be subscribed inside the constructor. This call dereferences
-                // teldavikPeerSide, so it only works in TeldaVikMode.
+                // can be subscribed inside the constructor.
                 this.setBrowserSignatureActive(browserKind, false);
             }
             // Only the service-level ignoreNextReadWrite is set on power events; the peer sides'
@@ -282,8 +283,7 @@ namespace TeldaVik.BrowserExtension
                             disconnectionCancelledByReconnect = false;
                             return;
                         }
-                        // Unlike the other terminated path, this one leaves
-                        // browserConnectionStatus unchanged.
+                        browserConnectionStatus = BrowserConnectionStatus.BrowserTerminated;
                         OnBrowserConnectionStatusChanged?.Invoke(this, new BrowserConnectionBrokenEventArgs(BrowserConnectionStatus.BrowserTerminated));
 
                         return;
@@ -423,8 +423,8 @@ namespace TeldaVik.BrowserExtension
             if (_browserSignatureAwaiting != chromeOrFirefox)
             {
                 _browserSignatureAwaiting = chromeOrFirefox;
-                // Throws in BridgeMode, where teldavikPeerSide is null.
-                teldavikPeerSide._browserSignatureAwaiting = _browserSignatureAwaiting;
+                // BridgeMode has no teldavikPeerSide; its disconnect supervision reads the field above.
+                if (teldavikPeerSide != null) teldavikPeerSide._browserSignatureAwaiting = _browserSignatureAwaiting;
                 if (changeEvent)
                 {
                     OnBrowserIntegration?.Invoke(this, new BrowserIntegrationEventArgs(value));

@@ -141,6 +141,23 @@ namespace DorneVex.Tests
             finally { host.Kill(); }
         }
 
+        // The installer dialog starts an installation on each click of its browser button.
+        [Fact]
+        public void InstallationStartedTwiceTimesOutOnce()
+        {
+            int timeouts = 0;
+            EventHandler<BrowserInstallStatusEventArgs> count = (sender, e) => { if (e.Status == InstallationStatusType.Timeout) Interlocked.Increment(ref timeouts); };
+            service.installer.OnBrowserInstallStatusChanged += count;
+            try
+            {
+                service.installer.runInstallation(BrowserKind.None, 2);
+                service.installer.runInstallation(BrowserKind.None, 2);
+                Thread.Sleep(4500);
+                Assert.Equal(1, timeouts);
+            }
+            finally { service.installer.OnBrowserInstallStatusChanged -= count; }
+        }
+
         [Fact]
         public void HostWritesTheForwardedMessagesAsSent()
         {
