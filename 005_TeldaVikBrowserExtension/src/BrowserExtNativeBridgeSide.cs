@@ -190,7 +190,12 @@ namespace TeldaVik.BrowserExtension
             }
             else // completed message 
             {
-                varLenMsg.confirmPayloadRead(numBytesRead);
+                if (!varLenMsg.confirmPayloadRead(numBytesRead))
+                {
+                    // the rest of the payload comes with a further read
+                    _clientPipeToBridge.BeginRead(varLenMsg.bufferPayload, varLenMsg.lenPayloadRead, varLenMsg.lenPayload - varLenMsg.lenPayloadRead, this.readCallback, varLenMsg);
+                    return;
+                }
 
                 string dataString = varLenMsg.dataString;
                 byte[] rawBuffer = varLenMsg.rawBuffer;

@@ -236,8 +236,12 @@ namespace TeldaVik.BrowserExtension
                 }
                 else
                 {
-                    // AllPayloadRead
-                    oState.confirmPayloadRead(read1);
+                    // AllPayloadRead, else the rest of the payload comes with a further read
+                    if (!oState.confirmPayloadRead(read1))
+                    {
+                        _serverPipeToTeldaVik.BeginRead(oState.bufferPayload, oState.lenPayloadRead, oState.lenPayload - oState.lenPayloadRead, this.readCallback, oState);
+                        return;
+                    }
                     var dataString = oState.dataString;
                     var rawBuffer = oState.rawBuffer;
                     parseAndProcessMessage(dataString, rawBuffer);

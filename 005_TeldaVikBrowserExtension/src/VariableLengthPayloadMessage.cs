@@ -52,6 +52,9 @@ namespace TeldaVik.BrowserExtension
             }
         }
 
+        // payload bytes read so far; a long payload comes in several reads
+        public int lenPayloadRead { get; private set; }
+
 
         public bool AdoptPayloadBuffer()
         {
@@ -72,7 +75,8 @@ namespace TeldaVik.BrowserExtension
 
         public bool confirmPayloadRead(int lenRead)
         {
-            if (lenRead == _payloadBuffer.Length)
+            lenPayloadRead += lenRead;
+            if (lenPayloadRead == _payloadBuffer.Length)
             {
                 flowState = FlowStatus.ready;
                 return true;

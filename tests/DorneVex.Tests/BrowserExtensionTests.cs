@@ -141,6 +141,26 @@ namespace DorneVex.Tests
             finally { host.Kill(); }
         }
 
+        // The age-de list grows with each labelled site; a long one reaches the host in several reads.
+        [Fact]
+        public void HostWritesALongAgeDeListWhole()
+        {
+            Process host = startHost();
+            try
+            {
+                sendHelo(host, "chrome");
+                readFrame(host);
+
+                var ageDe = new msgAgeDe();
+                for (int i = 0; i < 20000; i++)
+                    ageDe.AgeDefs.Add(new JsonObject { { "host", "site" + i + ".example.org" }, { "default_age", "16" } });
+                service.teldavikPeerSide.postMessage(ageDe);
+
+                Assert.True(receives(host, ageDe.asJsonString()));
+            }
+            finally { host.Kill(); }
+        }
+
         // The installer dialog starts an installation on each click of its browser button.
         [Fact]
         public void InstallationStartedTwiceTimesOutOnce()
