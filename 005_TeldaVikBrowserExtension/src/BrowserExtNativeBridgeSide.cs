@@ -18,7 +18,7 @@ namespace TeldaVik.BrowserExtension
         public override void postMessage(Message msg)
         {
             logger?.Info("Send to bridge " + msg.Cmd);
-            _queueSend.Enqueue(msg);
+            lock (_queueSend) _queueSend.Enqueue(msg);
         }
 
         public override void Start()
@@ -42,7 +42,8 @@ namespace TeldaVik.BrowserExtension
                     {
                         while (_queueSend.Count > 0)
                         {
-                            Message msg = _queueSend.Dequeue();
+                            Message msg;
+                            lock (_queueSend) msg = _queueSend.Dequeue();
                             logger?.Info($"_queueSend bridge send data : { msg.Cmd }");
                             logger?.Info("--> " + msg.Data);
                             SendMessage(_clientPipeToBridge, msg);
@@ -63,6 +64,7 @@ namespace TeldaVik.BrowserExtension
             {
                 try
                 {
+                    _clientPipeToBridge?.Dispose();
                     _clientPipeToBridge = new NamedPipeClientStream(".", _serviceName,
                                              PipeDirection.InOut, PipeOptions.Asynchronous,
                                              TokenImpersonationLevel.None);
@@ -76,6 +78,7 @@ namespace TeldaVik.BrowserExtension
                     catch (Exception connectException)
                     {
                         logger?.Critcal("while connecting", connectException);
+                        throw;
                     }
 
                     logger?.Info("After Connected ! " + _clientPipeToBridge.IsConnected.ToString());
@@ -87,7 +90,7 @@ namespace TeldaVik.BrowserExtension
                     VariableLengthPayloadMessage varLenMsg = null;
                     while (_host_runing && IsConnected)
                     {
-                        if (!_clientPipeToBridge.IsConnected) invokePipeDisconnected();
+                        if (!_clientPipeToBridge.IsConnected) { IsConnected = false; invokePipeDisconnected(); }
 
                         if (bufferAsyncResult == null)
                         {
@@ -151,13 +154,15 @@ namespace TeldaVik.BrowserExtension
         private void readCallback(IAsyncResult iar)
         {
             int numBytesRead;
-            numBytesRead = _clientPipeToBridge.EndRead(iar);
+            try { numBytesRead = _clientPipeToBridge.EndRead(iar); }
+            catch (System.IO.IOException) { numBytesRead = 0; } // reset by a program that ended with frames unread
             VariableLengthPayloadMessage varLenMsg = (VariableLengthPayloadMessage)iar.AsyncState;
             //------------ DISCONNECT ---------------------
             if(numBytesRead == 0)
             {
               _clientPipeToBridge?.Close();
-              throw new Exception("Connection broken");
+              varLenMsg.eventDone.Set();
+              return;
             }
 
             //---- initial read of up to 4 byte gives us the length of packet to read 
@@ -185,7 +190,12 @@ namespace TeldaVik.BrowserExtension
             }
             else // completed message 
             {
-                varLenMsg.confirmPayloadRead(numBytesRead);
+                if (!varLenMsg.confirmPayloadRead(numBytesRead))
+                {
+                    // the rest of the payload comes with a further read
+                    _clientPipeToBridge.BeginRead(varLenMsg.bufferPayload, varLenMsg.lenPayloadRead, varLenMsg.lenPayload - varLenMsg.lenPayloadRead, this.readCallback, varLenMsg);
+                    return;
+                }
 
                 string dataString = varLenMsg.dataString;
                 byte[] rawBuffer = varLenMsg.rawBuffer;

@@ -117,6 +117,67 @@ namespace DorneVex.Tests
             NextHostConnectsAfterAHostWasKilled();
         }
 
+        // What the program posts while no host is connected waits for the next host.
+        [Fact]
+        public void MessagePostedBetweenTwoHostsReachesTheNextHost()
+        {
+            Process host = startHost();
+            try
+            {
+                sendHelo(host, "chrome");
+                readFrame(host);
+            }
+            finally { host.Kill(); host.WaitForExit(); }
+            Thread.Sleep(1000);
+            var profile = new msgProfile { Age = 16, Locale = "en" };
+            service.teldavikPeerSide.postMessage(profile);
+            Thread.Sleep(1000);
+            host = startHost();
+            try
+            {
+                sendHelo(host, "chrome");
+                Assert.True(receives(host, profile.asJsonString()));
+            }
+            finally { host.Kill(); }
+        }
+
+        // The age-de list grows with each labelled site; a long one reaches the host in several reads.
+        [Fact]
+        public void HostWritesALongAgeDeListWhole()
+        {
+            Process host = startHost();
+            try
+            {
+                sendHelo(host, "chrome");
+                readFrame(host);
+
+                var ageDe = new msgAgeDe();
+                for (int i = 0; i < 20000; i++)
+                    ageDe.AgeDefs.Add(new JsonObject { { "host", "site" + i + ".example.org" }, { "default_age", "16" } });
+                service.teldavikPeerSide.postMessage(ageDe);
+
+                Assert.True(receives(host, ageDe.asJsonString()));
+            }
+            finally { host.Kill(); }
+        }
+
+        // The installer dialog starts an installation on each click of its browser button.
+        [Fact]
+        public void InstallationStartedTwiceTimesOutOnce()
+        {
+            int timeouts = 0;
+            EventHandler<BrowserInstallStatusEventArgs> count = (sender, e) => { if (e.Status == InstallationStatusType.Timeout) Interlocked.Increment(ref timeouts); };
+            service.installer.OnBrowserInstallStatusChanged += count;
+            try
+            {
+                service.installer.runInstallation(BrowserKind.None, 2);
+                service.installer.runInstallation(BrowserKind.None, 2);
+                Thread.Sleep(4500);
+                Assert.Equal(1, timeouts);
+            }
+            finally { service.installer.OnBrowserInstallStatusChanged -= count; }
+        }
+
         [Fact]
         public void HostWritesTheForwardedMessagesAsSent()
         {
