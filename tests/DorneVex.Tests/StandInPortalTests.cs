@@ -62,16 +62,23 @@ namespace DorneVex.Tests
             Assert.Equal(MessageType.ConfirmWhitelist, Assert.Single(types));
         }
 
-        [Fact]
-        public void ReservingRewardMinutesLowersWhatIsStillReservable()
+        /// <summary>A new device paired to the portal, with the child Lotta logged in.</summary>
+        JpmUIManager PairedWithLottaLoggedIn()
         {
-            var pm = ProfileManager.getInstance();
+            ProfileManager pm = ProfileManager.getInstance();
             var jpm = JpmUIManager.getInstance(pm);
             jpm.ForgetToken();
             Assert.True(jpm.ConnectHeadless((string)_portal["pairingCodes"][1]));
             jpm.stopSyncThread();
             Profile child = pm.getProfileByName("Lotta") ?? pm.addProfile("Lotta", "lotta", Profile.AgeDefinition.FromYear12);
             Assert.True(pm.login("Lotta", "lotta"));
+            return jpm;
+        }
+
+        [Fact]
+        public void ReservingRewardMinutesLowersWhatIsStillReservable()
+        {
+            JpmUIManager jpm = PairedWithLottaLoggedIn();
 
             jpm.assembleTimeLabel(out int before);
             jpm.reserveTimeIncentive(5);
@@ -83,13 +90,8 @@ namespace DorneVex.Tests
         [Fact]
         public void RewardMinutesOfADeviceThePortalDroppedGiveNoLabelAndNothingToReserve()
         {
-            var pm = ProfileManager.getInstance();
-            var jpm = JpmUIManager.getInstance(pm);
-            jpm.ForgetToken();
-            Assert.True(jpm.ConnectHeadless((string)_portal["pairingCodes"][1]));
-            jpm.stopSyncThread();
-            Profile child = pm.getProfileByName("Lotta") ?? pm.addProfile("Lotta", "lotta", Profile.AgeDefinition.FromYear12);
-            Assert.True(pm.login("Lotta", "lotta"));
+            JpmUIManager jpm = PairedWithLottaLoggedIn();
+            ProfileManager pm = ProfileManager.getInstance();
             Assert.True(JpmServiceSync.getInstance(pm).Disconnect(pm.JpmDeviceUuid));   // the portal answers no more
 
             Assert.Null(jpm.assembleTimeLabel(out int reservable));
