@@ -2,14 +2,14 @@
 """Stand-in for the three servers DorneVex talks to, on 127.0.0.1 (python3 standard library only).
 
 It stands in for:
-  * the rating service that JpApiClient (003) asks about each host:
+  * the rating service that JpApiClient asks about each host:
       GET /json.php/?age=..&...&url=<host, URL-encoded twice>
     rated from standin-data/ratings.txt (host -> age class; a parent domain of a listed host
     matches too);
-  * the parent portal that the REST client of 004 talks to (a server that commands other
+  * the parent portal that the REST client of TeldaVik.Qualatia talks to (a server that commands other
     machines, so a plain stand-in): the endpoints under /api/ with pairing codes, the
     configuration and the queued control messages from standin-data/portal.json;
-  * the update server that UpdateChecker (001) reads:
+  * the update server that UpdateChecker reads:
       GET /client/v9/updates.json
     from standin-data/updates.json.
 

@@ -13,7 +13,7 @@
  *                         the callback returned and, for http, the blocking-page path it gave back
  *                         ("-" for none). Without it the lines go to stderr.
  *
- * Exports follow 003 WfpWrapper.cs: cdecl, Win32 BOOL (4 bytes), BSTR as Mono builds it on Linux
+ * Exports follow TeldaVik/Filtering/WfpWrapper.cs: cdecl, Win32 BOOL (4 bytes), BSTR as Mono builds it on Linux
  * (malloc'ed, UTF-16 characters preceded by their length in bytes as 4 bytes).
  */
 /* The exports open and close would clash with the C library's, whose declarations are renamed

@@ -7,7 +7,7 @@ using Xunit;
 namespace DorneVex.Tests
 {
     /// <summary>
-    /// 008's URL groups as ProfileManager reads them; 007's texts in German and English are
+    /// The URL groups as ProfileManager reads them; the tray program's texts in German and English are
     /// checked in ProgramTests.
     /// </summary>
     public class ResourceTests

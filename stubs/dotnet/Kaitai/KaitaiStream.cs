@@ -1,5 +1,5 @@
 // Stand-in for the Kaitai Struct runtime's KaitaiStream (no registry here serves it): only the
-// members that 003's DnsParsing calls, reading big-endian values from a byte buffer.
+// members that TeldaVik.Filtering.DnsParsing calls, reading big-endian values from a byte buffer.
 using System.IO;
 
 namespace Kaitai
