@@ -41,9 +41,9 @@ namespace TeldaVik.Utils.UpdateClient
                 if (updateArray != null)
                 {
                     // foreach update
-                    foreach (JsonValue obj in updateArray)
+                    foreach (JsonValue entry in updateArray)
                     {
-                        JsonValue vers = obj["version"];
+                        JsonValue vers = entry["version"];
                         // Every entry needs a version string that Version can parse; otherwise the
                         // catch returns no update.
                         Version update_version = new Version((string)vers);
@@ -54,10 +54,10 @@ namespace TeldaVik.Utils.UpdateClient
                         {
                             // got an update!
                             // setup infos
-                            info.messageChild = obj["message_child"].ToString().Trim((char)34);
-                            info.messageParent = obj["message_parent"].ToString().Trim((char)34);
-                            info.updateLink = obj["update_link"].ToString().Trim((char)34);
-                            info.downloadUrlMsi = obj["download_link"].ToString().Trim((char)34);
+                            info.messageChild = entry["message_child"].ToString().Trim((char)34);
+                            info.messageParent = entry["message_parent"].ToString().Trim((char)34);
+                            info.updateLink = entry["update_link"].ToString().Trim((char)34);
+                            info.downloadUrlMsi = entry["download_link"].ToString().Trim((char)34);
                             info.availiableVersion = vers.ToString().Trim((char)34);
 
                             info.hasUpdate = true;
