@@ -54,11 +54,11 @@ namespace TeldaVik.Utils.UpdateClient
                         {
                             // got an update!
                             // setup infos
-                            info.messageChild = entry["message_child"].ToString().Trim((char)34);
-                            info.messageParent = entry["message_parent"].ToString().Trim((char)34);
-                            info.updateLink = entry["update_link"].ToString().Trim((char)34);
-                            info.downloadUrlMsi = entry["download_link"].ToString().Trim((char)34);
-                            info.availiableVersion = vers.ToString().Trim((char)34);
+                            info.messageChild = entry["message_child"].ToString().Trim('"');
+                            info.messageParent = entry["message_parent"].ToString().Trim('"');
+                            info.updateLink = entry["update_link"].ToString().Trim('"');
+                            info.downloadUrlMsi = entry["download_link"].ToString().Trim('"');
+                            info.availiableVersion = vers.ToString().Trim('"');
 
                             info.hasUpdate = true;
                             // break
