@@ -122,8 +122,8 @@ namespace TeldaVik.TeldaVikAPI
             // followed by the length digits. For a 23-character URL that is four hex characters
             // plus "23", and for 1234 characters it is two plus "1234". An empty URL gives "0",
             // and Substring then throws outside the try.
-            var hashedUrlString = urlString.Length.ToString();            
-            var confirm = md5(urlString + secret) + hashedUrlString;
+            var urlLengthString = urlString.Length.ToString();            
+            var confirm = md5(urlString + secret) + urlLengthString;
             var confirm6chars = confirm.Substring(confirm.Length - 6);
             // An explicit age argument takes precedence over the age property.
             urlParameters["age"] = age.HasValue ? age.ToString() : this.age;            
@@ -145,17 +145,17 @@ namespace TeldaVik.TeldaVikAPI
             // The url value is encoded here and again in the loop below, so "/" reaches the
             // service as "%252F".
             urlParameters["url"] = System.Net.WebUtility.UrlEncode(urlString);
-            var paramteerList = new List<string>();
+            var parameterList = new List<string>();
             foreach (var item in urlParameters)
             {
-                paramteerList.Add(item.Key + "=" + System.Net.WebUtility.UrlEncode(item.Value));
+                parameterList.Add(item.Key + "=" + System.Net.WebUtility.UrlEncode(item.Value));
             }
-            var params1 = string.Join("&", paramteerList);
+            var queryString = string.Join("&", parameterList);
 
-            var fullUrlString = (System.Configuration.ConfigurationManager.AppSettings["RatingServiceUrl"] ?? apiBaseUrl) + params1;
+            var fullUrlString = (System.Configuration.ConfigurationManager.AppSettings["RatingServiceUrl"] ?? apiBaseUrl) + queryString;
             try
             {
-                var result = JpHttpClient.HttpGet(fullUrlString, "{}", (short)(useOtf ? 3200 : 1200)).Result;
+                var result = JpHttpClient.HttpGet(fullUrlString, "{}", useOtf ? 3200 : 1200).Result;
                 JsonObject json = (JsonObject)JsonValue.Parse(result);
                 
                 JsonValue itemValue;
