@@ -79,9 +79,9 @@ namespace DorneVex.Tests
             var ageDe = JpApiClient.AgeXmlStatus.Undefined;
 
             api.clearCache();
-            Assert.Equal(BlockReasonType.BLOCK_REASON_TELDAVIKAPI_16, api.TestURLAsync(ref ageXml, ref ageDe, "www.shooter.example", false, 12));
+            Assert.Equal(BlockReasonType.BLOCK_REASON_TELDAVIKAPI_16, api.TestURL(ref ageXml, ref ageDe, "www.shooter.example", false, 12));
             api.clearCache();
-            Assert.Equal(BlockReasonType.BLOCK_NOT_NECESSARY, api.TestURLAsync(ref ageXml, ref ageDe, "www.shooter.example", false, 16));
+            Assert.Equal(BlockReasonType.BLOCK_NOT_NECESSARY, api.TestURL(ref ageXml, ref ageDe, "www.shooter.example", false, 16));
             Assert.Equal(JpApiClient.AgeXmlStatus.ConfirmedNotMarked, ageDe);
         }
 

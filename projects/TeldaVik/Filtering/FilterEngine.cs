@@ -384,7 +384,7 @@ namespace TeldaVik.Filtering
                             JpApiClient.AgeXmlStatus r_ageHttpRv = JpApiClient.AgeXmlStatus.Undefined;
 
                             BlockReasonType reason_api;
-                            reason_api = _teldaVikAPI.TestURLAsync(
+                            reason_api = _teldaVikAPI.TestURL(
                                 ref r_ageHttpRv,
                                 ref r_ageRv
                                 , sHost

@@ -91,7 +91,7 @@ namespace TeldaVik.TeldaVikAPI
         /// request. Every caught failure yields BLOCK_REASON_TELDAVIKAPI_FORBIDDEN, which is cached
         /// like any other answer for the rest of the session.
         /// </summary>
-        public BlockReasonType TestURLAsync(ref AgeXmlStatus ageXmlStatusInOut, ref AgeXmlStatus ageDeXmlStatusInOut, string urlString, bool useOtf = false, int? age = null)
+        public BlockReasonType TestURL(ref AgeXmlStatus ageXmlStatusInOut, ref AgeXmlStatus ageDeXmlStatusInOut, string urlString, bool useOtf = false, int? age = null)
         {
             // The incoming ageXmlStatus is dropped, so only a reply or a cache hit can set it to
             // anything but Undefined. ageDeXml keeps the caller's value as its starting point.
