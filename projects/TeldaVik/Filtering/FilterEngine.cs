@@ -54,15 +54,15 @@ namespace TeldaVik.Filtering
         /// </summary>
         protected void setAllowedProcessNames(string[] names)
         {
-            var n = names[0];
-            if (n.Length == 0)
+            var name = names[0];
+            if (name.Length == 0)
             {
                 _processNames = "";
                 _testForProcessNames = false;
             }
             else
             {
-                _processNames = n;
+                _processNames = name;
                 _testForProcessNames = true;
             }
 
@@ -79,7 +79,7 @@ namespace TeldaVik.Filtering
         
         private FilterManager _filterManager;
         
-        private Logger _filterAgeDe;
+        private Logger _ageDeLogger;
         /// <summary>
         /// Starts with _configuring true so requests arriving during construction wait until all
         /// lists, caches and handlers exist.
@@ -94,7 +94,7 @@ namespace TeldaVik.Filtering
 
             _filterLogger = Logger.getInstance("FilterLogging", "filtering.log");
             _appblockerLogger = Logger.getInstance("AppBlockerLogging", "app-blocker.log");
-            _filterAgeDe = Logger.getInstance("FilterAgeDeLogging", "filtering-age-de.log"); 
+            _ageDeLogger = Logger.getInstance("FilterAgeDeLogging", "filtering-age-de.log"); 
             _blackLogger = Logger.getInstance("BlackListLogging", "filtering-black.log");
           
             _blackList = new DomainList();
@@ -209,23 +209,23 @@ namespace TeldaVik.Filtering
             // other process, including other browsers, is refused.
             if(browser != BrowserKind.None)
             {
-                var p = pname.ToLower();
+                var lowerName = pname.ToLower();
 
                 if(browser == BrowserKind.Chrome)
                 {
-                    // p[0] fails on an empty process name. The first-character test is only a
+                    // lowerName[0] fails on an empty process name. The first-character test is only a
                     // quick reject before the full comparison.
-                    return p[0] == 'c' && p == "chrome" ? BlockingReasons.BLOCK_NOT_NECESSARY : BlockingReasons.BLOCK_REASON_BROWSER_NOT_ALLOWED;
+                    return lowerName[0] == 'c' && lowerName == "chrome" ? BlockingReasons.BLOCK_NOT_NECESSARY : BlockingReasons.BLOCK_REASON_BROWSER_NOT_ALLOWED;
                 }
 
                 if(browser == BrowserKind.Firefox)
                 {
-                    return p[0] == 'f' && p == "firefox" ? BlockingReasons.BLOCK_NOT_NECESSARY : BlockingReasons.BLOCK_REASON_BROWSER_NOT_ALLOWED;
+                    return lowerName[0] == 'f' && lowerName == "firefox" ? BlockingReasons.BLOCK_NOT_NECESSARY : BlockingReasons.BLOCK_REASON_BROWSER_NOT_ALLOWED;
                 }
 
                 if(browser == BrowserKind.EdgeChromeBased)
                 {
-                    return p[0] == 'm' && p == "msedge" ? BlockingReasons.BLOCK_NOT_NECESSARY : BlockingReasons.BLOCK_REASON_BROWSER_NOT_ALLOWED;
+                    return lowerName[0] == 'm' && lowerName == "msedge" ? BlockingReasons.BLOCK_NOT_NECESSARY : BlockingReasons.BLOCK_REASON_BROWSER_NOT_ALLOWED;
                 }
 
                 // here we make sure a reason is always given
@@ -279,7 +279,7 @@ namespace TeldaVik.Filtering
             if (clearEvalCache)
                 lock (_evalCache) _evalCache.Clear();
 
-            var f = _filterManager;
+            var filterManager = _filterManager;
             _whitelistedProcessNames.Clear();
             _whitelistedProcessNames.AddRange(_configurationManager.globalConfiguration.WhiteListedProcessNames); 
             
@@ -287,13 +287,13 @@ namespace TeldaVik.Filtering
 
             _blackList.addDomainRange(_configurationManager.globalConfiguration.BlackList, false);
             _blackList.addDomainRange(_currentProfile.BlackList, false);
-            if (f != null) _blackList.addDomainRange(f.globalBlackList, false);
+            if (filterManager != null) _blackList.addDomainRange(filterManager.globalBlackList, false);
 
 
             _whiteList.Clear();
             _whiteList.addDomainRange(_configurationManager.globalConfiguration.WhiteList, false);
             _whiteList.addDomainRange(_currentProfile.WhiteList, false);
-            if (f != null) _whiteList.addDomainRange(f.globalWhiteList, false);
+            if (filterManager != null) _whiteList.addDomainRange(filterManager.globalWhiteList, false);
             // Profiles that are neither functional nor in parent mode get functional URLs merged
             // into both lists after all other sources are added.
             if (!_currentProfile.isFunctional && !_currentProfile.isParentMode)
@@ -380,42 +380,42 @@ namespace TeldaVik.Filtering
                         // Blacklisted hosts skip the API and age checks entirely.
                         if (tReturnTmp != BlockingReasons.BLOCK_REASON_BLACKLIST)
                         {
-                            JpApiClient.AgeXmlStatus r_ageRv = JpApiClient.AgeXmlStatus.Undefined;
-                            JpApiClient.AgeXmlStatus r_ageHttpRv = JpApiClient.AgeXmlStatus.Undefined;
+                            JpApiClient.AgeXmlStatus ageDeXmlStatus = JpApiClient.AgeXmlStatus.Undefined;
+                            JpApiClient.AgeXmlStatus ageXmlStatus = JpApiClient.AgeXmlStatus.Undefined;
 
                             BlockReasonType reason_api;
                             reason_api = _teldaVikAPI.TestURL(
-                                ref r_ageHttpRv,
-                                ref r_ageRv
+                                ref ageXmlStatus,
+                                ref ageDeXmlStatus
                                 , sHost
                                 , _currentProfile.ifOtf
                                 , _ageProfile
                                 );
                             // Both age statuses come back through ref from the API call. Undefined
                             // means the API gave none.
-                            if (r_ageRv != JpApiClient.AgeXmlStatus.Undefined || r_ageHttpRv != JpApiClient.AgeXmlStatus.Undefined)
+                            if (ageDeXmlStatus != JpApiClient.AgeXmlStatus.Undefined || ageXmlStatus != JpApiClient.AgeXmlStatus.Undefined)
                             {
-                                _filterLogger?.Info("ageXml API Status AgeDe: " + r_ageRv.ToString() + " AgeXml:" + r_ageHttpRv.ToString());
+                                _filterLogger?.Info("ageXml API Status AgeDe: " + ageDeXmlStatus.ToString() + " AgeXml:" + ageXmlStatus.ToString());
                             }
 
                             if (_currentProfile.ifAgeDeXml)
                             {
-                                if (ageXmlManager.HasAgeXml(r_ageRv, sHost, bSSL))
+                                if (ageXmlManager.HasAgeXml(ageDeXmlStatus, sHost, bSSL))
                                 {
                                     _filterLogger?.Info("HasAgeXml => " + sHost);
-                                    var agedexml = ageXmlManager.GetAgeDeXml(r_ageRv, sHost, bSSL);
+                                    var agedexml = ageXmlManager.GetAgeDeXml(ageDeXmlStatus, sHost, bSSL);
                                     var isRequestFromBrowserWithExtension =  _profileManager.browserExtension != BrowserKind.None;
                                     // Path is joined with exactly one slash, e.g. host "a.org" +
                                     // path "/x" gives "a.org/x".
-                                    var tremp = AgeDeXmlHandling(sHost + "/" + sPath.TrimStart('/'), bSSL, isRequestFromBrowserWithExtension, agedexml, _currentProfile, ref doNotCache);
+                                    var ageReason = AgeDeXmlHandling(sHost + "/" + sPath.TrimStart('/'), bSSL, isRequestFromBrowserWithExtension, agedexml, _currentProfile, ref doNotCache);
                                     // An age pass is marked with the temporary AGEDE_PRE value so
                                     // the later API step can tell it apart from a plain pass. It
                                     // is turned back into BLOCK_NOT_NECESSARY there.
-                                    if (tremp == BlockingReasons.BLOCK_NOT_NECESSARY)
+                                    if (ageReason == BlockingReasons.BLOCK_NOT_NECESSARY)
                                     {
                                         tReturnTmp = BlockingReasons.BLOCK_NOT_NECESSARY_AGEDE_PRE;
                                     }
-                                    else if (tremp == BlockingReasons.BLOCK_REASON_AGEDEXML_ALLOW_HEADER_OVERW)
+                                    else if (ageReason == BlockingReasons.BLOCK_REASON_AGEDEXML_ALLOW_HEADER_OVERW)
                                     {
                                         tReturnTmp = BlockingReasons.BLOCK_REASON_AGEDEXML_ALLOW_HEADER_OVERW;
                                     }
@@ -517,12 +517,12 @@ namespace TeldaVik.Filtering
             {
                 if (!ageXml.Labeltype.httpHeader)
                 {
-                    var hAge = ageXml.getHighestScopeAge();
-                    var dAge = ageXml.Labeltype.defaultAge;
+                    var highestScopeAge = ageXml.getHighestScopeAge();
+                    var defaultAge = ageXml.Labeltype.defaultAge;
                     // A label with a low default age but a highest scope of 16 or more counts as
                     // OK as a whole. Individual parts are not compared with the profile age.
                     // Example: default 6, highest scope 18 gives OK for every profile.
-                    if (dAge < 12 && (hAge >= 16))
+                    if (defaultAge < 12 && (highestScopeAge >= 16))
                     {
 
 
@@ -668,12 +668,12 @@ namespace TeldaVik.Filtering
             return BlockingReasons.BLOCK_NOT_NECESSARY;
         }
 
-        public BlockingReasons Filter_AgeXmlAllowed(IS_AGE_DE_ALLOWEDREQ ar)
+        public BlockingReasons Filter_AgeXmlAllowed(IS_AGE_DE_ALLOWEDREQ request)
         {
-            _filterAgeDe?.Info("Flags: content:" + ar.bHasContentAttached +
-                            " - Header:" + ar.fAgeDeHasHeader +
-                            " - Meta:" + ar.fAgeDeHasMeta);
-            _filterAgeDe?.Info("Age: " + ar.iAge + " - Host:" + ar.sHost + " - Path:" + ar.sPath);
+            _ageDeLogger?.Info("Flags: content:" + request.bHasContentAttached +
+                            " - Header:" + request.fAgeDeHasHeader +
+                            " - Meta:" + request.fAgeDeHasMeta);
+            _ageDeLogger?.Info("Age: " + request.iAge + " - Host:" + request.sHost + " - Path:" + request.sPath);
             return BlockingReasons.BLOCK_NOT_NECESSARY;
         }
 
