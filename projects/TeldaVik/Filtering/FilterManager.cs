@@ -81,7 +81,7 @@ namespace TeldaVik.Filtering
     /// Adds to the shared configuration list itself, so each new FilterManager appends the names
     /// again.
     /// </summary>
-    protected void populateWhitelistPrcesses()
+    protected void populateWhitelistProcesses()
     {
         List<string> whitelist = ConfigurationManager.getInstance().globalConfiguration.WhiteListedProcessNames;
         whitelist.Add("Zoom");  // Meeting  client (pcms.zoomus.exe)
@@ -137,7 +137,7 @@ namespace TeldaVik.Filtering
       globalWhiteList = new DomainList();
 
       populateLists();
-      populateWhitelistPrcesses();
+      populateWhitelistProcesses();
 
       _dnsCacheManager = DnsCacheManager.getInstance();
       _profileManager = ProfileManager.getInstance();
@@ -285,9 +285,9 @@ namespace TeldaVik.Filtering
     {
       // Copies the native buffer before queueing, so the processing does not depend on that memory
       // after this call returns.
-      byte[] res = new byte[dataLength];
-      Marshal.Copy(data, res, 0, dataLength);
-      _dnsCacheManager.QueueProcessResponse(res);
+      byte[] packet = new byte[dataLength];
+      Marshal.Copy(data, packet, 0, dataLength);
+      _dnsCacheManager.QueueProcessResponse(packet);
       // Does not make sense to return anything here
       return 0;
     }
