@@ -84,9 +84,9 @@ namespace TeldaVik.Filtering.AgeXml
                     {
                         patternDomain = "http://" + patternDomain;
                     }
-                    Uri patterDomainPath = new Uri(patternDomain);
-                    patternPath = patterDomainPath.AbsolutePath;
-                    patternDomain = patterDomainPath.Host;
+                    Uri patternUri = new Uri(patternDomain);
+                    patternPath = patternUri.AbsolutePath;
+                    patternDomain = patternUri.Host;
                     patternDomainSub = "." + patternDomain;
                 }
             }
@@ -414,9 +414,9 @@ namespace TeldaVik.Filtering.AgeXml
                                     {
                                         revisitAfterTmp = revisitAfterTmp.Substring(0, revisitAfterTmp.Length - "days".Length);
                                     }
-                                    Int16 ra = 0;
-                                    Int16.TryParse(revisitAfterTmp, out ra);
-                                    Basic.revisitAfter = ra;
+                                    Int16 revisitDays = 0;
+                                    Int16.TryParse(revisitAfterTmp, out revisitDays);
+                                    Basic.revisitAfter = revisitDays;
                                 }
                             }
                         }
@@ -812,23 +812,23 @@ namespace TeldaVik.Filtering.AgeXml
             tmpAgeDe.normalizedDomain = normalizedDom;
             tmpAgeDe.refresh(ageDeStatus);
 
-            var item2 = new AgeDeXmlCacheItem();
-            item2.normalizedDomain = tmpAgeDe.normalizedDomain;
-            item2.ageDeXml = tmpAgeDe;
+            var newItem = new AgeDeXmlCacheItem();
+            newItem.normalizedDomain = tmpAgeDe.normalizedDomain;
+            newItem.ageDeXml = tmpAgeDe;
             if (tmpAgeDe.hasXml.GetValueOrDefault(false))
             {
-                var revistDefaultInDays = tmpAgeDe.Basic.revisitAfter;
+                var revisitAfterDays = tmpAgeDe.Basic.revisitAfter;
                 // A revisit-after of 0 or less, including "always", still caches the entry for 10
                 // days. Domains with no declaration are also cached for 10 days.
-                if (!(revistDefaultInDays>0))
+                if (!(revisitAfterDays>0))
                 {
-                    revistDefaultInDays = 10;
+                    revisitAfterDays = 10;
                 }
-                item2.Expiration = CalcExpiration(revistDefaultInDays);
+                newItem.Expiration = CalcExpiration(revisitAfterDays);
             }
             else
             {
-                item2.Expiration = CalcExpiration(10);
+                newItem.Expiration = CalcExpiration(10);
             }
 
             // Hashtable.Add throws on a duplicate key, so an expired entry has to be removed
@@ -839,7 +839,7 @@ namespace TeldaVik.Filtering.AgeXml
                 {
                     _ageDeXmlCache.Remove(normalizedDom);
                 }
-                _ageDeXmlCache.Add(normalizedDom, item2);
+                _ageDeXmlCache.Add(normalizedDom, newItem);
             }
 
             if (tmpAgeDe.hasXml.HasValue && tmpAgeDe.hasXml.Value)
@@ -873,14 +873,14 @@ namespace TeldaVik.Filtering.AgeXml
         }
 
 
-        private DateTime CalcExpiration(int revistDefaultInDays)
+        private DateTime CalcExpiration(int revisitAfterDays)
         {
-            return DateTime.Now.AddDays(revistDefaultInDays);
+            return DateTime.Now.AddDays(revisitAfterDays);
         }
 
         public string[] getFullListOfDomains(AgeXmlExistMode mode)
         {
-            List<string> tmpAll = new List<string>();
+            List<string> domains = new List<string>();
 
             IDictionaryEnumerator enumerator = _ageDeXmlCache.GetEnumerator();
             while (enumerator.MoveNext())
@@ -891,25 +891,25 @@ namespace TeldaVik.Filtering.AgeXml
 
                 if (mode == AgeXmlExistMode.All)
                 {
-                    tmpAll.Add(domain);
+                    domains.Add(domain);
                 }
                 else
                 {
                     // Every entry stores a non-null ageDeXml, so OnlyNoXml never adds anything.
                     if (value.ageDeXml==null && mode == AgeXmlExistMode.OnlyNoXml)
                     {
-                        tmpAll.Add(domain);
+                        domains.Add(domain);
                     }
                     else if (value.ageDeXml != null && mode == AgeXmlExistMode.OnlyWithAgeDeXml)
                     {
                         if (value.ageDeXml.hasXml.HasValue && value.ageDeXml.hasXml.Value)
                         {
-                            tmpAll.Add(domain);
+                            domains.Add(domain);
                         }
                     }
                 }
             }
-            return tmpAll.ToArray();
+            return domains.ToArray();
         }
 
         /// <summary>
@@ -1003,21 +1003,21 @@ namespace TeldaVik.Filtering.AgeXml
             {
                 foreach (var scope in labelDef.scopes)
                 {
-                    JsonObject playJson = new JsonObject();
-                    playJson.Add("pattern", scope);
-                    playJson.Add("age", labelDef.age);
-                    scopesArray.Add(playJson);
+                    JsonObject scopeJson = new JsonObject();
+                    scopeJson.Add("pattern", scope);
+                    scopeJson.Add("age", labelDef.age);
+                    scopesArray.Add(scopeJson);
                 }                
             }
             forJson.Add("scopes", scopesArray);
 
             var alternateV3Array = new JsonArray();
-            foreach (var alternates in ageDeXml.Labeltype.alternates)
+            foreach (var alternate in ageDeXml.Labeltype.alternates)
             {
-                JsonObject playJson = new JsonObject();
-                playJson.Add("url", alternates.alternateUrl);
-                playJson.Add("age", alternates.age);
-                alternateV3Array.Add(playJson);
+                JsonObject alternateJson = new JsonObject();
+                alternateJson.Add("url", alternate.alternateUrl);
+                alternateJson.Add("age", alternate.age);
+                alternateV3Array.Add(alternateJson);
             }
             forJson.Add("alternates_v3", alternateV3Array);
 
@@ -1069,12 +1069,12 @@ namespace TeldaVik.Filtering.AgeXml
                 {
                     Byte[] Buffer = new Byte[4096];
                     Int32 BytesRead;
-                    UTF8Encoding temp = new UTF8Encoding(true);
+                    UTF8Encoding utf8 = new UTF8Encoding(true);
                     BinaryReader Reader = Crypto.getStreamReader(file);
 
                     while ((BytesRead = Reader.Read(Buffer, 0, Buffer.Length)) > 0)
                     {
-                        jsonStrBuilder.Append(temp.GetString(Buffer, 0, BytesRead));
+                        jsonStrBuilder.Append(utf8.GetString(Buffer, 0, BytesRead));
                     }
                     Reader.Close();
                     file.Close();
