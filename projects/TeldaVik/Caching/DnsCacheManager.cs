@@ -171,15 +171,15 @@ namespace TeldaVik.Caching
         /// several), including addresses reached through a CNAME chain. CNAME and other record
         /// types add nothing.
         /// </summary>
-        protected void ProcessResponse(DnsPacket aPaket)
+        protected void ProcessResponse(DnsPacket aPacket)
         {
             String domain = "";
-            if (aPaket != null)
+            if (aPacket != null)
             {
-                if (aPaket.Queries != null)
+                if (aPacket.Queries != null)
                 {
 
-                    foreach (var aQuery in aPaket.Queries)
+                    foreach (var aQuery in aPacket.Queries)
                     {                        
                         domain = "";
                         foreach (var aLabel in aQuery.Name.Name)
@@ -192,7 +192,7 @@ namespace TeldaVik.Caching
                         }
                         domain = domain.Trim('.');
                     }                
-                    foreach (var anAnswer in aPaket.Answers)
+                    foreach (var anAnswer in aPacket.Answers)
                     {
                         switch (anAnswer.Type)
                         {

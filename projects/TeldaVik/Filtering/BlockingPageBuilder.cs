@@ -65,19 +65,19 @@ namespace TeldaVik.Filtering
 
       }
 
-      string tempPath = basePath;
+      string pagePath = basePath;
       string tmpFilePath = SpecialFolder.appDataFolder("net", "TeldaVik") + "tmp";
 
       // A null or empty locale (not set yet at a German start) or "de" uses the root blocks
       // folder; any other locale uses a subfolder of that name.
       if (string.IsNullOrEmpty(_locale) || _locale == "de")
       {
-        tempPath += "blocks" + Path.DirectorySeparatorChar + file;
+        pagePath += "blocks" + Path.DirectorySeparatorChar + file;
         tmpFilePath += Path.DirectorySeparatorChar;
       }
       else
       { //Locale is set
-        tempPath += "blocks" + Path.DirectorySeparatorChar + _locale + Path.DirectorySeparatorChar + file;
+        pagePath += "blocks" + Path.DirectorySeparatorChar + _locale + Path.DirectorySeparatorChar + file;
         // Each non-German locale writes to its own folder, e.g. "tmp_en".
         tmpFilePath += "_" + _locale + Path.DirectorySeparatorChar;
       }
@@ -87,7 +87,7 @@ namespace TeldaVik.Filtering
       string contents = "";
       try
       {
-        contents = File.ReadAllText(tempPath, System.Text.Encoding.UTF8);
+        contents = File.ReadAllText(pagePath, System.Text.Encoding.UTF8);
       }
       catch (Exception)
       {
@@ -107,10 +107,10 @@ namespace TeldaVik.Filtering
       string path = tmpFilePath + file + "." + System.Threading.Thread.CurrentThread.ManagedThreadId + ".dat";
 
       Directory.CreateDirectory(tmpFilePath);
-      StreamWriter sr = File.CreateText(path);
-      sr.Write(sb.ToString());
-      sr.Flush();
-      sr.Close();
+      StreamWriter writer = File.CreateText(path);
+      writer.Write(sb.ToString());
+      writer.Flush();
+      writer.Close();
 
       return path;
     }
