@@ -7,9 +7,9 @@ namespace TeldaVik.Filtering
   /// </summary>
   public class BlockingEventArgs : EventArgs
   {
-    public BlockingEventArgs(BlockingReasons bt, string domain, string extraInfo = "")
+    public BlockingEventArgs(BlockingReasons blockType, string domain, string extraInfo = "")
     {
-      blockType = bt;
+      this.blockType = blockType;
       this.domain = domain;
       this.extraInfo = extraInfo;
     }

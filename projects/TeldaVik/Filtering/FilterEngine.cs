@@ -124,19 +124,19 @@ namespace TeldaVik.Filtering
         public SynchronizationContext syncContext { get; set; }
 
         public event EventHandler<BlockingEventArgs> OnBlockingEvent;
-        private void InvokeOnBlockingEvent(BlockingReasons bt, string domain, string extra)
+        private void InvokeOnBlockingEvent(BlockingReasons reason, string domain, string extra)
         {
-            OnBlockingEvent?.Invoke(this, new BlockingEventArgs(bt, domain, extra));
+            OnBlockingEvent?.Invoke(this, new BlockingEventArgs(reason, domain, extra));
         }    
             
         /// <summary>
         /// Blocking events are marshalled to syncContext, normally the UI thread. Without a context
         /// nothing is raised.
         /// </summary>
-        private void raiseBlockingEvent(BlockingReasons bt, string domain, string extra)
+        private void raiseBlockingEvent(BlockingReasons reason, string domain, string extra)
         {
             syncContext?.Post(
-                state => InvokeOnBlockingEvent(bt, domain, extra)
+                state => InvokeOnBlockingEvent(reason, domain, extra)
                 , null);
         }
 

@@ -198,20 +198,20 @@ namespace TeldaVik.Filtering
       string processName = "";
       // The port is cast to Int16, so ports above 32767 become negative, e.g. 50000 becomes
       // -15536.
-      BlockingReasons bt = filterEngine.Filter_ApplicationAndPortAllowed((Int16)uiPort, processId, ref processName);
-      if (bt == BlockingReasons.BLOCK_REASON_BROWSER_NOT_ALLOWED)
+      BlockingReasons reason = filterEngine.Filter_ApplicationAndPortAllowed((Int16)uiPort, processId, ref processName);
+      if (reason == BlockingReasons.BLOCK_REASON_BROWSER_NOT_ALLOWED)
       {
         filterEngine.RaiseBrowserNotAllowed(processName, false);
       }
-      else if (bt == BlockingReasons.BLOCK_REASON_BROWSER_CONNECTION_NOT_ETABLISHED)
+      else if (reason == BlockingReasons.BLOCK_REASON_BROWSER_CONNECTION_NOT_ETABLISHED)
       {
         filterEngine.RaiseBrowserAwaitingExtension(processName, true);
       }
-      else if (bt == BlockingReasons.BLOCK_REASON_NOT_LOGGED_IN)
+      else if (reason == BlockingReasons.BLOCK_REASON_NOT_LOGGED_IN)
       {
         filterEngine.RaiseNotLogged();
       }
-      else if (bt == BlockingReasons.BLOCK_NOT_NECESSARY)
+      else if (reason == BlockingReasons.BLOCK_NOT_NECESSARY)
       {
         string name;
         if (httpsRequest)
@@ -239,24 +239,24 @@ namespace TeldaVik.Filtering
           // A name that is still an IP address could not be mapped to a host, so it is blocked as
           // unresolved.
           if (IpAdress.IsIpAdress(name))
-            bt = BlockingReasons.BLOCK_REASON_HOSTNAME_UNRESOLVED;
+            reason = BlockingReasons.BLOCK_REASON_HOSTNAME_UNRESOLVED;
           else
-            bt = filterEngine.Filter_RequestAllowed(name, path, httpsRequest);
+            reason = filterEngine.Filter_RequestAllowed(name, path, httpsRequest);
 
           // BLOCK_NOT_NECESSARY (allow) and the header-override age result both let the request through.
-          if (bt != BlockingReasons.BLOCK_NOT_NECESSARY && bt != BlockingReasons.BLOCK_REASON_AGEDEXML_ALLOW_HEADER_OVERW)
+          if (reason != BlockingReasons.BLOCK_NOT_NECESSARY && reason != BlockingReasons.BLOCK_REASON_AGEDEXML_ALLOW_HEADER_OVERW)
           {
             if (!httpsRequest)
             { // die Page für HTTPS wird einfach ignoriert
               // HTTPS gets no page, because a plain-text response cannot be put into an encrypted
               // stream.
-              blockingPage = BlockingPageBuilder.getInstance().GetBlockingPagePath(bt);
+              blockingPage = BlockingPageBuilder.getInstance().GetBlockingPagePath(reason);
             }
-            return (UInt16)bt;
+            return (UInt16)reason;
           }
         }
       }
-      return (UInt16)bt;
+      return (UInt16)reason;
     }
     /// <summary>
     /// This stub and the three below return 0, which the driver receives as the callback result.
