@@ -179,12 +179,11 @@ namespace TeldaVik.Qualatia.Api
         /// </summary>
         public string EncryptPassword(string password)
         {
-            var y = new RSACryptoServiceProvider();
+            var rsa = new RSACryptoServiceProvider();
             byte[] pk = Convert.FromBase64String(PubKey);
-            y.ImportCspBlob(pk);
-            var piuyts = Encoding.UTF8.GetBytes(password); //converting string to bytes
-            var b64 = Convert.ToBase64String(y.Encrypt(piuyts, true));
-            return b64;
+            rsa.ImportCspBlob(pk);
+            var passwordBytes = Encoding.UTF8.GetBytes(password); //converting string to bytes
+            return Convert.ToBase64String(rsa.Encrypt(passwordBytes, true));
         }
 
         public bool SendPasswordMigration(string uuidChild, string password)
