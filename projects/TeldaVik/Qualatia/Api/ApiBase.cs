@@ -197,8 +197,7 @@ namespace TeldaVik.Qualatia.Api
             req.Add("Uuid", uuidChild);
             // The password leaves this process only in encrypted, base64 form.
             req.Add("Password", EncryptPassword(password));
-            var result = ApiCallWrapperJson(req, "sync/migratePassword");
-            return result;
+            return ApiCallWrapperJson(req, "sync/migratePassword");
 
         }
 
@@ -208,8 +207,7 @@ namespace TeldaVik.Qualatia.Api
             req.Add("ChildUuid", uuidChild);
             req.Add("DeviceUuid", uuidDevice);
             req.Add("Contingent", contingent);
-            var result = ApiCallWrapperJson(req, "sync/consumed-contingent");
-            return result;
+            return ApiCallWrapperJson(req, "sync/consumed-contingent");
         }
         /// <summary>
         /// Returns an empty list when the response is empty, is not an object, is not acknowledged
@@ -276,8 +274,7 @@ namespace TeldaVik.Qualatia.Api
             req.Add("DeviceUuid", uuidDevice);
             req.Add("Contingent", contingent);
             req.Add("Operation", operation);
-            var result = ApiCallWrapperJson(req, "sync/inform-redemption-time");
-            return result;
+            return ApiCallWrapperJson(req, "sync/inform-redemption-time");
         }
 
         public bool StartTrackingChild(string uuidChild, string uuidDevice, string contingent)
@@ -286,8 +283,7 @@ namespace TeldaVik.Qualatia.Api
             req.Add("ChildUuid", uuidChild);
             req.Add("DeviceUuid", uuidDevice);
             req.Add("Contingent", contingent);
-            var result = ApiCallWrapperJson(req, "sync/start-tracking-child");
-            return result;
+            return ApiCallWrapperJson(req, "sync/start-tracking-child");
         }
 
         public bool StopTrackingChild(string uuidChild, string uuidDevice, string contingent)
@@ -296,8 +292,7 @@ namespace TeldaVik.Qualatia.Api
             req.Add("ChildUuid", uuidChild);
             req.Add("DeviceUuid", uuidDevice);
             req.Add("Contingent", contingent);
-            var result = ApiCallWrapperJson(req, "sync/stop-tracking-child");
-            return result;
+            return ApiCallWrapperJson(req, "sync/stop-tracking-child");
         }
 
         /// <summary>
@@ -364,11 +359,10 @@ namespace TeldaVik.Qualatia.Api
             var config = pm.JpmSaveConfiguration();
 
             var ep = apiPath("sync/upload");
-            var body = config;
             var client = getValidClient();
             var request = new RestRequest(ep, Method.POST);
             request.AddHeader("accept", "application/vnd.api+json");
-            request.AddParameter("application/json", body, ParameterType.RequestBody);
+            request.AddParameter("application/json", config, ParameterType.RequestBody);
             IRestResponse response = client.Execute(request);
             if (response.ContentLength == 0)
                 return success;
@@ -462,8 +456,7 @@ namespace TeldaVik.Qualatia.Api
         {
             JsonObject req = new JsonObject();
             req.Add("DeviceUuid", uuidDevice);
-            var result = ApiCallWrapperJson(req, "sync/disconnect");
-            return result;
+            return ApiCallWrapperJson(req, "sync/disconnect");
 
         }
 
