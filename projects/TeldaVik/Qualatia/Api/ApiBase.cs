@@ -216,7 +216,7 @@ namespace TeldaVik.Qualatia.Api
         public List<JpmRedemption> FetchRedemptionInfo(string uuidChild, string uuidDevice)
         {
             var ep = apiPath("sync/fetch-redemption-info");
-            List<JpmRedemption> messages = new List<JpmRedemption>();
+            List<JpmRedemption> redemptions = new List<JpmRedemption>();
 
             JsonObject req = new JsonObject();
             req.Add("ChildUuid", uuidChild);
@@ -228,7 +228,7 @@ namespace TeldaVik.Qualatia.Api
             request.AddParameter("application/json", req.ToString(), ParameterType.RequestBody);
             IRestResponse response = client.Execute(request);
             if (response.ContentLength == 0)
-                return messages;
+                return redemptions;
 
             try
             {
@@ -237,13 +237,13 @@ namespace TeldaVik.Qualatia.Api
 
                 JObject obj = JsonConvert.DeserializeObject(response.Content, settings) as JObject;
                 if (null == obj)
-                    return messages;
+                    return redemptions;
 
                 string ack = obj["Ack"].ToString();
                 if (ack != "ok")
                 {
                     string err = obj["message"].ToString();
-                    return messages; // false
+                    return redemptions; // false
                 }
 
                 JArray resConfig = obj["result"] as JArray;
@@ -253,18 +253,18 @@ namespace TeldaVik.Qualatia.Api
                     // InvalidCastException, which is caught below.
                     foreach (JObject res in resConfig)
                     {
-                        JpmRedemption msg = res.ToObject<JpmRedemption>();
-                        messages.Add(msg);
+                        JpmRedemption redemption = res.ToObject<JpmRedemption>();
+                        redemptions.Add(redemption);
                     }
                 }
             }
             catch (Exception e)
             {
                 Console.WriteLine(e.Message);
-                return messages;
+                return redemptions;
             }
 
-            return messages;
+            return redemptions;
         } //FetchRedemptionInfo
 
         public bool InformRedemptionTime(string uuidChild, string uuidDevice, string contingent, string operation)
