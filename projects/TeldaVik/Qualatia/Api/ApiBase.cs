@@ -398,7 +398,7 @@ namespace TeldaVik.Qualatia.Api
         public List<JpmConfiguration> DownloadSync(Profile.ProfileManager pm)
         {
             var ep = apiPath("sync/download");
-            List<JpmConfiguration> newMPs = new List<JpmConfiguration>();
+            List<JpmConfiguration> configurations = new List<JpmConfiguration>();
 
             JsonObject reqBody = new JsonObject();
             reqBody.Add("JspCode", "jpnet");
@@ -410,7 +410,7 @@ namespace TeldaVik.Qualatia.Api
             request.AddHeader("accept", "application/vnd.api+json");
             IRestResponse response = client.Execute(request);
             if (response.ContentLength == 0)
-                return newMPs;
+                return configurations;
 
             try
             {
@@ -419,13 +419,13 @@ namespace TeldaVik.Qualatia.Api
 
                 JObject obj = JsonConvert.DeserializeObject(response.Content, settings) as JObject;
                 if (null == obj)
-                    return newMPs;
+                    return configurations;
 
                 string ack = obj["Ack"].ToString();
                 if (ack != "ok")
                 {
                     string message = obj["message"].ToString();
-                    return newMPs; // false
+                    return configurations; // false
                 }
 
                 JArray resConfig = obj["result"] as JArray;
@@ -433,19 +433,19 @@ namespace TeldaVik.Qualatia.Api
                 {
                     foreach (JObject res in resConfig)
                     {
-                        JpmConfiguration mp = res.ToObject<JpmConfiguration>();
-                        mp.jobject = res;
-                        newMPs.Add(mp);
+                        JpmConfiguration configuration = res.ToObject<JpmConfiguration>();
+                        configuration.jobject = res;
+                        configurations.Add(configuration);
                     }
                 }
             }
             catch (Exception e)
             {
                 Console.WriteLine(e.Message);
-                return newMPs;
+                return configurations;
             }
 
-            return newMPs;
+            return configurations;
         } //DownloadSync
 
 
