@@ -145,8 +145,7 @@ namespace TeldaVik.Qualatia.Services {
         {
             // This goes through the messaging singleton. If that singleton already exists, it
             // keeps the ProfileManager it was first built with.
-            var j = JpmServiceMessaging.getInstance(profileManager).getMessengerUrl(uuidChild);
-            return j;
+            return JpmServiceMessaging.getInstance(profileManager).getMessengerUrl(uuidChild);
         }
         public bool sendRequestForWhitelisting(string url)
         {
@@ -285,8 +284,7 @@ namespace TeldaVik.Qualatia.Services {
         }
         public string RequestWhitelisting(string senderUuid, string senderName, string url)
         {
-            var resp = _client.RequestWhitelisting(senderUuid, senderName, url);
-            return resp;
+            return _client.RequestWhitelisting(senderUuid, senderName, url);
         }
 
 
@@ -352,11 +350,8 @@ namespace TeldaVik.Qualatia.Services {
             // The MAC of the first Ethernet or Wi-Fi adapter that is up, in enumeration order, or
             // "(notavail)". It can change as adapters go up or down.
             pairingData.VendorSerialNo = GetMacAddress();
-            string machineName = Environment.MachineName;
-            pairingData.DisplayName = machineName;
-            PairingResult pr = registrationClient.ConnectWithPairingCode(pairingData);
-
-            return pr;
+            pairingData.DisplayName = Environment.MachineName;
+            return registrationClient.ConnectWithPairingCode(pairingData);
         }
 
         public bool Disconnect(string DeviceUuid, string Reason)
