@@ -156,15 +156,15 @@ namespace TeldaVik.Qualatia.Services {
                 return false;
             }
 
-            var p = profileManager.CurrentProfile;
-            if (p.isParentMode)
+            var profile = profileManager.CurrentProfile;
+            if (profile.isParentMode)
             {
                 return false;
             }
 
-            var sm = JpmServiceMessaging.getInstance(profileManager);
+            var messaging = JpmServiceMessaging.getInstance(profileManager);
             // The response string from RequestWhitelisting is discarded.
-            sm.RequestWhitelisting(p.UUID, p.loginName, url);
+            messaging.RequestWhitelisting(profile.UUID, profile.loginName, url);
             return true;
         }
         public void ForgetToken()
