@@ -121,7 +121,7 @@ namespace TeldaVik.Qualatia.Api
             }
 
             return success;
-        } //void msg
+        } //ApiCallWrapperJson
     } //class BaseClient
 
     public class JpmApiConfiguration
@@ -389,7 +389,7 @@ namespace TeldaVik.Qualatia.Api
             }
 
             return success;
-        } //void msg
+        } //UploadSync
 
         /// <summary>
         /// Returns one JpmConfiguration per element of "result", each keeping its raw JSON. The
