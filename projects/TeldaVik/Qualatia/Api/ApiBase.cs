@@ -121,7 +121,7 @@ namespace TeldaVik.Qualatia.Api
             }
 
             return success;
-        } //void msg
+        } //ApiCallWrapperJson
     } //class BaseClient
 
     public class JpmApiConfiguration
@@ -179,12 +179,11 @@ namespace TeldaVik.Qualatia.Api
         /// </summary>
         public string EncryptPassword(string password)
         {
-            var y = new RSACryptoServiceProvider();
+            var rsa = new RSACryptoServiceProvider();
             byte[] pk = Convert.FromBase64String(PubKey);
-            y.ImportCspBlob(pk);
-            var piuyts = Encoding.UTF8.GetBytes(password); //converting string to bytes
-            var b64 = Convert.ToBase64String(y.Encrypt(piuyts, true));
-            return b64;
+            rsa.ImportCspBlob(pk);
+            var passwordBytes = Encoding.UTF8.GetBytes(password); //converting string to bytes
+            return Convert.ToBase64String(rsa.Encrypt(passwordBytes, true));
         }
 
         public bool SendPasswordMigration(string uuidChild, string password)
@@ -198,8 +197,7 @@ namespace TeldaVik.Qualatia.Api
             req.Add("Uuid", uuidChild);
             // The password leaves this process only in encrypted, base64 form.
             req.Add("Password", EncryptPassword(password));
-            var result = ApiCallWrapperJson(req, "sync/migratePassword");
-            return result;
+            return ApiCallWrapperJson(req, "sync/migratePassword");
 
         }
 
@@ -209,8 +207,7 @@ namespace TeldaVik.Qualatia.Api
             req.Add("ChildUuid", uuidChild);
             req.Add("DeviceUuid", uuidDevice);
             req.Add("Contingent", contingent);
-            var result = ApiCallWrapperJson(req, "sync/consumed-contingent");
-            return result;
+            return ApiCallWrapperJson(req, "sync/consumed-contingent");
         }
         /// <summary>
         /// Returns an empty list when the response is empty, is not an object, is not acknowledged
@@ -219,7 +216,7 @@ namespace TeldaVik.Qualatia.Api
         public List<JpmRedemption> FetchRedemptionInfo(string uuidChild, string uuidDevice)
         {
             var ep = apiPath("sync/fetch-redemption-info");
-            List<JpmRedemption> messages = new List<JpmRedemption>();
+            List<JpmRedemption> redemptions = new List<JpmRedemption>();
 
             JsonObject req = new JsonObject();
             req.Add("ChildUuid", uuidChild);
@@ -231,7 +228,7 @@ namespace TeldaVik.Qualatia.Api
             request.AddParameter("application/json", req.ToString(), ParameterType.RequestBody);
             IRestResponse response = client.Execute(request);
             if (response.ContentLength == 0)
-                return messages;
+                return redemptions;
 
             try
             {
@@ -240,13 +237,13 @@ namespace TeldaVik.Qualatia.Api
 
                 JObject obj = JsonConvert.DeserializeObject(response.Content, settings) as JObject;
                 if (null == obj)
-                    return messages;
+                    return redemptions;
 
                 string ack = obj["Ack"].ToString();
                 if (ack != "ok")
                 {
                     string err = obj["message"].ToString();
-                    return messages; // false
+                    return redemptions; // false
                 }
 
                 JArray resConfig = obj["result"] as JArray;
@@ -256,18 +253,18 @@ namespace TeldaVik.Qualatia.Api
                     // InvalidCastException, which is caught below.
                     foreach (JObject res in resConfig)
                     {
-                        JpmRedemption msg = res.ToObject<JpmRedemption>();
-                        messages.Add(msg);
+                        JpmRedemption redemption = res.ToObject<JpmRedemption>();
+                        redemptions.Add(redemption);
                     }
                 }
             }
             catch (Exception e)
             {
                 Console.WriteLine(e.Message);
-                return messages;
+                return redemptions;
             }
 
-            return messages;
+            return redemptions;
         } //FetchRedemptionInfo
 
         public bool InformRedemptionTime(string uuidChild, string uuidDevice, string contingent, string operation)
@@ -277,8 +274,7 @@ namespace TeldaVik.Qualatia.Api
             req.Add("DeviceUuid", uuidDevice);
             req.Add("Contingent", contingent);
             req.Add("Operation", operation);
-            var result = ApiCallWrapperJson(req, "sync/inform-redemption-time");
-            return result;
+            return ApiCallWrapperJson(req, "sync/inform-redemption-time");
         }
 
         public bool StartTrackingChild(string uuidChild, string uuidDevice, string contingent)
@@ -287,8 +283,7 @@ namespace TeldaVik.Qualatia.Api
             req.Add("ChildUuid", uuidChild);
             req.Add("DeviceUuid", uuidDevice);
             req.Add("Contingent", contingent);
-            var result = ApiCallWrapperJson(req, "sync/start-tracking-child");
-            return result;
+            return ApiCallWrapperJson(req, "sync/start-tracking-child");
         }
 
         public bool StopTrackingChild(string uuidChild, string uuidDevice, string contingent)
@@ -297,8 +292,7 @@ namespace TeldaVik.Qualatia.Api
             req.Add("ChildUuid", uuidChild);
             req.Add("DeviceUuid", uuidDevice);
             req.Add("Contingent", contingent);
-            var result = ApiCallWrapperJson(req, "sync/stop-tracking-child");
-            return result;
+            return ApiCallWrapperJson(req, "sync/stop-tracking-child");
         }
 
         /// <summary>
@@ -365,11 +359,10 @@ namespace TeldaVik.Qualatia.Api
             var config = pm.JpmSaveConfiguration();
 
             var ep = apiPath("sync/upload");
-            var body = config;
             var client = getValidClient();
             var request = new RestRequest(ep, Method.POST);
             request.AddHeader("accept", "application/vnd.api+json");
-            request.AddParameter("application/json", body, ParameterType.RequestBody);
+            request.AddParameter("application/json", config, ParameterType.RequestBody);
             IRestResponse response = client.Execute(request);
             if (response.ContentLength == 0)
                 return success;
@@ -396,7 +389,7 @@ namespace TeldaVik.Qualatia.Api
             }
 
             return success;
-        } //void msg
+        } //UploadSync
 
         /// <summary>
         /// Returns one JpmConfiguration per element of "result", each keeping its raw JSON. The
@@ -405,7 +398,7 @@ namespace TeldaVik.Qualatia.Api
         public List<JpmConfiguration> DownloadSync(Profile.ProfileManager pm)
         {
             var ep = apiPath("sync/download");
-            List<JpmConfiguration> newMPs = new List<JpmConfiguration>();
+            List<JpmConfiguration> configurations = new List<JpmConfiguration>();
 
             JsonObject reqBody = new JsonObject();
             reqBody.Add("JspCode", "jpnet");
@@ -417,7 +410,7 @@ namespace TeldaVik.Qualatia.Api
             request.AddHeader("accept", "application/vnd.api+json");
             IRestResponse response = client.Execute(request);
             if (response.ContentLength == 0)
-                return newMPs;
+                return configurations;
 
             try
             {
@@ -426,13 +419,13 @@ namespace TeldaVik.Qualatia.Api
 
                 JObject obj = JsonConvert.DeserializeObject(response.Content, settings) as JObject;
                 if (null == obj)
-                    return newMPs;
+                    return configurations;
 
                 string ack = obj["Ack"].ToString();
                 if (ack != "ok")
                 {
                     string message = obj["message"].ToString();
-                    return newMPs; // false
+                    return configurations; // false
                 }
 
                 JArray resConfig = obj["result"] as JArray;
@@ -440,19 +433,19 @@ namespace TeldaVik.Qualatia.Api
                 {
                     foreach (JObject res in resConfig)
                     {
-                        JpmConfiguration mp = res.ToObject<JpmConfiguration>();
-                        mp.jobject = res;
-                        newMPs.Add(mp);
+                        JpmConfiguration configuration = res.ToObject<JpmConfiguration>();
+                        configuration.jobject = res;
+                        configurations.Add(configuration);
                     }
                 }
             }
             catch (Exception e)
             {
                 Console.WriteLine(e.Message);
-                return newMPs;
+                return configurations;
             }
 
-            return newMPs;
+            return configurations;
         } //DownloadSync
 
 
@@ -463,8 +456,7 @@ namespace TeldaVik.Qualatia.Api
         {
             JsonObject req = new JsonObject();
             req.Add("DeviceUuid", uuidDevice);
-            var result = ApiCallWrapperJson(req, "sync/disconnect");
-            return result;
+            return ApiCallWrapperJson(req, "sync/disconnect");
 
         }
 

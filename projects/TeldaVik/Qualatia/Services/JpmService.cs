@@ -145,8 +145,7 @@ namespace TeldaVik.Qualatia.Services {
         {
             // This goes through the messaging singleton. If that singleton already exists, it
             // keeps the ProfileManager it was first built with.
-            var j = JpmServiceMessaging.getInstance(profileManager).getMessengerUrl(uuidChild);
-            return j;
+            return JpmServiceMessaging.getInstance(profileManager).getMessengerUrl(uuidChild);
         }
         public bool sendRequestForWhitelisting(string url)
         {
@@ -157,15 +156,15 @@ namespace TeldaVik.Qualatia.Services {
                 return false;
             }
 
-            var p = profileManager.CurrentProfile;
-            if (p.isParentMode)
+            var profile = profileManager.CurrentProfile;
+            if (profile.isParentMode)
             {
                 return false;
             }
 
-            var sm = JpmServiceMessaging.getInstance(profileManager);
+            var messaging = JpmServiceMessaging.getInstance(profileManager);
             // The response string from RequestWhitelisting is discarded.
-            sm.RequestWhitelisting(p.UUID, p.loginName, url);
+            messaging.RequestWhitelisting(profile.UUID, profile.loginName, url);
             return true;
         }
         public void ForgetToken()
@@ -285,8 +284,7 @@ namespace TeldaVik.Qualatia.Services {
         }
         public string RequestWhitelisting(string senderUuid, string senderName, string url)
         {
-            var resp = _client.RequestWhitelisting(senderUuid, senderName, url);
-            return resp;
+            return _client.RequestWhitelisting(senderUuid, senderName, url);
         }
 
 
@@ -352,11 +350,8 @@ namespace TeldaVik.Qualatia.Services {
             // The MAC of the first Ethernet or Wi-Fi adapter that is up, in enumeration order, or
             // "(notavail)". It can change as adapters go up or down.
             pairingData.VendorSerialNo = GetMacAddress();
-            string machineName = Environment.MachineName;
-            pairingData.DisplayName = machineName;
-            PairingResult pr = registrationClient.ConnectWithPairingCode(pairingData);
-
-            return pr;
+            pairingData.DisplayName = Environment.MachineName;
+            return registrationClient.ConnectWithPairingCode(pairingData);
         }
 
         public bool Disconnect(string DeviceUuid, string Reason)
