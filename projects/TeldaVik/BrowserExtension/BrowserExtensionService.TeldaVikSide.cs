@@ -61,13 +61,13 @@ namespace TeldaVik.BrowserExtension
                         {
                             try
                             {
-                                Message x;
-                                lock (_queueSend) x = _queueSend.Dequeue();
-                                logger?.Info("_queueSend teldavik send data : " + x.Cmd);
-                                logger?.Info("--> " + x.Data);
+                                Message msg;
+                                lock (_queueSend) msg = _queueSend.Dequeue();
+                                logger?.Info("_queueSend teldavik send data : " + msg.Cmd);
+                                logger?.Info("--> " + msg.Data);
                                 // Writes synchronously (async false) and pauses 10 ms between
                                 // messages.
-                                SendMessage(_serverPipeToTeldaVik, x, false);
+                                SendMessage(_serverPipeToTeldaVik, msg, false);
                                 Thread.Sleep(10);
                             }
                             catch (Exception ex)
@@ -117,18 +117,18 @@ namespace TeldaVik.BrowserExtension
                     // server have to wait for connection - client is fired first in any case
                     try
                     {
-                        var manualResetEvent = new System.Threading.AutoResetEvent(false);
+                        var connectedEvent = new System.Threading.AutoResetEvent(false);
 
                         _serverPipeToTeldaVik.BeginWaitForConnection(
                             (st) =>
                             {
                                 _serverPipeToTeldaVik.EndWaitForConnection(st);
-                                manualResetEvent.Set();
+                                connectedEvent.Set();
                             }
                         , null);
 
                         // Blocks indefinitely; there is no timeout if no client ever connects.
-                        manualResetEvent.WaitOne();
+                        connectedEvent.WaitOne();
 
                         _pipe_connected = true;
                         this.IsConnected = true;
@@ -210,12 +210,12 @@ namespace TeldaVik.BrowserExtension
         /// </summary>
         private void readCallback(IAsyncResult iar)
         {
-            int read1;
-            try { read1 = _serverPipeToTeldaVik.EndRead(iar); }
-            catch (System.IO.IOException) { read1 = 0; } // reset by a host killed with frames unread
+            int numBytesRead;
+            try { numBytesRead = _serverPipeToTeldaVik.EndRead(iar); }
+            catch (System.IO.IOException) { numBytesRead = 0; } // reset by a host killed with frames unread
 
             VariableLengthPayloadMessage oState = (VariableLengthPayloadMessage)iar.AsyncState;
-            if (read1 == 0)
+            if (numBytesRead == 0)
             {// disconnection
 
                 _serverPipeToTeldaVik?.Close();
@@ -237,7 +237,7 @@ namespace TeldaVik.BrowserExtension
                 else
                 {
                     // AllPayloadRead, else the rest of the payload comes with a further read
-                    if (!oState.confirmPayloadRead(read1))
+                    if (!oState.confirmPayloadRead(numBytesRead))
                     {
                         _serverPipeToTeldaVik.BeginRead(oState.bufferPayload, oState.lenPayloadRead, oState.lenPayload - oState.lenPayloadRead, this.readCallback, oState);
                         return;
