@@ -115,23 +115,23 @@ namespace TeldaVik.BrowserExtension
                 {
                     //                    HKEY_LOCAL_MACHINE\SOFTWARE\Policies\Microsoft\Edge\InPrivateModeAvailability
                     //HKEY_CURRENT_USER\SOFTWARE\Policies\Microsoft\Edge\InPrivateModeAvailability
-                    RegistryKey okMachine = Registry.LocalMachine.OpenSubKey(@"Software\Policies\Microsoft\Edge", false);
+                    RegistryKey machinePolicyKey = Registry.LocalMachine.OpenSubKey(@"Software\Policies\Microsoft\Edge", false);
                     int controlMachine = 0;
                     try
                     {
-                        controlMachine = (int)okMachine.GetValue("InPrivateModeAvailability", (int)0);
+                        controlMachine = (int)machinePolicyKey.GetValue("InPrivateModeAvailability", 0);
                     }
                     catch { controlMachine = 0; }
-                    okMachine?.Close();
+                    machinePolicyKey?.Close();
 
-                    RegistryKey okUser = Registry.CurrentUser.OpenSubKey(@"Software\Policies\Microsoft\Edge", false);
+                    RegistryKey userPolicyKey = Registry.CurrentUser.OpenSubKey(@"Software\Policies\Microsoft\Edge", false);
                     int controlUser = 0;
                     try
                     {
-                        controlUser = (int)okUser.GetValue("InPrivateModeAvailability", (int)0);
+                        controlUser = (int)userPolicyKey.GetValue("InPrivateModeAvailability", 0);
                     }
                     catch { controlUser = 0; }
-                    okUser?.Close();
+                    userPolicyKey?.Close();
 
                     if (controlMachine == 1 || controlUser == 1)
                     {
@@ -260,10 +260,10 @@ namespace TeldaVik.BrowserExtension
             {
                 int maxSecsWaitTillConnectionLossAssumed = 5;
 
-                int breakWhenNegative = maxSecsWaitTillConnectionLossAssumed;
+                int secondsLeft = maxSecsWaitTillConnectionLossAssumed;
                 //      (supervise more seconds, read later report browser-terminated browser => if no occurrence 
                 //          browser get's forcefully killed, if there is only a bridge problem , browser awaits reconnect)
-                while (breakWhenNegative > 0)
+                while (secondsLeft > 0)
                 {
                     Thread.Sleep(1000);
                     if (disconnectionCancelledByReconnect == true)
@@ -274,7 +274,7 @@ namespace TeldaVik.BrowserExtension
 
                     if (ProcessIdCache.getInstance().AnyProcessByName(browserInspectedName, true))
                     {
-                        --breakWhenNegative;
+                        --secondsLeft;
                     }
                     else
                     {
@@ -402,27 +402,27 @@ namespace TeldaVik.BrowserExtension
         public void setBrowserSignatureActive(BrowserKind value, bool changeEvent = true)
         {
 
-            string chromeOrFirefox = "";
+            string signature = "";
 
             switch (value)
             {
                 case BrowserKind.Chrome:
-                    chromeOrFirefox = "chrome";
+                    signature = "chrome";
                     break;
                 case BrowserKind.Firefox:
-                    chromeOrFirefox = "firefox";
+                    signature = "firefox";
                     break;
                 case BrowserKind.EdgeChromeBased:
-                    chromeOrFirefox = "msedge";
+                    signature = "msedge";
                     break;
                 default:
-                    chromeOrFirefox = "not_existing";
+                    signature = "not_existing";
                     break;
             }
 
-            if (_browserSignatureAwaiting != chromeOrFirefox)
+            if (_browserSignatureAwaiting != signature)
             {
-                _browserSignatureAwaiting = chromeOrFirefox;
+                _browserSignatureAwaiting = signature;
                 // BridgeMode has no teldavikPeerSide; its disconnect supervision reads the field above.
                 if (teldavikPeerSide != null) teldavikPeerSide._browserSignatureAwaiting = _browserSignatureAwaiting;
                 if (changeEvent)
