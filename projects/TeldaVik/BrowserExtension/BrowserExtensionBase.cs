@@ -64,7 +64,7 @@ namespace TeldaVik.BrowserExtension
         /// Passed as maxNumberOfServerInstances when the server pipe is created, so only one client
         /// can connect to the pipe name at a time.
         /// </summary>
-        protected static int numThreads = 1;
+        protected static int maxServerInstances = 1;
         protected NamedPipeClientStream _clientPipeToBridge;
         protected NamedPipeServerStream _serverPipeToTeldaVik;
 
@@ -113,11 +113,11 @@ namespace TeldaVik.BrowserExtension
                 }
                 else
                 {
-                    var sb = msg.asJsonString();
+                    var json = msg.asJsonString();
                     if (this.ignoreNextReadWrite == 0)
                     {
                         var clientLenPrefixed = new LenPrefixedString(pipe);
-                        clientLenPrefixed.WriteString(sb, async);
+                        clientLenPrefixed.WriteString(json, async);
                     }
                     else
                     {

@@ -101,7 +101,7 @@ namespace TeldaVik.BrowserExtension
                 new NamedPipeServerStream(
                                 _serviceName,
                                     PipeDirection.InOut,
-                                    numThreads,
+                                    maxServerInstances,
                                     PipeTransmissionMode.Byte,
                                     PipeOptions.Asynchronous,
                                         1024 * 16, // just initial buffers
