@@ -171,7 +171,7 @@ namespace TeldaVik.BrowserExtension
                 if (varLenMsg.AdoptPayloadBuffer())
                 {
                     // issue read for data
-                    IAsyncResult payloadAsyncResult = _clientPipeToBridge.BeginRead(
+                    _clientPipeToBridge.BeginRead(
                                       varLenMsg.bufferPayload,
                                       0,
                                       varLenMsg.lenPayload,
