@@ -253,13 +253,12 @@ namespace TeldaVik.BrowserExtension
             byte[] bytesMessage = new byte[messageSize];
 
             // copy remaining after the length prefix
-            int cb = bytesArg.Length;
-            for (int write2Ptr = bytesArg.Length - 1; write2Ptr >= 0; write2Ptr--)
+            for (int i = bytesArg.Length - 1; i >= 0; i--)
             {
                 // replace null bytes by blanks
-                if (bytesArg[write2Ptr] == 0) bytesArg[write2Ptr] = (System.Byte)' ';
+                if (bytesArg[i] == 0) bytesArg[i] = (System.Byte)' ';
             }
-            Buffer.BlockCopy(bytesArg, 4, bytesMessage, 0, Math.Min(messageSize, cb));
+            Buffer.BlockCopy(bytesArg, 4, bytesMessage, 0, Math.Min(messageSize, bytesArg.Length));
 
             return MessageFactory.Parse(bytesMessage);
         }
@@ -412,15 +411,15 @@ namespace TeldaVik.BrowserExtension
 
             if (HasDataArray)
             {
-                JsonArray dar = new JsonArray();
-                toJson(ref dar);
-                obj.Add("data", dar);
+                JsonArray dataArray = new JsonArray();
+                toJson(ref dataArray);
+                obj.Add("data", dataArray);
             }
             else
             {
-                JsonObject sobj = new JsonObject();
-                toJson(ref sobj);
-                obj.Add("data", sobj);
+                JsonObject dataObject = new JsonObject();
+                toJson(ref dataObject);
+                obj.Add("data", dataObject);
             }
             return obj.ToString();
 
