@@ -121,9 +121,8 @@ namespace TeldaVik.BrowserExtension
                     {
                         _pipe.Write(bytesMessage, 0, bytesMessage.Length);
                     }
-                    catch (Exception e)
+                    catch (Exception)
                     {
-                        string msg = e.Message;
                     }
                 }
 
