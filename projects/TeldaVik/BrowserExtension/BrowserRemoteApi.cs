@@ -71,8 +71,8 @@ namespace TeldaVik.BrowserExtension
         protected void terminateProcessByName(string pname)
         {
             // kill cannot be done by name directly
-            Process[] pc = Process.GetProcessesByName(pname);
-            foreach (Process p in pc)
+            Process[] processes = Process.GetProcessesByName(pname);
+            foreach (Process p in processes)
             {
                 try
                 {
@@ -86,8 +86,8 @@ namespace TeldaVik.BrowserExtension
             Thread.Sleep(100);
 
             // just to be sure now kill in case something survived closewindows
-            pc = Process.GetProcessesByName(pname);
-            foreach (Process p in pc)
+            processes = Process.GetProcessesByName(pname);
+            foreach (Process p in processes)
             {
                 try
                 {
@@ -113,9 +113,9 @@ namespace TeldaVik.BrowserExtension
 
         protected void activateOrStart( string pname, string url = "")
         {
-            Process[] pc = Process.GetProcessesByName(pname);
-            if (pc.Length > 0)
-                BringToFront( pc[0]) ;
+            Process[] processes = Process.GetProcessesByName(pname);
+            if (processes.Length > 0)
+                BringToFront( processes[0]) ;
             else start(url);
         }
 
