@@ -108,7 +108,7 @@ namespace TeldaVik.BrowserExtension
         /// so if both are true in the same tick it reports Cancel. Action is set before Status, so
         /// action listeners see the change first.
         /// </summary>
-        protected void timerInterval(Object stateInfo)
+        protected void timerTick(Object stateInfo)
         {
             this.timeoutSecsTogo--;
             // waitEvent is a ManualResetEvent and stays set, so the cancel branch would keep
@@ -171,7 +171,7 @@ namespace TeldaVik.BrowserExtension
             this.waitEvent.Reset();
             this.timeoutSecsTogo = timeoutSeconds;
             _timer?.Dispose();
-            _timer = new System.Threading.Timer(timerInterval, this, 1000, 1000); //default 420000 = 7 minutes
+            _timer = new System.Threading.Timer(timerTick, this, 1000, 1000); //default 420000 = 7 minutes
 
             // A forced install always takes the direct-install path, which closes the running
             // browser first.
