@@ -103,14 +103,14 @@ namespace TeldaVik.UI
                 lblNightStart.Text = "Nacht ab\n" + from;
                 lblNightEnd.Text = "Nacht bis\n" + till;
 
-                DateTime tmpFrom = DateTime.Parse(from);
+                DateTime fromTime = DateTime.Parse(from);
                 // The night-start block runs from the start time to midnight, so 21:00 gives 1440
                 // - 1260 = 180 minutes.
-                TimeSpan tmpFromTS = TimeSpan.FromMinutes(24*60).Subtract(TimeSpan.FromMinutes(tmpFrom.Hour * 60 + tmpFrom.Minute));
+                TimeSpan untilMidnight = TimeSpan.FromMinutes(24*60).Subtract(TimeSpan.FromMinutes(fromTime.Hour * 60 + fromTime.Minute));
 
-                DateTime tmpTill = DateTime.Parse(till);
-                int tillMinutes = toMinutes(tmpTill);
-                int fromMinutes = toMinutes(tmpFromTS);
+                DateTime tillTime = DateTime.Parse(till);
+                int tillMinutes = toMinutes(tillTime);
+                int fromMinutes = toMinutes(untilMidnight);
 
                 setRowSizeMinutes(BlockPosType.NightEnd, tillMinutes);
                 setRowSizeMinutes(BlockPosType.NightStart, fromMinutes);
