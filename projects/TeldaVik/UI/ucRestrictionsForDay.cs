@@ -89,7 +89,7 @@ namespace TeldaVik.UI
             // Minutes are divided by 3600 and multiplied by 100, so 180 minutes gives 5 and a full
             // day of 1440 gives 40. Percent rows share space by their relative weights, so only
             // the ratio between rows matters.
-            return (float)(((float)minutes * 1.0) / 3600F *100F);
+            return (float)((minutes * 1.0) / 3600F *100F);
         }
 
         public DayOfWeek dayOfWeek { get; set; }
