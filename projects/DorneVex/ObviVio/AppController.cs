@@ -476,13 +476,12 @@ namespace ObviVio
                 if (connStatus == BrowserConnectionStatus.ConnectionEstablished)
                 {
                     TeldaVik.Profile.ProfileManager profileManager = _profileManager;
-                    string? loginName = profileManager.uuidOfCurrentExtensionInstallingProfile;
+                    string? profileUuid = profileManager.uuidOfCurrentExtensionInstallingProfile;
 
-                    // uuidOfCurrentExtensionInstallingProfile holds a profile UUID despite the
-                    // local name; an empty string means no installation is pending.
-                    if (loginName != null && loginName != "")
+                    // An empty string means no installation is pending.
+                    if (profileUuid != null && profileUuid != "")
                     {
-                        TeldaVik.Profile.Profile ?prof = profileManager.getProfileByUUID(loginName);
+                        TeldaVik.Profile.Profile ?prof = profileManager.getProfileByUUID(profileUuid);
                         if (prof != null)
                         {
                             prof.needExtensionInstallation = false;
@@ -562,8 +561,8 @@ namespace ObviVio
                     _frmBrowserExtInstall = new DorneVex.UI.frmBrowserExtensionInstaller(this, browserExtensionInstaller, connStatus);
 
                     // used as  stop waiter ...
-                    DialogResult result1 = _frmBrowserExtInstall.ShowDialog();
-                    if (result1 == DialogResult.Cancel)
+                    DialogResult result = _frmBrowserExtInstall.ShowDialog();
+                    if (result == DialogResult.Cancel)
                     {
                         browserExtensionInstaller.waitEvent.Set();              // Cancel waiter in Foreground
                         TearDownBrowserInstallDlg();
@@ -2112,7 +2111,7 @@ namespace ObviVio
                 }
             }
 
-            bool updateAvailAndModeNotInstall = _updateService.hasUpdates(typeof(AppController).Assembly);
+            bool updateAvailable = _updateService.hasUpdates(typeof(AppController).Assembly);
 
 
             if (e.ParentMode)
@@ -2121,7 +2120,7 @@ namespace ObviVio
                 pushMenuMode(MenuModeType.ParentMode);
                 SendCurrentProfile(e.Profile);
                 SetLoginTooltip(e.Profile, ProfileManager.NotificationType.System, DorneVex.Properties.Resources.tt_login_parent);
-                if (updateAvailAndModeNotInstall)
+                if (updateAvailable)
                 {
                     if (_updateService.Info.hasUpdate)
                     {
@@ -2148,7 +2147,7 @@ namespace ObviVio
             }
             else
             {
-                if (e.Profile.profileManager.IsInstallMode == true && updateAvailAndModeNotInstall == false)
+                if (e.Profile.profileManager.IsInstallMode == true && updateAvailable == false)
                 {
                     pushMenuMode(MenuModeType.InstallMode);
 
@@ -2156,13 +2155,13 @@ namespace ObviVio
                 }
                 else
                 {
-                    if (updateAvailAndModeNotInstall)
+                    if (updateAvailable)
                     {
                         if (_updateService.Info.hasUpdate)
                         {
-                            DorneVex.UI.frmUpdateMessageChild? frn = new DorneVex.UI.frmUpdateMessageChild();
+                            DorneVex.UI.frmUpdateMessageChild? updateMessage = new DorneVex.UI.frmUpdateMessageChild();
 
-                            frn.ShowDialog();
+                            updateMessage.ShowDialog();
                         }
                     }
 
@@ -2748,10 +2747,10 @@ namespace ObviVio
                     ShowTooltip(DorneVex.Properties.Resources.jpm_title, DorneVex.Properties.Resources.jpm_warn_data);
                 }   
                 parentLoginObj = new DorneVex.UI.frmParentLogin(false);
-                DialogResult resultl = parentLoginObj.ShowDialog();
+                DialogResult resultLogin = parentLoginObj.ShowDialog();
                 parentLoginObj = null;
 
-                if (resultl == DialogResult.Cancel)
+                if (resultLogin == DialogResult.Cancel)
                 {
                     rollbackMenuMode();
                     return;
@@ -2857,10 +2856,10 @@ namespace ObviVio
                 {
                     if (getArgument("ai", "OFF") == "OFF")
                     {
-                        DorneVex.UI.frmSplash loginWizard = new DorneVex.UI.frmSplash(true);
-                        loginWizard.ShowDialog();
-                        loginWizard.Dispose();
-                        loginWizard = null;
+                        DorneVex.UI.frmSplash splashScreen = new DorneVex.UI.frmSplash(true);
+                        splashScreen.ShowDialog();
+                        splashScreen.Dispose();
+                        splashScreen = null;
 
                         string suffix = "";
                         // A non-German locale selects the localized resource, e.g. "en" gives
