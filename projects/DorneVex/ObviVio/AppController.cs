@@ -385,13 +385,10 @@ namespace ObviVio
 
         private void BrowserExtensionInstaller_OnBrowserInstallStatusChanged(object sender, BrowserInstallStatusEventArgs e)
         {
-            BrowserExtensionInstaller installer = (BrowserExtensionInstaller)sender;
         }
 
         private void BrowserExtensionInstaller_OnBrowserInstallActionNeeded(object sender, BrowserInstallActionEventArgs e)
         {
-            BrowserExtensionInstaller installer = (BrowserExtensionInstaller)sender;
-
             if (e.Action == TeldaVik.BrowserExtension.InstallationActionType.DONE ||
                 e.Action == TeldaVik.BrowserExtension.InstallationActionType.Cancel ||
                 e.Action == TeldaVik.BrowserExtension.InstallationActionType.RECONFIGURED
@@ -1163,8 +1160,7 @@ namespace ObviVio
 
         public string[] SupportedLocalesAsArray()
         {
-            string[] locales = { "de", "en" };
-            return locales;
+            return new string[] { "de", "en" };
         }
 
         public bool isSupportedLocale(string locale)
@@ -1285,8 +1281,7 @@ namespace ObviVio
                     MessageBoxButtons.OK,
                     MessageBoxIcon.Error);
 
-                Exception ex = new Exception(DorneVex.Properties.Resources.nonfunctional_installation_title);
-                throw ex;
+                throw new Exception(DorneVex.Properties.Resources.nonfunctional_installation_title);
             }
 
             _filterManager.OnBrowserNotAllowed += _filterManager_OnBrowserNotAllowed;
@@ -1377,8 +1372,7 @@ namespace ObviVio
         {
             get
             {
-                string name = TeldaVik.Utils.WMI.WindowsAccounts.getCurrentUserFullname();
-                return name;
+                return TeldaVik.Utils.WMI.WindowsAccounts.getCurrentUserFullname();
             }
         }
 
@@ -1449,7 +1443,7 @@ namespace ObviVio
             {
                 if (JpmIsActive())
                 {
-                    bool jpmResult = _jpmUiManager.JpmTryToExtendSurfTime();
+                    _jpmUiManager.JpmTryToExtendSurfTime();
                 }
 
                 ShowSurftimeTooltip(false);
@@ -2216,9 +2210,8 @@ namespace ObviVio
 
                             if (formatedAvailString != "")
                             {
-                                string msg = DorneVex.Properties.Resources.tt_login_child;
                                 SetLoginTooltip(e.Profile, ProfileManager.NotificationType.System,
-                                                string.Format(msg
+                                                string.Format(DorneVex.Properties.Resources.tt_login_child
                                                                   , _profileManager.CurrentProfile?.loginName
                                                                   , _profileManager.CurrentProfile.ageAsInt
                                                                   , formatedAvailString

@@ -76,9 +76,8 @@ namespace teldavik.jpm {
 
 		private void OnPasswordMigrationEventHandler( object sender, ProfilePasswordMigrationEventArgs e ) {
 			if ( e.Profile.profileManager.hasJpmPairing ) {
-				bool _ack = syncService.sendPasswordMigration( e.Profile.UUID, e.ClearPassword );
 				// The migration counts as committed only if the service acknowledged it.
-				e.Commited = _ack;
+				e.Commited = syncService.sendPasswordMigration( e.Profile.UUID, e.ClearPassword );
 			}
 		}
 
@@ -512,7 +511,7 @@ namespace teldavik.jpm {
 
 		public void RequestUrlWhitelisting( string url ) {
 			// wrapper
-			bool ack = syncService.sendRequestForWhitelisting( url );
+			syncService.sendRequestForWhitelisting( url );
 		}
 
 		public void ShowMessenger( string profileUuid, ObviVio.AppController appController ) {
