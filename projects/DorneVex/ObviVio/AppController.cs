@@ -2171,7 +2171,7 @@ namespace ObviVio
 
                     // An age of -1 marks an uninitialized profile (login aborted); only the
                     // tooltip is updated and the cache is not cleared.
-                    if ((int)e.Profile.age == -1)    // Not initialized i.e. error case, login to profile was aborted or is aborting currently
+                    if (e.Profile.age == TeldaVik.Profile.Profile.AgeDefinition.FromYearNone)    // Not initialized i.e. error case, login to profile was aborted or is aborting currently
                     {
                         SendCurrentProfile(e.Profile);
 
