@@ -154,7 +154,7 @@ namespace ObviVio
                                .GetMethod("ShowContextMenu", BindingFlags.Instance | BindingFlags.NonPublic);
                         mi.Invoke(_trayIcon, null);
 
-                        TrayHelper.RG rect = TrayHelper.GetIconRect(_trayIcon);
+                        TrayHelper.RECT rect = TrayHelper.GetIconRect(_trayIcon);
                         AppController.SetCursorPos(rect.Left, rect.Top);
                     }
                 }

@@ -13,7 +13,7 @@ namespace ObviVio
         /// A window rectangle in screen coordinates, laid out as Windows' RECT.
         /// </summary>
         [StructLayout(LayoutKind.Sequential)]
-        public struct RG
+        public struct RECT
         {
             public int Left;
             public int Top;
@@ -28,15 +28,15 @@ namespace ObviVio
         private static extern IntPtr FindWindowEx(IntPtr hwndParent, IntPtr hwndChildAfter, string lpszClass, string lpszWindow);
 
         [DllImport("user32.dll", EntryPoint = "GetWindowRect")]
-        private static extern bool GetWindowRect(IntPtr hWnd, out RG lpRect);
+        private static extern bool GetWindowRect(IntPtr hWnd, out RECT lpRect);
 
         /// <summary>
         /// The rectangle of the taskbar's notification area, which holds the icon. Without a
         /// taskbar the rectangle stays empty (0,0,0,0).
         /// </summary>
-        public static RG GetIconRect(NotifyIcon icon)
+        public static RECT GetIconRect(NotifyIcon icon)
         {
-            RG rect = new RG();
+            RECT rect = new RECT();
             IntPtr taskbar = FindWindow("Shell_TrayWnd", null);
             if (taskbar != IntPtr.Zero)
             {
