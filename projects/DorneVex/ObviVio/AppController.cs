@@ -863,12 +863,12 @@ namespace ObviVio
             // includes it, otherwise the login format without it.
             lock (formatedAvailLock)
             {
-                string bbrowser = "";
+                string browserInfo = "";
                 if (_profileManager.browserExtension != TeldaVik.BrowserExtension.BrowserKind.None)
                 {
                     lock (formatedBrowserLock)
                     {
-                        bbrowser = _profileManager.GetDisplayNameForBrowser(_profileManager.browserExtension) + formatedBrowserString;
+                        browserInfo = _profileManager.GetDisplayNameForBrowser(_profileManager.browserExtension) + formatedBrowserString;
                     }
                     // Trimmed so a whitespace-only surf-time string counts as empty in the check
                     // below.
@@ -895,7 +895,7 @@ namespace ObviVio
                                               , _profileManager.CurrentProfile?.loginName
                                               , _profileManager.CurrentProfile.ageAsInt
                                               , formatedAvailString
-                                              , bbrowser
+                                              , browserInfo
                                               ).Replace("\\n", Environment.NewLine), true);
                         }
                     }
@@ -912,7 +912,7 @@ namespace ObviVio
                                             string.Format(DorneVex.Properties.Resources.tt_msg_child_profile_login_format
                                                               , _profileManager.CurrentProfile?.loginName
                                                               , _profileManager.CurrentProfile.ageAsInt
-                                                              , bbrowser
+                                                              , browserInfo
                                                           ).Replace("\\n", Environment.NewLine), true);
                     }
                 }
@@ -2192,12 +2192,12 @@ namespace ObviVio
 
                         lock (formatedAvailLock)
                         {
-                            string bbrowser = "";
+                            string browserInfo = "";
                             if (_profileManager.browserExtension != TeldaVik.BrowserExtension.BrowserKind.None)
                             {
                                 lock (formatedBrowserLock)
                                 {
-                                    bbrowser = _profileManager.browserExtension.ToString() + formatedBrowserString;
+                                    browserInfo = _profileManager.browserExtension.ToString() + formatedBrowserString;
                                 }
                                 formatedAvailString = formatedAvailString.Trim();
                                 // Event may be lost ...
@@ -2215,7 +2215,7 @@ namespace ObviVio
                                                                   , _profileManager.CurrentProfile?.loginName
                                                                   , _profileManager.CurrentProfile.ageAsInt
                                                                   , formatedAvailString
-                                                                  , bbrowser
+                                                                  , browserInfo
                                                   ).Replace("\\n", Environment.NewLine), true);
                             }
                             else
@@ -2223,7 +2223,7 @@ namespace ObviVio
                                 SetLoginTooltip(e.Profile, ProfileManager.NotificationType.System,
                                                 string.Format( DorneVex.Properties.Resources.tt_login_child1, _profileManager.CurrentProfile?.loginName
                                                                   , _profileManager.CurrentProfile.ageAsInt
-                                                                  , bbrowser
+                                                                  , browserInfo
                                                   ).Replace("\\n", Environment.NewLine), true);
                             }
 
@@ -2368,7 +2368,7 @@ namespace ObviVio
                     if (_profileManager.CurrentProfile != null)
                         if ((_profileManager.CurrentProfile.isFunctional == false))
                         {
-                            string bbrowser = _profileManager.browserExtension.ToString() + formatedBrowserString;
+                            string browserInfo = _profileManager.browserExtension.ToString() + formatedBrowserString;
 
                             if (_profileManager.CurrentProfile.isParentMode)
                             {
@@ -2383,7 +2383,7 @@ namespace ObviVio
                                 _trayIcon.Text = string.Format(DorneVex.Properties.Resources.tt_login_child2
                                     , _profileManager.CurrentProfile?.loginName
                                     , _profileManager.CurrentProfile.ageAsInt
-                                    , bbrowser
+                                    , browserInfo
                                     , formatedAvailString)
                                     .Replace("\\n", Environment.NewLine);
                             }

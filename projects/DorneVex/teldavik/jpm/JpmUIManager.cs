@@ -208,15 +208,15 @@ namespace teldavik.jpm {
 			// Both values come as strings from the service, and int.Parse throws on anything
 			// non-numeric. Nothing in this method catches that.
 			int reservedTime = int.Parse( rinfo.incentiveContingentReserved );
-			int availbTime = int.Parse( rinfo.incentiveContingentAvailiable );
+			int incentiveAvailable = int.Parse( rinfo.incentiveContingentAvailiable );
 			// The time the child can still reserve is the granted incentive minus what is already
 			// reserved. For example, 30 available and 10 reserved gives 20.
-			reservableTime = availbTime - reservedTime;
+			reservableTime = incentiveAvailable - reservedTime;
 
 			// State, how much time is available...:
 			System.Text.StringBuilder sb = new System.Text.StringBuilder();
 			sb.AppendLine( availableTime.ToString() + " min" );
-			sb.AppendLine( availbTime.ToString() + " min" );
+			sb.AppendLine( incentiveAvailable.ToString() + " min" );
 			sb.AppendLine( reservedTime.ToString() + " min" );
 			return sb.ToString();
 		}
