@@ -154,7 +154,7 @@ namespace ObviVio
                                .GetMethod("ShowContextMenu", BindingFlags.Instance | BindingFlags.NonPublic);
                         mi.Invoke(_trayIcon, null);
 
-                        TrayHelper.RG rect = TrayHelper.GetIconRect(_trayIcon);
+                        TrayHelper.RECT rect = TrayHelper.GetIconRect(_trayIcon);
                         AppController.SetCursorPos(rect.Left, rect.Top);
                     }
                 }
@@ -385,13 +385,10 @@ namespace ObviVio
 
         private void BrowserExtensionInstaller_OnBrowserInstallStatusChanged(object sender, BrowserInstallStatusEventArgs e)
         {
-            BrowserExtensionInstaller installer = (BrowserExtensionInstaller)sender;
         }
 
         private void BrowserExtensionInstaller_OnBrowserInstallActionNeeded(object sender, BrowserInstallActionEventArgs e)
         {
-            BrowserExtensionInstaller installer = (BrowserExtensionInstaller)sender;
-
             if (e.Action == TeldaVik.BrowserExtension.InstallationActionType.DONE ||
                 e.Action == TeldaVik.BrowserExtension.InstallationActionType.Cancel ||
                 e.Action == TeldaVik.BrowserExtension.InstallationActionType.RECONFIGURED
@@ -476,13 +473,12 @@ namespace ObviVio
                 if (connStatus == BrowserConnectionStatus.ConnectionEstablished)
                 {
                     TeldaVik.Profile.ProfileManager profileManager = _profileManager;
-                    string? loginName = profileManager.uuidOfCurrentExtensionInstallingProfile;
+                    string? profileUuid = profileManager.uuidOfCurrentExtensionInstallingProfile;
 
-                    // uuidOfCurrentExtensionInstallingProfile holds a profile UUID despite the
-                    // local name; an empty string means no installation is pending.
-                    if (loginName != null && loginName != "")
+                    // An empty string means no installation is pending.
+                    if (profileUuid != null && profileUuid != "")
                     {
-                        TeldaVik.Profile.Profile ?prof = profileManager.getProfileByUUID(loginName);
+                        TeldaVik.Profile.Profile ?prof = profileManager.getProfileByUUID(profileUuid);
                         if (prof != null)
                         {
                             prof.needExtensionInstallation = false;
@@ -562,8 +558,8 @@ namespace ObviVio
                     _frmBrowserExtInstall = new DorneVex.UI.frmBrowserExtensionInstaller(this, browserExtensionInstaller, connStatus);
 
                     // used as  stop waiter ...
-                    DialogResult result1 = _frmBrowserExtInstall.ShowDialog();
-                    if (result1 == DialogResult.Cancel)
+                    DialogResult result = _frmBrowserExtInstall.ShowDialog();
+                    if (result == DialogResult.Cancel)
                     {
                         browserExtensionInstaller.waitEvent.Set();              // Cancel waiter in Foreground
                         TearDownBrowserInstallDlg();
@@ -867,12 +863,12 @@ namespace ObviVio
             // includes it, otherwise the login format without it.
             lock (formatedAvailLock)
             {
-                string bbrowser = "";
+                string browserInfo = "";
                 if (_profileManager.browserExtension != TeldaVik.BrowserExtension.BrowserKind.None)
                 {
                     lock (formatedBrowserLock)
                     {
-                        bbrowser = _profileManager.GetDisplayNameForBrowser(_profileManager.browserExtension) + formatedBrowserString;
+                        browserInfo = _profileManager.GetDisplayNameForBrowser(_profileManager.browserExtension) + formatedBrowserString;
                     }
                     // Trimmed so a whitespace-only surf-time string counts as empty in the check
                     // below.
@@ -899,7 +895,7 @@ namespace ObviVio
                                               , _profileManager.CurrentProfile?.loginName
                                               , _profileManager.CurrentProfile.ageAsInt
                                               , formatedAvailString
-                                              , bbrowser
+                                              , browserInfo
                                               ).Replace("\\n", Environment.NewLine), true);
                         }
                     }
@@ -916,7 +912,7 @@ namespace ObviVio
                                             string.Format(DorneVex.Properties.Resources.tt_msg_child_profile_login_format
                                                               , _profileManager.CurrentProfile?.loginName
                                                               , _profileManager.CurrentProfile.ageAsInt
-                                                              , bbrowser
+                                                              , browserInfo
                                                           ).Replace("\\n", Environment.NewLine), true);
                     }
                 }
@@ -1164,8 +1160,7 @@ namespace ObviVio
 
         public string[] SupportedLocalesAsArray()
         {
-            string[] locales = { "de", "en" };
-            return locales;
+            return new string[] { "de", "en" };
         }
 
         public bool isSupportedLocale(string locale)
@@ -1286,8 +1281,7 @@ namespace ObviVio
                     MessageBoxButtons.OK,
                     MessageBoxIcon.Error);
 
-                Exception ex = new Exception(DorneVex.Properties.Resources.nonfunctional_installation_title);
-                throw ex;
+                throw new Exception(DorneVex.Properties.Resources.nonfunctional_installation_title);
             }
 
             _filterManager.OnBrowserNotAllowed += _filterManager_OnBrowserNotAllowed;
@@ -1378,8 +1372,7 @@ namespace ObviVio
         {
             get
             {
-                string name = TeldaVik.Utils.WMI.WindowsAccounts.getCurrentUserFullname();
-                return name;
+                return TeldaVik.Utils.WMI.WindowsAccounts.getCurrentUserFullname();
             }
         }
 
@@ -1450,7 +1443,7 @@ namespace ObviVio
             {
                 if (JpmIsActive())
                 {
-                    bool jpmResult = _jpmUiManager.JpmTryToExtendSurfTime();
+                    _jpmUiManager.JpmTryToExtendSurfTime();
                 }
 
                 ShowSurftimeTooltip(false);
@@ -2112,7 +2105,7 @@ namespace ObviVio
                 }
             }
 
-            bool updateAvailAndModeNotInstall = _updateService.hasUpdates(typeof(AppController).Assembly);
+            bool updateAvailable = _updateService.hasUpdates(typeof(AppController).Assembly);
 
 
             if (e.ParentMode)
@@ -2121,7 +2114,7 @@ namespace ObviVio
                 pushMenuMode(MenuModeType.ParentMode);
                 SendCurrentProfile(e.Profile);
                 SetLoginTooltip(e.Profile, ProfileManager.NotificationType.System, DorneVex.Properties.Resources.tt_login_parent);
-                if (updateAvailAndModeNotInstall)
+                if (updateAvailable)
                 {
                     if (_updateService.Info.hasUpdate)
                     {
@@ -2148,7 +2141,7 @@ namespace ObviVio
             }
             else
             {
-                if (e.Profile.profileManager.IsInstallMode == true && updateAvailAndModeNotInstall == false)
+                if (e.Profile.profileManager.IsInstallMode == true && updateAvailable == false)
                 {
                     pushMenuMode(MenuModeType.InstallMode);
 
@@ -2156,13 +2149,13 @@ namespace ObviVio
                 }
                 else
                 {
-                    if (updateAvailAndModeNotInstall)
+                    if (updateAvailable)
                     {
                         if (_updateService.Info.hasUpdate)
                         {
-                            DorneVex.UI.frmUpdateMessageChild? frn = new DorneVex.UI.frmUpdateMessageChild();
+                            DorneVex.UI.frmUpdateMessageChild? updateMessage = new DorneVex.UI.frmUpdateMessageChild();
 
-                            frn.ShowDialog();
+                            updateMessage.ShowDialog();
                         }
                     }
 
@@ -2178,7 +2171,7 @@ namespace ObviVio
 
                     // An age of -1 marks an uninitialized profile (login aborted); only the
                     // tooltip is updated and the cache is not cleared.
-                    if ((int)e.Profile.age == -1)    // Not initialized i.e. error case, login to profile was aborted or is aborting currently
+                    if (e.Profile.age == TeldaVik.Profile.Profile.AgeDefinition.FromYearNone)    // Not initialized i.e. error case, login to profile was aborted or is aborting currently
                     {
                         SendCurrentProfile(e.Profile);
 
@@ -2199,12 +2192,12 @@ namespace ObviVio
 
                         lock (formatedAvailLock)
                         {
-                            string bbrowser = "";
+                            string browserInfo = "";
                             if (_profileManager.browserExtension != TeldaVik.BrowserExtension.BrowserKind.None)
                             {
                                 lock (formatedBrowserLock)
                                 {
-                                    bbrowser = _profileManager.browserExtension.ToString() + formatedBrowserString;
+                                    browserInfo = _profileManager.browserExtension.ToString() + formatedBrowserString;
                                 }
                                 formatedAvailString = formatedAvailString.Trim();
                                 // Event may be lost ...
@@ -2217,13 +2210,12 @@ namespace ObviVio
 
                             if (formatedAvailString != "")
                             {
-                                string msg = DorneVex.Properties.Resources.tt_login_child;
                                 SetLoginTooltip(e.Profile, ProfileManager.NotificationType.System,
-                                                string.Format(msg
+                                                string.Format(DorneVex.Properties.Resources.tt_login_child
                                                                   , _profileManager.CurrentProfile?.loginName
                                                                   , _profileManager.CurrentProfile.ageAsInt
                                                                   , formatedAvailString
-                                                                  , bbrowser
+                                                                  , browserInfo
                                                   ).Replace("\\n", Environment.NewLine), true);
                             }
                             else
@@ -2231,7 +2223,7 @@ namespace ObviVio
                                 SetLoginTooltip(e.Profile, ProfileManager.NotificationType.System,
                                                 string.Format( DorneVex.Properties.Resources.tt_login_child1, _profileManager.CurrentProfile?.loginName
                                                                   , _profileManager.CurrentProfile.ageAsInt
-                                                                  , bbrowser
+                                                                  , browserInfo
                                                   ).Replace("\\n", Environment.NewLine), true);
                             }
 
@@ -2376,7 +2368,7 @@ namespace ObviVio
                     if (_profileManager.CurrentProfile != null)
                         if ((_profileManager.CurrentProfile.isFunctional == false))
                         {
-                            string bbrowser = _profileManager.browserExtension.ToString() + formatedBrowserString;
+                            string browserInfo = _profileManager.browserExtension.ToString() + formatedBrowserString;
 
                             if (_profileManager.CurrentProfile.isParentMode)
                             {
@@ -2391,7 +2383,7 @@ namespace ObviVio
                                 _trayIcon.Text = string.Format(DorneVex.Properties.Resources.tt_login_child2
                                     , _profileManager.CurrentProfile?.loginName
                                     , _profileManager.CurrentProfile.ageAsInt
-                                    , bbrowser
+                                    , browserInfo
                                     , formatedAvailString)
                                     .Replace("\\n", Environment.NewLine);
                             }
@@ -2748,10 +2740,10 @@ namespace ObviVio
                     ShowTooltip(DorneVex.Properties.Resources.jpm_title, DorneVex.Properties.Resources.jpm_warn_data);
                 }   
                 parentLoginObj = new DorneVex.UI.frmParentLogin(false);
-                DialogResult resultl = parentLoginObj.ShowDialog();
+                DialogResult resultLogin = parentLoginObj.ShowDialog();
                 parentLoginObj = null;
 
-                if (resultl == DialogResult.Cancel)
+                if (resultLogin == DialogResult.Cancel)
                 {
                     rollbackMenuMode();
                     return;
@@ -2857,10 +2849,10 @@ namespace ObviVio
                 {
                     if (getArgument("ai", "OFF") == "OFF")
                     {
-                        DorneVex.UI.frmSplash loginWizard = new DorneVex.UI.frmSplash(true);
-                        loginWizard.ShowDialog();
-                        loginWizard.Dispose();
-                        loginWizard = null;
+                        DorneVex.UI.frmSplash splashScreen = new DorneVex.UI.frmSplash(true);
+                        splashScreen.ShowDialog();
+                        splashScreen.Dispose();
+                        splashScreen = null;
 
                         string suffix = "";
                         // A non-German locale selects the localized resource, e.g. "en" gives
