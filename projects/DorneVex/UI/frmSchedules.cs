@@ -38,10 +38,10 @@ namespace DorneVex.UI
 				cmdWizBack.Enabled = true;
 				cmdWizNext.Enabled = true;
 				cmdWizCancel.Enabled = true;
-				int num = 604;
-				cmdWizBack.Top = num;
-				cmdWizNext.Top = num;
-				cmdWizCancel.Top = num;
+				int top = 604;
+				cmdWizBack.Top = top;
+				cmdWizNext.Top = top;
+				cmdWizCancel.Top = top;
 				// InitializeComponent already wires Back and Cancel, and Next to cmdOK_Click.
 				cmdWizNext.Click += CmdWizNext_Click;
 				cmdCancel.Visible = false;
@@ -66,7 +66,7 @@ namespace DorneVex.UI
 			_wizardController.OnBack(this);
 		}
 
-		public System.Boolean WizardMode
+		public bool WizardMode
 		{
 			get;
 			set;
@@ -93,7 +93,7 @@ namespace DorneVex.UI
 			_dict = new Dictionary<int, Profile>();
 			currentProfile = null;
 			InitializeComponent();
-			FormHelper.resizeDialog((Form)this, FormHelper.DialogSizes.Wizard, 0, 0);
+			FormHelper.resizeDialog(this, FormHelper.DialogSizes.Wizard, 0, 0);
 		}
 
 		private void cmdOK_Click(object sender, EventArgs e)
@@ -180,7 +180,7 @@ namespace DorneVex.UI
 			// write the half-filled hours back into it.
 			bool loading = initial_loading;
 			initial_loading = true;
-			int num = tableLayoutPanel1.Width;
+			int panelWidth = tableLayoutPanel1.Width;
 			if (!chkDefineForAllWeekdays.Checked)
 			{
 				// Single-schedule mode: the label covers the weekday header, and ucDaySchedule1
@@ -189,7 +189,7 @@ namespace DorneVex.UI
 				lblAllDaysSame.Size = tableLayoutPanel1.Size;
 				tableLayoutPanel1.Visible = false;
 				lblAllDaysSame.Visible = true;
-				ucDaySchedule1.Width = num;
+				ucDaySchedule1.Width = panelWidth;
 				ucDaySchedule1.dayOfWeek = DayOfWeek.Sunday;
 				ucDaySchedule1.dayScheduleText = Properties.Resources.schedulesAllDays;
 				for (int i = 1; i <= 6; i++)
@@ -197,12 +197,12 @@ namespace DorneVex.UI
 					// Schedule control i+1 pairs with edit button i, so buttons 1..6 are hidden
 					// along with controls 2..7.
 					string name = "ucDaySchedule" + (i + 1).ToString();
-					Control control = Controls.Find(name, searchAllChildren: true).FirstOrDefault();
-					Control control2 = Controls.Find("cmdTime" + i, searchAllChildren: true).FirstOrDefault();
-					if (control != null)
+					Control daySchedule = Controls.Find(name, searchAllChildren: true).FirstOrDefault();
+					Control timeButton = Controls.Find("cmdTime" + i, searchAllChildren: true).FirstOrDefault();
+					if (daySchedule != null)
 					{
-						control.Visible = false;
-						control2.Visible = false;
+						daySchedule.Visible = false;
+						timeButton.Visible = false;
 					}
 				}
 				cmdTime0.Visible = true;
@@ -215,41 +215,41 @@ namespace DorneVex.UI
 			{
 				tableLayoutPanel1.Visible = true;
 				lblAllDaysSame.Visible = false;
-				int num3 = 4;
+				int gap = 4;
 				// Seven columns with six 4px gaps share the panel width; for example, a width of
 				// 724 gives (724 - 24) / 7 = 100 per day.
-				int num4 = (num - 6 * num3) / 7;
+				int dayWidth = (panelWidth - 6 * gap) / 7;
 				int left = tableLayoutPanel1.Left;
 				for (int j = 0; j <= 6; j++)
 				{
 					Label label = (Label)Controls.Find("lblWeekDay" + j, searchAllChildren: true).FirstOrDefault();
-					label.Width = num4;
+					label.Width = dayWidth;
 					TableLayoutPanel tableLayoutPanel = label.Parent as TableLayoutPanel;
 					// Weekday labels sit in the even table columns 0, 2 … 12, and the odd columns
 					// are the gaps.
 					int index = ((j == 0) ? 0 : (j * 2));
-					tableLayoutPanel.ColumnStyles[index].Width = num4;
-					string name2 = "ucDaySchedule" + (j + 1);
+					tableLayoutPanel.ColumnStyles[index].Width = dayWidth;
+					string dayScheduleName = "ucDaySchedule" + (j + 1);
 					// editMinuteContingent_Click uses this tag to find the day's schedule control.
-					label.Tag = name2;
-					Control control3 = Controls.Find("cmdTime" + j, searchAllChildren: true).FirstOrDefault();
-					Control control4 = Controls.Find(name2, searchAllChildren: true).FirstOrDefault();
-					if (control4 != null)
+					label.Tag = dayScheduleName;
+					Control timeButtonControl = Controls.Find("cmdTime" + j, searchAllChildren: true).FirstOrDefault();
+					Control dayScheduleControl = Controls.Find(dayScheduleName, searchAllChildren: true).FirstOrDefault();
+					if (dayScheduleControl != null)
 					{
-						ucDaySchedule uCDaySchedule = (ucDaySchedule)control4;
-						Button button = (Button)control3;
-						uCDaySchedule.Visible = true;
-						uCDaySchedule.Width = num4;
-						uCDaySchedule.Left = left + j * num4 + j * num3;
+						ucDaySchedule daySchedule = (ucDaySchedule)dayScheduleControl;
+						Button button = (Button)timeButtonControl;
+						daySchedule.Visible = true;
+						daySchedule.Width = dayWidth;
+						daySchedule.Left = left + j * dayWidth + j * gap;
 						// Column 0 is Monday, so Sunday is the last column.
-						uCDaySchedule.dayOfWeek = toDow(j);
+						daySchedule.dayOfWeek = toDow(j);
 						// Each edit button sits 15px inside the right edge of its day and 40px
 						// above it.
-						button.Left = uCDaySchedule.Left + uCDaySchedule.Width - 15;
-						button.Top = uCDaySchedule.Top - 40;
+						button.Left = daySchedule.Left + daySchedule.Width - 15;
+						button.Top = daySchedule.Top - 40;
 						button.Visible = true;
-						uCDaySchedule.dayScheduleText = ConvertToLocalizedString(uCDaySchedule.dayOfWeek);
-						uCDaySchedule.Reload();
+						daySchedule.dayScheduleText = ConvertToLocalizedString(daySchedule.dayOfWeek);
+						daySchedule.Reload();
 					}
 					cmdTime0.AccessibleName = Properties.Resources.schedules_access_name_cmd0_sunday;
 				}
@@ -299,7 +299,6 @@ namespace DorneVex.UI
 		private void loadProfileBySelection()
 		{
 			currentProfile = _dict[cmbProfileName.SelectedIndex];
-			string loginName = currentProfile.loginName;
 			// Checked means per-weekday schedules, which is the inverse of fullweekMode.
 			bool isChecked = !currentProfile.surfTimeContingent.Restrictions.fullweekMode;
 			if (initial_loading)
@@ -347,10 +346,9 @@ namespace DorneVex.UI
 			SurfTimeRestriction restriction = null;
 			if (!chkDefineForAllWeekdays.Checked)
 			{
-				ucDaySchedule uCDaySchedule = ucDaySchedule1;
 				// In single-schedule mode, ucDaySchedule1 is set to Sunday, so the shared schedule
 				// is Sunday's restriction.
-				restriction = currentProfile.surfTimeContingent.Restrictions.List[uCDaySchedule.dayOfWeek];
+				restriction = currentProfile.surfTimeContingent.Restrictions.List[ucDaySchedule1.dayOfWeek];
 			}
 			else
 			{
@@ -360,25 +358,25 @@ namespace DorneVex.UI
 				Control control = Controls.Find(label.Tag.ToString(), searchAllChildren: true).FirstOrDefault();
 				if (control != null)
 				{
-					ucDaySchedule uCDaySchedule2 = (ucDaySchedule)control;
-					restriction = currentProfile.surfTimeContingent.Restrictions.List[uCDaySchedule2.dayOfWeek];
+					ucDaySchedule daySchedule = (ucDaySchedule)control;
+					restriction = currentProfile.surfTimeContingent.Restrictions.List[daySchedule.dayOfWeek];
 				}
 			}
-			frmEditSchedule frmEditSchedule2 = new frmEditSchedule(ref restriction);
-			frmEditSchedule2.ShowDialog(this);
-			frmEditSchedule2.Dispose();
+			frmEditSchedule editSchedule = new frmEditSchedule(ref restriction);
+			editSchedule.ShowDialog(this);
+			editSchedule.Dispose();
 		}
 
 		private void ucDaySchedule_OnConfigure(object sender, EventArgs e)
 		{
 			if (currentProfile != null)
 			{
-				ucDaySchedule uCDaySchedule = (ucDaySchedule)sender;
-				SurfTimeRestriction surfTimeRestriction = currentProfile.surfTimeContingent.Restrictions.List[uCDaySchedule.dayOfWeek];
+				ucDaySchedule daySchedule = (ucDaySchedule)sender;
+				SurfTimeRestriction surfTimeRestriction = currentProfile.surfTimeContingent.Restrictions.List[daySchedule.dayOfWeek];
 				for (int i = 0; i <= 23; i++)
 				{
 					// A free block is shown as an unset hour; hours run 0..23.
-					uCDaySchedule.setHour(i, !surfTimeRestriction.FreeBlockList[i]);
+					daySchedule.setHour(i, !surfTimeRestriction.FreeBlockList[i]);
 				}
 			}
 		}
@@ -400,13 +398,13 @@ namespace DorneVex.UI
 			}
 			if (currentProfile != null)
 			{
-				ucDaySchedule uCDaySchedule = (ucDaySchedule)sender;
-				SurfTimeRestriction surfTimeRestriction = currentProfile.surfTimeContingent.Restrictions.List[uCDaySchedule.dayOfWeek];
+				ucDaySchedule daySchedule = (ucDaySchedule)sender;
+				SurfTimeRestriction surfTimeRestriction = currentProfile.surfTimeContingent.Restrictions.List[daySchedule.dayOfWeek];
 				for (int i = 0; i <= 23; i++)
 				{
 					// Inverse of the mapping in ucDaySchedule_OnConfigure: a set hour stores
 					// FreeBlockList false.
-					surfTimeRestriction.FreeBlockList[i] = !uCDaySchedule.getHour(i);
+					surfTimeRestriction.FreeBlockList[i] = !daySchedule.getHour(i);
 				}
 				_pm.isDirty = true;
 			}
