@@ -106,7 +106,7 @@ namespace DorneVex.UI
             // as long as the combo is filled only in the Load handler. A SelectedIndex of -1
             // (nothing selected) throws KeyNotFoundException.
             currentProfile = _dict[cmbProfileName.SelectedIndex];
-            string lbl = currentProfile.loginName;
+            string loginName = currentProfile.loginName;
             // Setting the checkboxes from the profile raises cbCheckChanged; ScreenLoading keeps
             // that from marking the unchanged profiles dirty.
             _pm.ScreenLoading = true;
@@ -124,37 +124,37 @@ namespace DorneVex.UI
             this.makeHelpIcon(this.infoGlobalWhite, String.Format(Resources.restr_glob_wl_all_msg, Environment.NewLine));
 
             // Profile whitelist (text)
-            tbChildWhite.Text = String.Format(Resources.restr_glob_wl_current, lbl);
+            tbChildWhite.Text = String.Format(Resources.restr_glob_wl_current, loginName);
             this.cmdChildWhite.AccessibleName = this.cmdChildWhite.Text + ", " + this.tbChildWhite.Text;
             this.makeHelpIcon(this.infoChildWhite, String.Format(Resources.restr_glob_wl_current_msg, Environment.NewLine));
 
             // Profile blacklist (text)
-            tbChildBlack.Text = String.Format(Resources.restr_glob_bl_current, lbl);
+            tbChildBlack.Text = String.Format(Resources.restr_glob_bl_current, loginName);
             this.cmdChildBlack.AccessibleName = this.cmdChildBlack.Text + ", " + this.tbChildBlack.Text;
             this.makeHelpIcon(this.infoChildBlack, String.Format(Resources.restr_glob_bl_current_msg, Environment.NewLine));
 
             // On The Fly
-            this.chkOtf.Text = String.Format(Resources.restr_on_the_fly, lbl);
+            this.chkOtf.Text = String.Format(Resources.restr_on_the_fly, loginName);
             chkOtf.Checked = currentProfile.ifOtf;
             makeHelpIcon(infoOtf, String.Format(Resources.restr_on_the_fly_msg, Environment.NewLine));
 
             // AgeDe
-            chkAgeDe.Text = String.Format(Resources.restr_agexml, lbl);
+            chkAgeDe.Text = String.Format(Resources.restr_agexml, loginName);
             chkAgeDe.Checked = currentProfile.ifAgeDeXml;
             this.makeHelpIcon(this.infoAgeDe, String.Format(Resources.restr_agexml_msg, Environment.NewLine));
 
             // Safe mode Search
-            chkSafeMode_Search.Text = String.Format(Resources.restr_ss_search, lbl);
+            chkSafeMode_Search.Text = String.Format(Resources.restr_ss_search, loginName);
             this.chkSafeMode_Search.Checked = currentProfile.ifSafeSearchEngine;
             makeHelpIcon(infoSafeMode_Search, String.Format(Resources.restr_ss_social_msg, Environment.NewLine));
 
             // Safe mode Social
-            chkSafeMode_Social.Text = String.Format(Resources.restr_ss_social, lbl);
+            chkSafeMode_Social.Text = String.Format(Resources.restr_ss_social, loginName);
             this.chkSafeMode_Social.Checked = currentProfile.ifSafeModeSocial;
             makeHelpIcon(infoSafeMode_Social, String.Format(Resources.restr_ss_social_msg, Environment.NewLine));
 
             // Safe mode Video
-            chkSafeMode_Video.Text = String.Format(Resources.restr_ss_video, lbl);
+            chkSafeMode_Video.Text = String.Format(Resources.restr_ss_video, loginName);
             chkSafeMode_Video.Checked = currentProfile.ifSafeModeVideo;
             makeHelpIcon(infoSafeMode_Video, String.Format(Resources.restr_ss_video_msg, Environment.NewLine));
 
@@ -190,7 +190,7 @@ namespace DorneVex.UI
             // Every later call syncs the existing rows with currentProfile instead.
             if (listSearchSocialLoaded)
             {
-                Dictionary<string, FunctionalUrlInfo> p = currentProfile.FunctionalUrlsGroupInfos;
+                Dictionary<string, FunctionalUrlInfo> groupInfos = currentProfile.FunctionalUrlsGroupInfos;
                 // Safe mode on a row is never on unless the browser extension status is something
                 // other than None.
                 bool browserExtensionAvailable = _pm.browserExtension != TeldaVik.BrowserExtension.BrowserKind.None;
@@ -198,37 +198,37 @@ namespace DorneVex.UI
                 {
                     // The cast expects lstPanel to hold only FunctionalUrlListItem controls. Any
                     // other control added to it makes this throw InvalidCastException.
-                    FunctionalUrlListItem x = (FunctionalUrlListItem)ctrl;
-                    if (!p.ContainsKey(x.serviceName))
+                    FunctionalUrlListItem row = (FunctionalUrlListItem)ctrl;
+                    if (!groupInfos.ContainsKey(row.serviceName))
                     {
                         // A service the profile has no entry for starts active, as its row was
                         // built, and does not keep the previous profile's values.
-                        currentProfile.setFunctionalUrl(x.serviceName, true, false);
+                        currentProfile.setFunctionalUrl(row.serviceName, true, false);
                     }
-                    if (p.ContainsKey(x.serviceName))
+                    if (groupInfos.ContainsKey(row.serviceName))
                     {
-                        FunctionalUrlInfo fu = p[x.serviceName];
-                        x.serviceActive = fu.Active;
-                        switch (x.websiteClass)
+                        FunctionalUrlInfo info = groupInfos[row.serviceName];
+                        row.serviceActive = info.Active;
+                        switch (row.websiteClass)
                         {
                             case ClassificationType.Video:
-                                x.serviceActiveSafeMode = browserExtensionAvailable && currentProfile.ifSafeModeVideo;
+                                row.serviceActiveSafeMode = browserExtensionAvailable && currentProfile.ifSafeModeVideo;
                                 break;
                             case ClassificationType.Social:
-                                x.serviceActiveSafeMode = browserExtensionAvailable && currentProfile.ifSafeModeSocial;
+                                row.serviceActiveSafeMode = browserExtensionAvailable && currentProfile.ifSafeModeSocial;
                                 break;
                             case ClassificationType.Search:
-                                x.serviceActiveSafeMode = browserExtensionAvailable && currentProfile.ifSafeSearchEngine;
+                                row.serviceActiveSafeMode = browserExtensionAvailable && currentProfile.ifSafeSearchEngine;
                                 break;
                             default:
                                 // For classifications other than Video, Social and Search, safe
                                 // mode follows extension availability alone.
-                                x.serviceActiveSafeMode = browserExtensionAvailable;
+                                row.serviceActiveSafeMode = browserExtensionAvailable;
                                 break;
                         }
                     }
                     // Afterwards the profile has an entry for each row shown.
-                    currentProfile.setFunctionalUrl(x.serviceName, x.serviceActive, x.serviceActiveSafeMode);
+                    currentProfile.setFunctionalUrl(row.serviceName, row.serviceActive, row.serviceActiveSafeMode);
                 }
             }
             else
@@ -236,19 +236,19 @@ namespace DorneVex.UI
                 // raise flag
                 listSearchSocialLoaded = true;
                 bool browserExtensionAvailable = _pm.browserExtension != TeldaVik.BrowserExtension.BrowserKind.None;
-                FunctionalURLGroupList fugl = _pm.FunctionUrls;
-                foreach (FunctionalURLGroup g in fugl.Groups)
+                FunctionalURLGroupList groupList = _pm.FunctionUrls;
+                foreach (FunctionalURLGroup group in groupList.Groups)
                 {
-                    FunctionalUrlListItem li = new FunctionalUrlListItem();
+                    FunctionalUrlListItem row = new FunctionalUrlListItem();
                     // Surrounding double quotes are stripped from pattern, name and description.
                     // The logo is the resource named pattern + "_brands"; GetObject yields null
                     // when no such resource exists.
-                    li.setServiceInfo(g.pattern.Trim(new char[] { '\"' }), (Image)DorneVex.Properties.Resources.ResourceManager.GetObject(g.pattern.Trim(new char[] { '\"' }) + "_brands"), g.groupName.Trim(new char[] { '\"' }), g.description.Trim(new char[] { '\"' }), g.classification, true, g.safesearch, browserExtensionAvailable);
-                    li.Width = this.lstPanel.Width - 20;
-                    li.BorderStyle = BorderStyle.FixedSingle;
+                    row.setServiceInfo(group.pattern.Trim(new char[] { '\"' }), (Image)DorneVex.Properties.Resources.ResourceManager.GetObject(group.pattern.Trim(new char[] { '\"' }) + "_brands"), group.groupName.Trim(new char[] { '\"' }), group.description.Trim(new char[] { '\"' }), group.classification, true, group.safesearch, browserExtensionAvailable);
+                    row.Width = this.lstPanel.Width - 20;
+                    row.BorderStyle = BorderStyle.FixedSingle;
                     // attach the event handler
-                    li.OnItemChanged += new OnItemEventHandler(this.Item_OnItemChanged);
-                    lstPanel.Controls.Add(li);
+                    row.OnItemChanged += new OnItemEventHandler(this.Item_OnItemChanged);
+                    lstPanel.Controls.Add(row);
                 }
             }
         }
@@ -265,34 +265,34 @@ namespace DorneVex.UI
 
         private void cbCheckChanged(object sender, EventArgs e)
         {
-            CheckBox x = (CheckBox)sender;
-            string t = x.Tag.ToString();
-            string[] parts = t.Split('_');
+            CheckBox checkBox = (CheckBox)sender;
+            string tag = checkBox.Tag.ToString();
+            string[] parts = tag.Split('_');
             // Tag has the form "Name_N" and N picks the profile flag, e.g. "SafeModeVideo_4" gives
             // 4. A Tag without '_' or with a non-numeric suffix throws here.
             int pos = int.Parse(parts[1]);
             switch (pos)
             {
                 case 0:
-                    currentProfile.ifOtf = x.Checked;
+                    currentProfile.ifOtf = checkBox.Checked;
                     break;
                 case 1:
-                    currentProfile.ifAgeDeXml = x.Checked;
+                    currentProfile.ifAgeDeXml = checkBox.Checked;
                     break;
                 case 2:
-                    currentProfile.ifSafeSearchEngine = x.Checked;
+                    currentProfile.ifSafeSearchEngine = checkBox.Checked;
                     // The flag is stored first, then the rows are recomputed, because the reload
                     // reads the profile's safe-mode flags.
                     currentProfile.ifSafeModeFlagChanged(); // search apply's right now
                     listSearchSocialReload();
                     break;
                 case 3:
-                    currentProfile.ifSafeModeSocial = x.Checked;
+                    currentProfile.ifSafeModeSocial = checkBox.Checked;
                     currentProfile.ifSafeModeFlagChanged(); // search apply's right now
                     listSearchSocialReload();
                     break;
                 case 4:
-                    currentProfile.ifSafeModeVideo = x.Checked;
+                    currentProfile.ifSafeModeVideo = checkBox.Checked;
                     currentProfile.ifSafeModeFlagChanged(); // search apply's right now
                     listSearchSocialReload();
                     break;
@@ -311,10 +311,10 @@ namespace DorneVex.UI
 
         private void cmdListEdit_Clicked(object sender, EventArgs e)
         {
-            Button x = (Button)sender;
+            Button button = (Button)sender;
             // The Tag strings match the ListType names. Any other Tag opens the editor without
             // texts and applies nothing.
-            var which = x.Tag.ToString();
+            var which = button.Tag.ToString();
             frmWhiteBlackList frm;
             frm = new frmWhiteBlackList();
             // The editor starts empty and receives only the list being edited.
@@ -389,11 +389,11 @@ namespace DorneVex.UI
         private void SetHeight(ListView listView, int height)
         {
             // Create ImageList object with required image size
-            ImageList imageSize = new ImageList();
-            imageSize.ImageSize = new Size(1, height);
+            ImageList imageList = new ImageList();
+            imageList.ImageSize = new Size(1, height);
 
             // Assign ImageList object to ListView's SmallImageList property
-            listView.SmallImageList = imageSize;
+            listView.SmallImageList = imageList;
         }
 
         private void listView1_Resize(object sender, EventArgs e)
