@@ -13,30 +13,30 @@ namespace DorneVex.UI
         /// </summary>
         internal static void ConnectTooltip(ToolTip tooltip, Control ctrl, String resName, Int32 maxWidth = 150)
         {
-            String TTs = Properties.Resources.ResourceManager.GetString("TT_" + resName);
+            String tooltipResource = Properties.Resources.ResourceManager.GetString("TT_" + resName);
 
             // A missing resource still shows a tooltip, titled "Res not found" with the key as
             // text, so the gap is visible on screen.
-            if (TTs == null)
-                TTs = "Res not found|TT_" + resName;
+            if (tooltipResource == null)
+                tooltipResource = "Res not found|TT_" + resName;
 
 
-            String[] TTss = TTs.Split('|');
+            String[] tooltipParts = tooltipResource.Split('|');
 
             String tooltipText = "";
             String tooltipTitle = "";
 
 
-            if (TTss.Length < 2)
+            if (tooltipParts.Length < 2)
             {
                 tooltipTitle = "";
-                tooltipText = TTss[0];
+                tooltipText = tooltipParts[0];
             }
             else
             {
 
-                tooltipTitle = TTss[0];
-                tooltipText = TTss[1];
+                tooltipTitle = tooltipParts[0];
+                tooltipText = tooltipParts[1];
             }
 
 
