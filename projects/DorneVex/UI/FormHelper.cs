@@ -40,13 +40,13 @@ namespace DorneVex.UI
 
                 // Only top-level controls are visited, so a UIButton nested in a panel or group
                 // box keeps its normal look.
-                foreach (var i in form.Controls)
+                foreach (var control in form.Controls)
                 {
                     // Exact type match: a subclass of UIButton is not switched.
-                    if (i.GetType() == typeof(UIButton))
+                    if (control.GetType() == typeof(UIButton))
                     {
-                        UIButton uIButton = (UIButton)i;
-                        uIButton.switchToAccessibilityMode(AccessibilityHelper.IsHighContrast);
+                        UIButton button = (UIButton)control;
+                        button.switchToAccessibilityMode(AccessibilityHelper.IsHighContrast);
                     }
                 }
             }
