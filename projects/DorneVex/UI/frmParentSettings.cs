@@ -118,11 +118,11 @@ namespace DorneVex.UI
             {
                 WinAccToRemove.Remove(windowsAccount);
 
-               ListViewItem lv = new ListViewItem(windowsAccount, 0);
-                lv.Checked = _pm.IsAdminWindowsUser(windowsAccount);
-                lv.Tag = windowsAccount;
+               ListViewItem item = new ListViewItem(windowsAccount, 0);
+                item.Checked = _pm.IsAdminWindowsUser(windowsAccount);
+                item.Tag = windowsAccount;
 
-                lvAccounts.Items.Add(lv);
+                lvAccounts.Items.Add(item);
             }
 
             // Attached after the items are filled, so the initial Checked values are not reported
