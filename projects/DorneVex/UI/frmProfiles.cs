@@ -286,8 +286,7 @@ namespace DorneVex.UI
                 // selection.
                 if (winAccount != "")
                 {
-                    int idx = lst.cmbAccounts.Items.IndexOf(winAccount);
-                    lst.cmbAccounts.SelectedIndex = idx;
+                    lst.cmbAccounts.SelectedIndex = lst.cmbAccounts.Items.IndexOf(winAccount);
                 }
 
                 lst.cmbAccounts.ResumeLayout();
