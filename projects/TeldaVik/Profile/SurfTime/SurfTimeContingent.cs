@@ -84,8 +84,8 @@ namespace TeldaVik.Profile.SurfTime
             var restriction = new SurfTimeRestriction();
             // 1439 minutes is one minute short of a full day; together with no blocked hours this
             // leaves usage unrestricted.
-            restriction.contingentInMinutes = (1439);
-            restriction.weekday = (TeldaVik.Profile.SurfTime.Weekday.Fullweek);
+            restriction.contingentInMinutes = 1439;
+            restriction.weekday = TeldaVik.Profile.SurfTime.Weekday.Fullweek;
             restriction.makeDefaultBlocking();
 
             Restrictions = new SurfTimeRestrictionList();
@@ -173,13 +173,13 @@ namespace TeldaVik.Profile.SurfTime
             getTimeLeftOrDailyContingent(DateTime.Now, false);
 
             // When was last update
-            var dayOfdayOfYear = (int)ukey.GetValue("H6Hd", 00000000);
+            var storedDayOfYear = (int)ukey.GetValue("H6Hd", 0);
 
             // How many seconds in Total, can be expired anytime
-            var seconds = (int)ukey.GetValue("BCGHZ6HD", 00000000);
+            var seconds = (int)ukey.GetValue("BCGHZ6HD", 0);
 
             // How many seconds in Total, does not expire
-            var secondsInCurrentBlock = (int)ukey.GetValue("BCGHX5HD", 00000000);
+            var secondsInCurrentBlock = (int)ukey.GetValue("BCGHX5HD", 0);
 
             seconds += extraTimeInMinutes * 60;
             // The value read for the second counter is overwritten here, so only the first counter
@@ -204,16 +204,16 @@ namespace TeldaVik.Profile.SurfTime
                 return 0;
 
             // When was last update
-            var dayOfdayOfYear = (int)ukey.GetValue("H6Hd", 00000000);
+            var storedDayOfYear = (int)ukey.GetValue("H6Hd", 0);
 
             // How many seconds in Total, can be expired anytime
-            var seconds = (int)ukey.GetValue("BCGHZ6HD", 00000000);
+            var seconds = (int)ukey.GetValue("BCGHZ6HD", 0);
 
             // How many seconds in Total, does not expire
-            var secondsInCurrentBlock = (int)ukey.GetValue("BCGHX5HD", 00000000);
+            var secondsInCurrentBlock = (int)ukey.GetValue("BCGHX5HD", 0);
 
             _dayOfYear = relevantStartTime.DayOfYear;
-            if (dayOfdayOfYear != this._dayOfYear || recalc)
+            if (storedDayOfYear != this._dayOfYear || recalc)
             {
                 var srl = this.getSurfTimeRestriction(relevantStartTime);
                 if (srl != null)
