@@ -93,9 +93,9 @@ namespace TeldaVik.Profile.SurfTime
         private string freeBlockToString()
         {
             StringBuilder sb = new StringBuilder();
-            foreach (var i in this.FreeBlockList)
+            foreach (var blocked in this.FreeBlockList)
             {
-                if (i == true)
+                if (blocked == true)
                     sb.Append("X");
                 else
                     sb.Append("0");
@@ -123,9 +123,9 @@ namespace TeldaVik.Profile.SurfTime
         private string freeBlockToString_10min()
         {
             StringBuilder sb = new StringBuilder();
-            foreach (var i in this.FreeBlockList_10min)
+            foreach (var blocked in this.FreeBlockList_10min)
             {
-                if (i == true)
+                if (blocked == true)
                     sb.Append("X");
                 else
                     sb.Append("0");
@@ -138,7 +138,7 @@ namespace TeldaVik.Profile.SurfTime
         private void stringToFreeBlock_10min(string data)
         {
             // "---XXXX"
-            data = (data.Trim(new char[] { '"' }));
+            data = data.Trim(new char[] { '"' });
 
             int j = 0;
             foreach (var ch in data.ToCharArray())
@@ -209,7 +209,7 @@ namespace TeldaVik.Profile.SurfTime
             {
                 if (this.FreeBlockList[hour])
                     break; // block
-                secondsFreeblock += (3600);
+                secondsFreeblock += 3600;
             }
 
             return secondsFreeblock;

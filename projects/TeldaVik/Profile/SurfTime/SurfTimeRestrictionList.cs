@@ -99,7 +99,6 @@ namespace TeldaVik.Profile.SurfTime
             foreach (var tr in this.List)
             {
                 var o = tr.Value.toJson();
-                var str = o.ToString();
                 a.Add(o);
             }
             return a;
@@ -110,10 +109,9 @@ namespace TeldaVik.Profile.SurfTime
         /// </summary>
         public void fromJson(JsonArray a)
         {
-            var str = a.ToString();
             foreach (var val in a)
             {
-                var r = new SurfTimeRestriction((val as JsonObject));
+                var r = new SurfTimeRestriction(val as JsonObject);
                 var dow = Converter.asDayOfWeek(r.weekday);
                 if (List.ContainsKey(dow))
                     List[dow] = r;
