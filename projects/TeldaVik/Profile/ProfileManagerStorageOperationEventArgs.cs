@@ -12,16 +12,16 @@ namespace TeldaVik.Profile
         /// <summary>
         /// Both values are set once here and are read-only afterwards.
         /// </summary>
-        public ProfileManagerStorageOperationEventArgs(bool isSaveOrLoad, ProfileManager pm) : base()
+        public ProfileManagerStorageOperationEventArgs(bool isSave, ProfileManager pm) : base()
         {
             this.profileManager = pm;
             
-            this.isSaveOrLoad = isSaveOrLoad;
+            this.isSave = isSave;
         }
         public ProfileManager profileManager { get; private set; }
         /// <summary>
-        /// Tells whether the operation was a save or a load.
+        /// True for a save, false for a load.
         /// </summary>
-        public bool isSaveOrLoad { get; private set; }
+        public bool isSave { get; private set; }
     }
 }

@@ -34,7 +34,7 @@ namespace TeldaVik.Profile
             }
             set
             {
-                _commited = ((value));
+                _commited = value;
                 
             }
 
