@@ -39,9 +39,9 @@ namespace TeldaVik.Profile
         {
             // The recalculation request is handed over once and then reset, so only the next call
             // recalculates.
-            var success = surfTimeContingent.getSurftimeContingent(ref availiable,ref availiableToday, relevantTime, this.recalcSurftimeContingent);
+            var result = surfTimeContingent.getSurftimeContingent(ref availiable,ref availiableToday, relevantTime, this.recalcSurftimeContingent);
             recalcSurftimeContingent = false;
-            return success;
+            return result;
         }
         /// <summary>
         /// Logged out is marked by the reserved login "_logout_profile_", not by a separate flag.
@@ -664,11 +664,11 @@ namespace TeldaVik.Profile
             JsonArray jsoninetFuncArray = new JsonArray();
             foreach (var nameValue in FunctionalUrlsGroupInfos)
             {
-                JsonObject o2 = new JsonObject();
-                o2.Add("name",nameValue.Value.Name);
-                o2.Add("active", nameValue.Value.Active);
-                o2.Add("safesearch", nameValue.Value.SafeSearch);
-                jsoninetFuncArray.Add(o2);
+                JsonObject funcUrl = new JsonObject();
+                funcUrl.Add("name",nameValue.Value.Name);
+                funcUrl.Add("active", nameValue.Value.Active);
+                funcUrl.Add("safesearch", nameValue.Value.SafeSearch);
+                jsoninetFuncArray.Add(funcUrl);
             }
             o.Add("funcurls", jsoninetFuncArray);
 
