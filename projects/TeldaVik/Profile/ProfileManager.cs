@@ -520,24 +520,24 @@ namespace TeldaVik.Profile
         /// <returns>human readable list</returns>
         public List<string> StringifyValidation(List<ValidateWindowsAccountsResults> res)
         {
-            var erravl = new List<string>();
+            var errors = new List<string>();
             var hasParentError = false;
             foreach (var r in res)
             {
                 switch (r)
                 {
                     case ValidateWindowsAccountsResults.DuplicateAccountsAssigned:
-                        erravl.Add(Resources.valerr_winaccount_multiple_correlation);
+                        errors.Add(Resources.valerr_winaccount_multiple_correlation);
                         break;
                     case ValidateWindowsAccountsResults.ProfileWithMissingWindowsAccount:
-                        erravl.Add(Resources.valerr_child_without_winaccount);
+                        errors.Add(Resources.valerr_child_without_winaccount);
                         break;
                     case ValidateWindowsAccountsResults.MissingParentAccountAssignments:
-                        erravl.Add(Resources.valerr_missing_parent_winaccount);
+                        errors.Add(Resources.valerr_missing_parent_winaccount);
                         hasParentError = true;
                         break;
                     case ValidateWindowsAccountsResults.ParentChildAccountOverlapping:
-                        erravl.Add(Resources.valerr_winacc_parent_and_child);
+                        errors.Add(Resources.valerr_winacc_parent_and_child);
                         hasParentError = true;
                         break;
                 }
@@ -545,10 +545,10 @@ namespace TeldaVik.Profile
 
             if (hasParentError)
             {
-                erravl.Add(Resources.valerr_parent_settings);
+                errors.Add(Resources.valerr_parent_settings);
             }
 
-            return erravl;
+            return errors;
         }
 
         /// <summary>
@@ -1178,10 +1178,10 @@ namespace TeldaVik.Profile
                 using (var fsource = File.OpenRead(filename))
                 {
                     byte[] buffer = new byte[1024];
-                    UTF8Encoding temp = new UTF8Encoding(true);
+                    UTF8Encoding utf8 = new UTF8Encoding(true);
                     // The decoder keeps a character whose bytes span two reads.
-                    var decoder = temp.GetDecoder();
-                    char[] chars = new char[temp.GetMaxCharCount(buffer.Length)];
+                    var decoder = utf8.GetDecoder();
+                    char[] chars = new char[utf8.GetMaxCharCount(buffer.Length)];
                     var source = Crypto.getStreamReader(fsource);
                     int numRead = 0;
                     while ((numRead = source.Read(buffer, 0, buffer.Length)) > 0)
@@ -1334,7 +1334,7 @@ namespace TeldaVik.Profile
                 filename = _profile_storage_file;
             }
 
-            var arr = toJson();
+            var json = toJson();
             bool isNewPersistancy = false;
             if (!File.Exists(filename))
             {
@@ -1345,8 +1345,8 @@ namespace TeldaVik.Profile
             {
                 destination.Lock(0, 0);
                 var writer = Crypto.getStreamWriter(destination);
-                byte[] encoding = new UTF8Encoding(true).GetBytes(arr.ToString());
-                writer.Write(encoding, 0, encoding.Length);
+                byte[] bytes = new UTF8Encoding(true).GetBytes(json.ToString());
+                writer.Write(bytes, 0, bytes.Length);
                 destination.Unlock(0, 0);
                 writer.Close();
                 destination.Close();
@@ -1753,10 +1753,10 @@ namespace TeldaVik.Profile
 
             try
             {
-                var JSONPWL = (JsonObject)cfgObj["passwordforgot"];
-                _questionIndex = int.Parse(JSONPWL["quest_index"].ToString().Trim('\"'));
-                _ownQuestion = (string)JSONPWL["own_quest"];
-                _answer = (string)JSONPWL["answer"];
+                var pwLostObj = (JsonObject)cfgObj["passwordforgot"];
+                _questionIndex = int.Parse(pwLostObj["quest_index"].ToString().Trim('\"'));
+                _ownQuestion = (string)pwLostObj["own_quest"];
+                _answer = (string)pwLostObj["answer"];
             }
             catch (Exception)
             {
@@ -1816,13 +1816,13 @@ namespace TeldaVik.Profile
             }
 
             _profiles = newList;
-            var newAListObj = new List<Profile>();
+            var newAdminList = new List<Profile>();
             foreach (JsonObject ac in adminProfilesObj)
             {
-                newAListObj.Add(new Profile(this, ac));
+                newAdminList.Add(new Profile(this, ac));
             }
 
-            _adminProfiles = newAListObj;
+            _adminProfiles = newAdminList;
             return true;
         }
 
@@ -2246,9 +2246,9 @@ namespace TeldaVik.Profile
                 {
                     try
                     {
-                        var CACHED_BROWSER_SESSION_CONNSTATUS = root.GetValue("connstatus").ToString();
+                        var cachedStatus = root.GetValue("connstatus").ToString();
                         status = (BrowserConnectionStatus)Enum.Parse(typeof(BrowserConnectionStatus),
-                            CACHED_BROWSER_SESSION_CONNSTATUS);
+                            cachedStatus);
                     }
                     catch
                     {
@@ -2277,9 +2277,9 @@ namespace TeldaVik.Profile
         }
 
 
-        protected void applyGroupPoliciesFromProfile(bool ChromeSaveSearch = false)
+        protected void applyGroupPoliciesFromProfile(bool chromeSafeSearch = false)
         {
-            if (ChromeSaveSearch)
+            if (chromeSafeSearch)
             {
                 var keypath = "Software\\Policies\\Google\\Chrome";
                 try
