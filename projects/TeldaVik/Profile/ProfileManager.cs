@@ -1036,8 +1036,7 @@ namespace TeldaVik.Profile
             {
                 if (index.HasValue && index.Value)
                 {
-                    var index1 = _startAsChildIndex;
-                    p = index1 >= 0 && index1 < _profiles.Count ? _profiles[index1] : StandardProfile;
+                    p = _startAsChildIndex >= 0 && _startAsChildIndex < _profiles.Count ? _profiles[_startAsChildIndex] : StandardProfile;
                     needLogSwitch = true;
                 }
                 if (youngest.HasValue && youngest.Value)
@@ -1291,8 +1290,8 @@ namespace TeldaVik.Profile
                 filename = _profile_storage_file;
             }
 
-            string extension = System.IO.Path.GetDirectoryName(filename).ToString();
-            string parMainDir = Directory.GetParent(extension).FullName;
+            string directory = System.IO.Path.GetDirectoryName(filename);
+            string parMainDir = Directory.GetParent(directory).FullName;
             File.Delete(filename);
             Directory.Delete(parMainDir, true);
         }
@@ -1475,19 +1474,19 @@ namespace TeldaVik.Profile
             var dig = obj["digest"].ToString().Trim('\"');
             var newDig = Crypto.computeSha256Hash(payload.ToString(),
                 "<CONFIG_DIGEST_SALT>");
-            if (dig.ToString() != newDig)
+            if (dig != newDig)
             {
                 return false;
             }
 
-            var globalCfgObj = ((JsonValue)payload).ContainsKey("globalcfg") ? (JsonObject)payload["globalcfg"] : null;
+            var globalCfgObj = payload.ContainsKey("globalcfg") ? (JsonObject)payload["globalcfg"] : null;
             if (globalCfgObj != null)
             {
                 ConfigurationManager.getInstance().globalConfiguration.fromJson(globalCfgObj);
             }
 
             JsonObject adminCfgObj = null;
-            if (((JsonValue)payload).ContainsKey("adminConfig"))
+            if (payload.ContainsKey("adminConfig"))
             {
                 adminCfgObj = (JsonObject)payload["adminConfig"];
             }
@@ -1497,7 +1496,7 @@ namespace TeldaVik.Profile
             }
 
             JsonObject jpmObj = null;
-            if (((JsonValue)payload).ContainsKey("jpmConfig"))
+            if (payload.ContainsKey("jpmConfig"))
             {
                 jpmObj = (JsonObject)payload["jpmConfig"];
 
@@ -1656,7 +1655,7 @@ namespace TeldaVik.Profile
 
             try
             {
-                var asstr = ((JsonObject)cfgObj)["locale"].ToString().Trim('\"');
+                var asstr = cfgObj["locale"].ToString().Trim('\"');
                 Locale = asstr;
             }
             catch (Exception)
@@ -1767,7 +1766,7 @@ namespace TeldaVik.Profile
 
             try
             {
-                if (((JsonValue)adminCfgObj).ContainsKey("adminInstall"))
+                if (adminCfgObj.ContainsKey("adminInstall"))
                 {
                     var asstr = adminCfgObj["adminInstall"].ToString().Trim('\"');
                     _isAdminInstall = string.Equals(asstr, "true", StringComparison.OrdinalIgnoreCase);
@@ -1788,7 +1787,7 @@ namespace TeldaVik.Profile
 
             try
             {
-                if (((JsonValue)adminCfgObj).ContainsKey("domainDeactivateMode"))
+                if (adminCfgObj.ContainsKey("domainDeactivateMode"))
                 {
                     var asstr = adminCfgObj["domainDeactivateMode"].ToString().Trim('\"');
                     _hasDomainDeactivationFeature = string.Equals(asstr, "true", StringComparison.OrdinalIgnoreCase);
@@ -2220,7 +2219,6 @@ namespace TeldaVik.Profile
         {
             get
             {
-                var now = DateTime.Now;
                 var status = default(BrowserConnectionStatus);
                 RegistryKey root = null;
                 try
@@ -2239,8 +2237,6 @@ namespace TeldaVik.Profile
                     root = Registry.CurrentUser.CreateSubKey(
                         "SOFTWARE\\Wow6432Node\\TeldaVik\\DorneVex\\browserext\\", true);
                 }
-
-                var wantInstall = IsWindowsAccountMode;
 
                 if (root != null)
                 {
