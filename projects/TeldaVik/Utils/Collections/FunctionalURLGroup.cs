@@ -41,9 +41,9 @@ namespace TeldaVik.Utils.Collections
         /// </summary>
         public void transferToDomainlist(DomainList domainList)
         {
-            foreach (string sp in _listOfDomains)
+            foreach (string domain in _listOfDomains)
             {
-                domainList.addDomain(sp, true, true);
+                domainList.addDomain(domain, true, true);
             }
         }
 
@@ -51,9 +51,9 @@ namespace TeldaVik.Utils.Collections
         /// Matching ignores case; any unrecognised value, including the placeholder, maps to
         /// Unkown.
         /// </summary>
-        internal void setClassification(string v)
+        internal void setClassification(string classificationName)
         {
-            switch (v.ToLower())
+            switch (classificationName.ToLower())
             {
                 case "social":
                     this.classification = ClassificationType.Social;

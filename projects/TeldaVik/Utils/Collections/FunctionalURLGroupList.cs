@@ -55,8 +55,8 @@ namespace TeldaVik.Utils.Collections
             {
                // ageInt parses ageString on every call, so a missing or non-numeric age throws
                // here.
-               bool ist= ((int)age >= group.ageInt);
-               output.Add(group.pattern, new FunctionalUrlInfo(group.pattern, ist, ist));
+               bool enabled= ((int)age >= group.ageInt);
+               output.Add(group.pattern, new FunctionalUrlInfo(group.pattern, enabled, enabled));
             }
             return output;
         }
@@ -95,8 +95,8 @@ namespace TeldaVik.Utils.Collections
         {
             try
             {
-                var a = new IniParser(iniFile, isFileName);
-                string version = a.Read("version", "Info", "1");
+                var ini = new IniParser(iniFile, isFileName);
+                string version = ini.Read("version", "Info", "1");
                 
                 
                 /* Profile Section */
@@ -106,7 +106,7 @@ namespace TeldaVik.Utils.Collections
                 Groups.Clear();
                  while (read){
                      string section = "set" + groupNum.ToString();
-                     string name = a.Read("name", section, "_not_set_");
+                     string name = ini.Read("name", section, "_not_set_");
                     if (name == "_not_set_")
                     {
                         read = false;
@@ -115,14 +115,14 @@ namespace TeldaVik.Utils.Collections
                     var group = new FunctionalURLGroup();
                
                     group.groupName = name;
-                    group.pattern = a.Read("pattern", section, "_not_set_");
-                     group.setClassification( a.Read("class", section, "_not_set_"));
-                    group.description = a.Read("description", section, "_not_set_");
-                     group.ageString = a.Read("age", section, "_not_set_");
+                    group.pattern = ini.Read("pattern", section, "_not_set_");
+                     group.setClassification( ini.Read("class", section, "_not_set_"));
+                    group.description = ini.Read("description", section, "_not_set_");
+                     group.ageString = ini.Read("age", section, "_not_set_");
                      // Only the exact value 1 turns safesearch on.
-                     group.safesearch = int.Parse(a.Read("safesearch", section, "0")) == 1;
+                     group.safesearch = int.Parse(ini.Read("safesearch", section, "0")) == 1;
                      // A missing urls key adds the literal placeholder as a single domain.
-                     foreach (var item in a.Read("urls", section, "_not_set_").Split( new char [] {'|'}))
+                     foreach (var item in ini.Read("urls", section, "_not_set_").Split( new char [] {'|'}))
                      {
                          group.addDomain(item);
                      }
