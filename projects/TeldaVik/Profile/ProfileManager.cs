@@ -520,24 +520,24 @@ namespace TeldaVik.Profile
         /// <returns>human readable list</returns>
         public List<string> StringifyValidation(List<ValidateWindowsAccountsResults> res)
         {
-            var erravl = new List<string>();
+            var errors = new List<string>();
             var hasParentError = false;
             foreach (var r in res)
             {
                 switch (r)
                 {
                     case ValidateWindowsAccountsResults.DuplicateAccountsAssigned:
-                        erravl.Add(Resources.valerr_winaccount_multiple_correlation);
+                        errors.Add(Resources.valerr_winaccount_multiple_correlation);
                         break;
                     case ValidateWindowsAccountsResults.ProfileWithMissingWindowsAccount:
-                        erravl.Add(Resources.valerr_child_without_winaccount);
+                        errors.Add(Resources.valerr_child_without_winaccount);
                         break;
                     case ValidateWindowsAccountsResults.MissingParentAccountAssignments:
-                        erravl.Add(Resources.valerr_missing_parent_winaccount);
+                        errors.Add(Resources.valerr_missing_parent_winaccount);
                         hasParentError = true;
                         break;
                     case ValidateWindowsAccountsResults.ParentChildAccountOverlapping:
-                        erravl.Add(Resources.valerr_winacc_parent_and_child);
+                        errors.Add(Resources.valerr_winacc_parent_and_child);
                         hasParentError = true;
                         break;
                 }
@@ -545,10 +545,10 @@ namespace TeldaVik.Profile
 
             if (hasParentError)
             {
-                erravl.Add(Resources.valerr_parent_settings);
+                errors.Add(Resources.valerr_parent_settings);
             }
 
-            return erravl;
+            return errors;
         }
 
         /// <summary>
@@ -1036,8 +1036,7 @@ namespace TeldaVik.Profile
             {
                 if (index.HasValue && index.Value)
                 {
-                    var index1 = _startAsChildIndex;
-                    p = index1 >= 0 && index1 < _profiles.Count ? _profiles[index1] : StandardProfile;
+                    p = _startAsChildIndex >= 0 && _startAsChildIndex < _profiles.Count ? _profiles[_startAsChildIndex] : StandardProfile;
                     needLogSwitch = true;
                 }
                 if (youngest.HasValue && youngest.Value)
@@ -1178,10 +1177,10 @@ namespace TeldaVik.Profile
                 using (var fsource = File.OpenRead(filename))
                 {
                     byte[] buffer = new byte[1024];
-                    UTF8Encoding temp = new UTF8Encoding(true);
+                    UTF8Encoding utf8 = new UTF8Encoding(true);
                     // The decoder keeps a character whose bytes span two reads.
-                    var decoder = temp.GetDecoder();
-                    char[] chars = new char[temp.GetMaxCharCount(buffer.Length)];
+                    var decoder = utf8.GetDecoder();
+                    char[] chars = new char[utf8.GetMaxCharCount(buffer.Length)];
                     var source = Crypto.getStreamReader(fsource);
                     int numRead = 0;
                     while ((numRead = source.Read(buffer, 0, buffer.Length)) > 0)
@@ -1291,8 +1290,8 @@ namespace TeldaVik.Profile
                 filename = _profile_storage_file;
             }
 
-            string extension = System.IO.Path.GetDirectoryName(filename).ToString();
-            string parMainDir = Directory.GetParent(extension).FullName;
+            string directory = System.IO.Path.GetDirectoryName(filename);
+            string parMainDir = Directory.GetParent(directory).FullName;
             File.Delete(filename);
             Directory.Delete(parMainDir, true);
         }
@@ -1334,7 +1333,7 @@ namespace TeldaVik.Profile
                 filename = _profile_storage_file;
             }
 
-            var arr = toJson();
+            var json = toJson();
             bool isNewPersistancy = false;
             if (!File.Exists(filename))
             {
@@ -1345,8 +1344,8 @@ namespace TeldaVik.Profile
             {
                 destination.Lock(0, 0);
                 var writer = Crypto.getStreamWriter(destination);
-                byte[] encoding = new UTF8Encoding(true).GetBytes(arr.ToString());
-                writer.Write(encoding, 0, encoding.Length);
+                byte[] bytes = new UTF8Encoding(true).GetBytes(json.ToString());
+                writer.Write(bytes, 0, bytes.Length);
                 destination.Unlock(0, 0);
                 writer.Close();
                 destination.Close();
@@ -1475,19 +1474,19 @@ namespace TeldaVik.Profile
             var dig = obj["digest"].ToString().Trim('\"');
             var newDig = Crypto.computeSha256Hash(payload.ToString(),
                 "<CONFIG_DIGEST_SALT>");
-            if (dig.ToString() != newDig)
+            if (dig != newDig)
             {
                 return false;
             }
 
-            var globalCfgObj = ((JsonValue)payload).ContainsKey("globalcfg") ? (JsonObject)payload["globalcfg"] : null;
+            var globalCfgObj = payload.ContainsKey("globalcfg") ? (JsonObject)payload["globalcfg"] : null;
             if (globalCfgObj != null)
             {
                 ConfigurationManager.getInstance().globalConfiguration.fromJson(globalCfgObj);
             }
 
             JsonObject adminCfgObj = null;
-            if (((JsonValue)payload).ContainsKey("adminConfig"))
+            if (payload.ContainsKey("adminConfig"))
             {
                 adminCfgObj = (JsonObject)payload["adminConfig"];
             }
@@ -1497,7 +1496,7 @@ namespace TeldaVik.Profile
             }
 
             JsonObject jpmObj = null;
-            if (((JsonValue)payload).ContainsKey("jpmConfig"))
+            if (payload.ContainsKey("jpmConfig"))
             {
                 jpmObj = (JsonObject)payload["jpmConfig"];
 
@@ -1656,7 +1655,7 @@ namespace TeldaVik.Profile
 
             try
             {
-                var asstr = ((JsonObject)cfgObj)["locale"].ToString().Trim('\"');
+                var asstr = cfgObj["locale"].ToString().Trim('\"');
                 Locale = asstr;
             }
             catch (Exception)
@@ -1753,10 +1752,10 @@ namespace TeldaVik.Profile
 
             try
             {
-                var JSONPWL = (JsonObject)cfgObj["passwordforgot"];
-                _questionIndex = int.Parse(JSONPWL["quest_index"].ToString().Trim('\"'));
-                _ownQuestion = (string)JSONPWL["own_quest"];
-                _answer = (string)JSONPWL["answer"];
+                var pwLostObj = (JsonObject)cfgObj["passwordforgot"];
+                _questionIndex = int.Parse(pwLostObj["quest_index"].ToString().Trim('\"'));
+                _ownQuestion = (string)pwLostObj["own_quest"];
+                _answer = (string)pwLostObj["answer"];
             }
             catch (Exception)
             {
@@ -1767,7 +1766,7 @@ namespace TeldaVik.Profile
 
             try
             {
-                if (((JsonValue)adminCfgObj).ContainsKey("adminInstall"))
+                if (adminCfgObj.ContainsKey("adminInstall"))
                 {
                     var asstr = adminCfgObj["adminInstall"].ToString().Trim('\"');
                     _isAdminInstall = string.Equals(asstr, "true", StringComparison.OrdinalIgnoreCase);
@@ -1788,7 +1787,7 @@ namespace TeldaVik.Profile
 
             try
             {
-                if (((JsonValue)adminCfgObj).ContainsKey("domainDeactivateMode"))
+                if (adminCfgObj.ContainsKey("domainDeactivateMode"))
                 {
                     var asstr = adminCfgObj["domainDeactivateMode"].ToString().Trim('\"');
                     _hasDomainDeactivationFeature = string.Equals(asstr, "true", StringComparison.OrdinalIgnoreCase);
@@ -1816,13 +1815,13 @@ namespace TeldaVik.Profile
             }
 
             _profiles = newList;
-            var newAListObj = new List<Profile>();
+            var newAdminList = new List<Profile>();
             foreach (JsonObject ac in adminProfilesObj)
             {
-                newAListObj.Add(new Profile(this, ac));
+                newAdminList.Add(new Profile(this, ac));
             }
 
-            _adminProfiles = newAListObj;
+            _adminProfiles = newAdminList;
             return true;
         }
 
@@ -2220,7 +2219,6 @@ namespace TeldaVik.Profile
         {
             get
             {
-                var now = DateTime.Now;
                 var status = default(BrowserConnectionStatus);
                 RegistryKey root = null;
                 try
@@ -2240,15 +2238,13 @@ namespace TeldaVik.Profile
                         "SOFTWARE\\Wow6432Node\\TeldaVik\\DorneVex\\browserext\\", true);
                 }
 
-                var wantInstall = IsWindowsAccountMode;
-
                 if (root != null)
                 {
                     try
                     {
-                        var CACHED_BROWSER_SESSION_CONNSTATUS = root.GetValue("connstatus").ToString();
+                        var cachedStatus = root.GetValue("connstatus").ToString();
                         status = (BrowserConnectionStatus)Enum.Parse(typeof(BrowserConnectionStatus),
-                            CACHED_BROWSER_SESSION_CONNSTATUS);
+                            cachedStatus);
                     }
                     catch
                     {
@@ -2277,9 +2273,9 @@ namespace TeldaVik.Profile
         }
 
 
-        protected void applyGroupPoliciesFromProfile(bool ChromeSaveSearch = false)
+        protected void applyGroupPoliciesFromProfile(bool chromeSafeSearch = false)
         {
-            if (ChromeSaveSearch)
+            if (chromeSafeSearch)
             {
                 var keypath = "Software\\Policies\\Google\\Chrome";
                 try
