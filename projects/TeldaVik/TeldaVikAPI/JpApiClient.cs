@@ -96,10 +96,10 @@ namespace TeldaVik.TeldaVikAPI
             // The incoming ageXmlStatus is dropped, so only a reply or a cache hit can set it to
             // anything but Undefined. ageDeXml keeps the caller's value as its starting point.
             ageXmlStatusInOut = AgeXmlStatus.Undefined;
-            log?.Info("Enter TestURLAsync : " + urlString);
+            log?.Info("Enter TestURL : " + urlString);
             if (_apiCache.containsKey(urlString))
             {
-                log?.Info("TestURLAsync cache-hit : " + urlString);
+                log?.Info("TestURL cache-hit : " + urlString);
                 var cachedValue = _apiCache.get(urlString).data;
                 ageDeXmlStatusInOut = cachedValue.ageDeXmlStatus;
                 ageXmlStatusInOut = cachedValue.ageXmlStatus;
@@ -334,7 +334,7 @@ namespace TeldaVik.TeldaVikAPI
             // one address become separate entries.
             returnCacheItem.data.blockingResult = returnValue;
             _apiCache.put(urlString, returnCacheItem);
-            log?.Info("TestURLAsync response : " + urlString + " :: " + returnValue.ToString());
+            log?.Info("TestURL response : " + urlString + " :: " + returnValue.ToString());
             // Undefined markers never overwrite the caller's values.
             if (returnCacheItem.data.ageXmlStatus != AgeXmlStatus.Undefined)
             {
