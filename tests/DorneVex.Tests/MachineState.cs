@@ -29,7 +29,10 @@ namespace DorneVex.Tests
         [System.Runtime.CompilerServices.ModuleInitializer]
         internal static void MoveAside()
         {
-            if (Directory.Exists(Data))
+            // A run that was killed left the machine's folder aside, and its own in its place.
+            if (Directory.Exists(Aside) && Directory.Exists(Data))
+                Directory.Delete(Data, true);
+            else if (Directory.Exists(Data))
                 Directory.Move(Data, Aside);
             save(KeyPath);
             Registry.CurrentUser.DeleteSubKeyTree(KeyPath, false);
