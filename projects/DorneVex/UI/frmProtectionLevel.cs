@@ -205,27 +205,24 @@ namespace DorneVex.UI
                         // built, and does not keep the previous profile's values.
                         currentProfile.setFunctionalUrl(row.serviceName, true, false);
                     }
-                    if (groupInfos.ContainsKey(row.serviceName))
+                    FunctionalUrlInfo info = groupInfos[row.serviceName];
+                    row.serviceActive = info.Active;
+                    switch (row.websiteClass)
                     {
-                        FunctionalUrlInfo info = groupInfos[row.serviceName];
-                        row.serviceActive = info.Active;
-                        switch (row.websiteClass)
-                        {
-                            case ClassificationType.Video:
-                                row.serviceActiveSafeMode = browserExtensionAvailable && currentProfile.ifSafeModeVideo;
-                                break;
-                            case ClassificationType.Social:
-                                row.serviceActiveSafeMode = browserExtensionAvailable && currentProfile.ifSafeModeSocial;
-                                break;
-                            case ClassificationType.Search:
-                                row.serviceActiveSafeMode = browserExtensionAvailable && currentProfile.ifSafeSearchEngine;
-                                break;
-                            default:
-                                // For classifications other than Video, Social and Search, safe
-                                // mode follows extension availability alone.
-                                row.serviceActiveSafeMode = browserExtensionAvailable;
-                                break;
-                        }
+                        case ClassificationType.Video:
+                            row.serviceActiveSafeMode = browserExtensionAvailable && currentProfile.ifSafeModeVideo;
+                            break;
+                        case ClassificationType.Social:
+                            row.serviceActiveSafeMode = browserExtensionAvailable && currentProfile.ifSafeModeSocial;
+                            break;
+                        case ClassificationType.Search:
+                            row.serviceActiveSafeMode = browserExtensionAvailable && currentProfile.ifSafeSearchEngine;
+                            break;
+                        default:
+                            // For classifications other than Video, Social and Search, safe
+                            // mode follows extension availability alone.
+                            row.serviceActiveSafeMode = browserExtensionAvailable;
+                            break;
                     }
                     // Afterwards the profile has an entry for each row shown.
                     currentProfile.setFunctionalUrl(row.serviceName, row.serviceActive, row.serviceActiveSafeMode);
