@@ -2479,8 +2479,7 @@ namespace TeldaVik.Profile
             Profile.AgeDefinition age, bool autoStart, bool autoLogin, int questionIndex,
             string ownQuestion, string answer, string aBrowserExtension, string executablePath)
         {
-            _adminpwd_hash = ProfileManager.hashPassword(adminPassword);
-            _adminpwd_hash_bc = "";
+            this.adminPassword = adminPassword;
             _startIntoChildProfile = autoLogin;
             _autostart = autoStart;
             StartOptions.RegisterAsStartup(autoStart, executablePath);
